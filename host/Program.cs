@@ -1,0 +1,186 @@
+using System;
+using System.Collections;
+using System.Collections.Concurrent;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using System.Threading;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// The start: loads scene 0, runs the frame loop on the main thread and, between frames, the
+/// commands typed on standard input (one a line), as Unity and a player's taps would.
+/// </summary>
+static class Program
+{
+    static readonly BlockingCollection<string> commands = new BlockingCollection<string>();
+    static float waitUntil;
+
+    static int Main()
+    {
+        Console.OutputEncoding = new UTF8Encoding(false);
+        Console.InputEncoding = new UTF8Encoding(false);
+        new Thread(ReadCommands) { IsBackground = true }.Start();
+        Engine.Scenes = Scenes.Names;
+        Engine.BuildScene = Scenes.Build;
+        Engine.LoadNow(0);
+        while (!Engine.QuitRequested)
+        {
+            DateTime start = DateTime.UtcNow;
+            while (Time.realtimeSinceStartup >= waitUntil && commands.TryTake(out string line))
+            {
+                if (line == null) { Engine.QuitRequested = true; break; }
+                Run(line);
+            }
+            Engine.Frame();
+            Console.Out.Flush();
+            int ms = 1000 / Math.Max(Application.targetFrameRate, 1) - (int)(DateTime.UtcNow - start).TotalMilliseconds;
+            if (ms > 0) Thread.Sleep(ms);
+        }
+        Console.Out.Flush();
+        return 0;
+    }
+
+    static void ReadCommands()
+    {
+        string line;
+        while ((line = Console.ReadLine()) != null) commands.Add(line);
+        commands.Add(null);
+    }
+
+    static void Run(string line)
+    {
+        string[] words = line.Trim().Split(new[] { ' ' }, 2);
+        string rest = words.Length > 1 ? words[1].Trim() : "";
+        if (words[0].Length == 0 || words[0].StartsWith("#")) return;
+        Console.WriteLine("> " + line.Trim());
+        try
+        {
+            switch (words[0])
+            {
+                case "call": Call(rest); break;
+                case "set": Set(rest); break;
+                case "wait": waitUntil = Time.realtimeSinceStartup + float.Parse(rest, CultureInfo.InvariantCulture); break;
+                case "show": Show(rest); break;
+                case "scene": Console.WriteLine("scene " + Application.loadedLevelName); break;
+                case "quit": Engine.QuitRequested = true; break;
+                default: Console.WriteLine("unknown command: " + words[0]); break;
+            }
+        }
+        catch (Exception e)
+        {
+            Console.WriteLine("command failed: " + (e is TargetInvocationException ? e.InnerException : e));
+        }
+    }
+
+    /// <summary>Finds an object by its path from a root, without creating what is not there.</summary>
+    static GameObject Lookup(string path)
+    {
+        string[] parts = path.Trim('/').Split('/');
+        Transform t = Engine.Roots.Where(g => g.name == parts[0]).OrderBy(g => g.activeSelf ? 0 : 1).Select(g => g.transform).FirstOrDefault();
+        foreach (string part in parts.Skip(1))
+        {
+            if (t == null) break;
+            t = t.Cast<Transform>().FirstOrDefault(c => c.name == part);
+        }
+        if (t == null) throw new ArgumentException("no object at " + path);
+        return t.gameObject;
+    }
+
+    /// <summary>call Type.Method [args]: a public handler, run as a scene's button runs it.</summary>
+    static void Call(string rest)
+    {
+        string[] words = rest.Split(' ');
+        int dot = words[0].LastIndexOf('.');
+        string typeName = words[0].Substring(0, dot), methodName = words[0].Substring(dot + 1);
+        Type type = typeof(UI_Welcome).Assembly.GetType(typeName) ?? throw new ArgumentException("no type " + typeName);
+        string[] args = words.Skip(1).ToArray();
+        MethodInfo method = type.GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static)
+            .Where(m => m.Name == methodName && m.GetParameters().Length == args.Length)
+            .OrderBy(m => m.GetParameters().Any(p => p.ParameterType == typeof(string)) ? 1 : 0)
+            .FirstOrDefault(m => Convertible(m.GetParameters(), args)) ?? throw new ArgumentException("no method " + words[0]);
+        object target = method.IsStatic ? null : FindComponent(type) ?? throw new ArgumentException("no " + typeName + " in the scene");
+        ParameterInfo[] ps = method.GetParameters();
+        object[] values = ps.Select((p, i) => Convert(args[i], p.ParameterType)).ToArray();
+        object result = method.Invoke(target, values);
+        if (result is IEnumerator e && target is MonoBehaviour mb) mb.StartCoroutine(e);
+    }
+
+    static bool Convertible(ParameterInfo[] ps, string[] args)
+    {
+        for (int i = 0; i < ps.Length; i++)
+        {
+            try { Convert(args[i], ps[i].ParameterType); } catch { return false; }
+        }
+        return true;
+    }
+
+    static object Convert(string arg, Type type)
+    {
+        if (arg.StartsWith("@"))
+        {
+            GameObject go = Lookup(arg.Substring(1));
+            return type == typeof(GameObject) ? go : (object)go.GetComponent(type);
+        }
+        if (type == typeof(string)) return arg;
+        if (type.IsEnum) return Enum.Parse(type, arg);
+        return System.Convert.ChangeType(arg, type, CultureInfo.InvariantCulture);
+    }
+
+    static Component FindComponent(Type type)
+    {
+        foreach (GameObject root in Engine.Roots.OrderBy(g => g.activeSelf ? 0 : 1))
+        {
+            Component c = Find(root.transform, type);
+            if (c != null) return c;
+        }
+        return null;
+    }
+
+    static Component Find(Transform t, Type type)
+    {
+        Component c = t.gameObject.FindComponent(type);
+        if (c != null) return c;
+        foreach (Transform child in t)
+        {
+            c = Find(child, type);
+            if (c != null) return c;
+        }
+        return null;
+    }
+
+    /// <summary>set path text: types into an InputField, or sets a Text.</summary>
+    static void Set(string rest)
+    {
+        string[] words = rest.Split(new[] { ' ' }, 2);
+        GameObject go = Lookup(words[0]);
+        string text = words.Length > 1 ? words[1] : "";
+        InputField input = go.FindComponent<InputField>();
+        if (input != null) input.text = text;
+        else go.GetComponent<Text>().text = text;
+    }
+
+    /// <summary>show [path]: the tree below it - names, active flags, texts - in place of a screen.</summary>
+    static void Show(string path)
+    {
+        if (path.Length > 0) Print(Lookup(path).transform, 0);
+        else foreach (GameObject root in Engine.Roots) Print(root.transform, 0);
+    }
+
+    static void Print(Transform t, int depth)
+    {
+        GameObject go = t.gameObject;
+        StringBuilder line = new StringBuilder(new string(' ', depth * 2)).Append(go.name);
+        if (!go.activeSelf) line.Append(" (off)");
+        Text text = go.FindComponent<Text>();
+        if (text != null && text.text.Length > 0) line.Append(" \"").Append(text.text).Append('"');
+        InputField input = go.FindComponent<InputField>();
+        if (input != null) line.Append(" [").Append(input.text).Append(']');
+        Toggle toggle = go.FindComponent<Toggle>();
+        if (toggle != null) line.Append(toggle.isOn ? " [x]" : " [ ]");
+        Console.WriteLine(line);
+        foreach (Transform child in t) Print(child, depth + 1);
+    }
+}

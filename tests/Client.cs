@@ -1,0 +1,56 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Text;
+using System.Threading;
+using Xunit;
+
+/// <summary>A client process started from the start (host), driven by typed commands, read by its output.</summary>
+sealed class Client : IDisposable
+{
+    readonly Process process;
+    readonly StringBuilder output = new StringBuilder();
+    public readonly string DataPath;
+
+    public Client(Dictionary<string, string> settings = null, string dataPath = null)
+    {
+        DataPath = dataPath ?? Path.Combine(Path.GetTempPath(), "pdk-test-" + Guid.NewGuid().ToString("N"));
+        var info = new ProcessStartInfo("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Host.exe") + "\"")
+        {
+            UseShellExecute = false,
+            RedirectStandardInput = true,
+            RedirectStandardOutput = true,
+            StandardOutputEncoding = Encoding.UTF8,
+        };
+        info.EnvironmentVariables["PERSISTENT_DATA_PATH"] = DataPath;
+        if (settings != null) foreach (var kv in settings) info.EnvironmentVariables[kv.Key] = kv.Value;
+        process = Process.Start(info);
+        process.StandardInput.AutoFlush = true;
+        process.OutputDataReceived += (s, e) => { if (e.Data != null) lock (output) output.AppendLine(e.Data); };
+        process.BeginOutputReadLine();
+    }
+
+    public string Output { get { lock (output) return output.ToString(); } }
+
+    public void Send(params string[] lines)
+    {
+        foreach (string line in lines) process.StandardInput.WriteLine(line);
+    }
+
+    /// <summary>Waits until the output holds the text, and fails the test if it never does.</summary>
+    public void Expect(string text, int seconds = 20)
+    {
+        var clock = Stopwatch.StartNew();
+        while (!Output.Contains(text))
+        {
+            Assert.True(clock.Elapsed.TotalSeconds < seconds, "client never showed \"" + text + "\":\n" + Output);
+            Thread.Sleep(50);
+        }
+    }
+
+    public void Dispose()
+    {
+        try { process.StandardInput.WriteLine("quit"); if (!process.WaitForExit(3000)) process.Kill(); } catch (Exception) { }
+    }
+}
