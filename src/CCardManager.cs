@@ -67,7 +67,7 @@ public class CCardManager : object
 		return false;
 	}
 
-	private static global::System.Collections.Generic.List<CCardMode> CheckCardMode(byte[] byteCard, byte laiziCard)
+	public static global::System.Collections.Generic.List<CCardMode> CheckCardMode(byte[] byteCard, byte laiziCard)
 	{
 		// Sorting highest first is required by every Is* helper, since they read the top rank from
 		// index 0.

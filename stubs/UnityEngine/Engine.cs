@@ -43,7 +43,7 @@ namespace UnityEngine
             string name = level as string ?? Scenes[index];
             foreach (GameObject g in roots.ToList()) if (!g.keepOnLoad) g.DestroyNow();
             LoadedLevel = index;
-            Debug.Log("[scene] " + name);
+            Console.WriteLine("[scene] " + name);
             BuildScene(name);
         }
 
