@@ -12,7 +12,7 @@ public class LoadRes
     /// <summary>
     /// All parameters are ignored; it always returns the default head image.
     /// </summary>
-    public static Sprite GetHeadImage(byte type, bool man, bool dizhu, bool left)
+    public static Sprite GetHeadImage(byte type, bool man, bool dizhu = false, bool left = false)
     {
         string spriteStr = "Head/default_image";
 

@@ -1,4 +1,3 @@
-using SimpleJSON;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
@@ -278,7 +277,7 @@ public class UI_DialogManage {
     /// 设置提示文字.
     /// </summary>
     /// <param name="pos">相对位置</param>
-    public static void setPrompt(int pos, PlayGamePrompt bitmap, int[] conFig) {
+    public static void setPrompt(int pos, PlayGamePrompt bitmap, int[] conFig = null) {
         if (pos == 5) {
             gameMainTra.FindChild("Prompt").GetChild(pos - 5).gameObject.SetActive(false);
         } else if (pos == 6) {

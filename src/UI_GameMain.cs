@@ -6,7 +6,7 @@ using System.Collections.Generic;
 using MyGameConnect;
 using System;
 using LitJson;
-using ServerTool;
+using static ServerTool;
 using cn.sharesdk.unity3d;
 public class UI_GameMain : MonoBehaviour
 {

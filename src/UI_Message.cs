@@ -42,7 +42,7 @@ public class UI_Message : MonoBehaviour
 	/// <summary>
 	/// Shows str for time seconds while fading it out.
 	/// </summary>
-	public void Mees(string str, float time)
+	public void Mees(string str, float time = 1.5f)
     {
         if(my_Tra==null)
         {
