@@ -6,6 +6,8 @@ using System.Text;
 using System.Threading;
 using Xunit;
 
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 /// <summary>A client process started from the start (host), driven by typed commands, read by its output.</summary>
 sealed class Client : IDisposable
 {
