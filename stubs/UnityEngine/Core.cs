@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine (not Unity itself): Time, Debug, Application, yield instructions and
-// the small value types the scripts use.
+// Stand-in for the Unity engine (not Unity itself): Time, Debug, Application, Handheld, Android calls,
+// yield instructions and the small value types the scripts use.
 using System;
 using System.IO;
 
@@ -59,6 +59,29 @@ namespace UnityEngine
         public static void Quit() { Debug.Log("[Quit]"); Engine.QuitRequested = true; }
     }
 
+    public static class Handheld
+    {
+        public static void Vibrate() { Debug.Log("[Vibrate]"); }
+    }
+
+    /// <summary>No Java here: says what it was asked.</summary>
+    public class AndroidJavaObject
+    {
+        protected readonly string path;
+        public AndroidJavaObject(string path) { this.path = path; }
+        public void Call(string methodName, params object[] args) { Debug.Log("[Android] " + path + "." + methodName + "(" + string.Join(", ", args) + ")"); }
+    }
+
+    public class AndroidJavaClass : AndroidJavaObject
+    {
+        public AndroidJavaClass(string className) : base(className) { }
+        public T GetStatic<T>(string fieldName)
+        {
+            Debug.Log("[Android] " + path + "." + fieldName);
+            return (T)(object)new AndroidJavaObject(path + "." + fieldName);
+        }
+    }
+
     public class YieldInstruction { }
 
     public class WaitForSeconds : YieldInstruction
@@ -103,6 +126,12 @@ namespace UnityEngine
         public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
         public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y); }
         public override string ToString() { return "(" + x + ", " + y + ")"; }
+    }
+
+    public struct Rect
+    {
+        public float x, y, width, height;
+        public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
     }
 
     public struct Vector3

@@ -74,6 +74,7 @@ namespace UnityEngine
                 else Safe(() => Behaviour.FindMethod(inv.target.GetType(), inv.method).Invoke(inv.target, null));
             }
             if (pendingLevel != null) { object l = pendingLevel; pendingLevel = null; LoadNow(l); }
+            Input.EndFrame();
         }
 
         static bool Ready(Coroutine c)
