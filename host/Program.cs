@@ -1,12 +1,14 @@
 using System;
 using System.Collections;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using System.Text;
 using System.Threading;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 /// <summary>
@@ -17,6 +19,7 @@ static class Program
 {
     static readonly BlockingCollection<string> commands = new BlockingCollection<string>();
     static float waitUntil;
+    static readonly Queue<Action> inputFrames = new Queue<Action>();
 
     static int Main()
     {
@@ -29,7 +32,8 @@ static class Program
         while (!Engine.QuitRequested)
         {
             DateTime start = DateTime.UtcNow;
-            while (Time.realtimeSinceStartup >= waitUntil && commands.TryTake(out string line))
+            if (inputFrames.Count > 0) inputFrames.Dequeue()();
+            while (inputFrames.Count == 0 && Time.realtimeSinceStartup >= waitUntil && commands.TryTake(out string line))
             {
                 if (line == null) { Engine.QuitRequested = true; break; }
                 Run(line);
@@ -64,6 +68,9 @@ static class Program
                 case "set": Set(rest); break;
                 case "wait": waitUntil = Time.realtimeSinceStartup + float.Parse(rest, CultureInfo.InvariantCulture); break;
                 case "show": Show(rest); break;
+                case "key": Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), rest)); break;
+                case "touch": Touch(rest.Split(' ')); break;
+                case "press": Press(rest); break;
                 case "scene": Console.WriteLine("scene " + Application.loadedLevelName); break;
                 case "quit": Engine.QuitRequested = true; break;
                 default: Console.WriteLine("unknown command: " + words[0]); break;
@@ -149,6 +156,26 @@ static class Program
             if (c != null) return c;
         }
         return null;
+    }
+
+    /// <summary>touch path [path...]: finger down on the first card, moving over the others, up - a frame each.</summary>
+    static void Touch(string[] paths)
+    {
+        Transform[] cards = paths.Select(p => Lookup(p).transform).ToArray();
+        inputFrames.Enqueue(() => { Physics.Under = cards[0]; Input.SetTouch(TouchPhase.Began, Vector2.zero); });
+        foreach (Transform card in cards) inputFrames.Enqueue(() => { Physics.Under = card; Input.SetTouch(TouchPhase.Moved, new Vector2(2, 0)); });
+        inputFrames.Enqueue(() => Input.SetTouch(TouchPhase.Ended, Vector2.zero));
+        inputFrames.Enqueue(() => { Physics.Under = null; Input.ClearTouch(); });
+    }
+
+    /// <summary>press path seconds: pointer down on the object there, up after the seconds.</summary>
+    static void Press(string rest)
+    {
+        string[] words = rest.Split(' ');
+        GameObject go = Lookup(words[0]);
+        PointerEventData data = new PointerEventData { pointerCurrentRaycast = new RaycastResult { gameObject = go } };
+        go.FindComponent<IPointerDownHandler>().OnPointerDown(data);
+        Engine.After(float.Parse(words[1], CultureInfo.InvariantCulture), () => go.FindComponent<IPointerUpHandler>().OnPointerUp(data));
     }
 
     /// <summary>set path text: types into an InputField, or sets a Text.</summary>

@@ -1,8 +1,10 @@
+using cn.sharesdk.unity3d;
 using UnityEngine;
 
 /// <summary>
-/// The scene table: what each scene the code loads holds - the root objects and the components the
-/// code finds there. No layout and no art: the tree creates the rest when the code asks for it.
+/// The scene table: what each scene the code loads holds - the root objects, the components the
+/// code finds there and the panels that start hidden. No layout and no art: the tree creates the
+/// rest when the code asks for it.
 /// </summary>
 static class Scenes
 {
@@ -15,6 +17,38 @@ static class Scenes
             case "Welcome":
                 new GameObject("UI_Welcome").AddComponent<UI_Welcome>();
                 break;
+            case "Login":
+                Message();
+                Transform login = new GameObject("UI_Login").transform;
+                login.gameObject.AddComponent<UI_Login>().ssdk = login.gameObject.AddComponent<ShareSDK>();
+                Off(login, "Login/start", "update", "Login/Mess");
+                break;
+            case "Main":
+                Message();
+                Transform main = new GameObject("UI_GameMain").transform;
+                main.gameObject.AddComponent<UI_GameMain>().ssdk = main.gameObject.AddComponent<ShareSDK>();
+                Off(main, "NewPlayer", "HeadMainInfo", "NameChange", "Shopping", "Achievement", "Trade", "ServiceChat",
+                    "Message", "Ranking", "checkvideo", "CreateGame", "CreateGame/ErrorMess", "JionGame", "JionGame/ErrorMess",
+                    "GamePlay", "GameRecord", "GameRecordInfo", "AddCard", "QuitGame", "QuitGameToLogin",
+                    "Main_Game/moreImag", "Main_Game/middleground/room3", "Main_Game/middleground/room4");
+                main.FindChild("HeadMainInfo").gameObject.AddComponent<UI_MyInfo>();
+                main.FindChild("Achievement").gameObject.AddComponent<UI_Task>();
+                main.FindChild("GameRecord").gameObject.AddComponent<UI_Main_Record>();
+                main.FindChild("GameRecordInfo").gameObject.AddComponent<UI_Main_RecordInfo>();
+                break;
         }
+    }
+
+    /// <summary>The message box every scene holds (UI_Message), its box and connect panel hidden.</summary>
+    static void Message()
+    {
+        Transform message = new GameObject("UI_Message").transform;
+        Off(message, "mesBox", "Connect");
+        message.gameObject.AddComponent<UI_Message>();
+    }
+
+    static void Off(Transform root, params string[] paths)
+    {
+        foreach (string path in paths) root.FindChild(path).gameObject.SetActive(false);
     }
 }

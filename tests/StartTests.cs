@@ -15,4 +15,16 @@ public class StartTests
             Assert.InRange(clock.Elapsed.TotalSeconds, 1.4, 10);
         }
     }
+
+    [Fact]
+    public void TheLoginScreenOpensWithItsVersionAndAsksForTheServerList()
+    {
+        using (var client = new Client())
+        {
+            client.Send("wait 2", "show UI_Login", "show UI_Message");
+            client.Expect("version \"v" + AppConfig.version + ".0\"");
+            client.Expect("检测更新...");
+            client.Expect("[audio] play");
+        }
+    }
 }

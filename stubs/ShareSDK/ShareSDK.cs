@@ -42,7 +42,7 @@ namespace cn.sharesdk.unity3d
         public void ShareContent(PlatformType type, ShareContent content)
         {
             int id = ++reqID;
-            Debug.Log("[share] " + type + " " + MiniJSON.jsonEncode(content.shareParams));
+            System.Console.WriteLine("[share] " + type + " " + MiniJSON.jsonEncode(content.shareParams));
             Engine.RunOnMainThread(() => shareHandler(id, ResponseState.Success, type, new Hashtable()));
         }
     }

@@ -55,13 +55,13 @@ namespace UnityEngine
 
         public static void LoadLevel(string name) { Engine.LoadLevel(name); }
         public static void LoadLevel(int index) { Engine.LoadLevel(index); }
-        public static void OpenURL(string url) { Debug.Log("[OpenURL] " + url); }
-        public static void Quit() { Debug.Log("[Quit]"); Engine.QuitRequested = true; }
+        public static void OpenURL(string url) { System.Console.WriteLine("[OpenURL] " + url); }
+        public static void Quit() { System.Console.WriteLine("[Quit]"); Engine.QuitRequested = true; }
     }
 
     public static class Handheld
     {
-        public static void Vibrate() { Debug.Log("[Vibrate]"); }
+        public static void Vibrate() { System.Console.WriteLine("[Vibrate]"); }
     }
 
     /// <summary>No Java here: says what it was asked.</summary>
@@ -69,7 +69,7 @@ namespace UnityEngine
     {
         protected readonly string path;
         public AndroidJavaObject(string path) { this.path = path; }
-        public void Call(string methodName, params object[] args) { Debug.Log("[Android] " + path + "." + methodName + "(" + string.Join(", ", args) + ")"); }
+        public void Call(string methodName, params object[] args) { System.Console.WriteLine("[Android] " + path + "." + methodName + "(" + string.Join(", ", args) + ")"); }
     }
 
     public class AndroidJavaClass : AndroidJavaObject
@@ -77,7 +77,7 @@ namespace UnityEngine
         public AndroidJavaClass(string className) : base(className) { }
         public T GetStatic<T>(string fieldName)
         {
-            Debug.Log("[Android] " + path + "." + fieldName);
+            System.Console.WriteLine("[Android] " + path + "." + fieldName);
             return (T)(object)new AndroidJavaObject(path + "." + fieldName);
         }
     }

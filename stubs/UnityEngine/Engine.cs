@@ -99,7 +99,7 @@ namespace UnityEngine
                 IEnumerator top = c.stack.Peek();
                 bool moved;
                 try { moved = top.MoveNext(); }
-                catch (Exception e) { Debug.LogError(e); moved = false; c.stack.Clear(); }
+                catch (Exception e) { Failed(e); moved = false; c.stack.Clear(); }
                 if (!moved)
                 {
                     if (c.stack.Count > 0) c.stack.Pop();
@@ -138,9 +138,12 @@ namespace UnityEngine
         internal static void Safe(Action a)
         {
             try { a(); }
-            catch (TargetInvocationException e) { Debug.LogError(e.InnerException); }
-            catch (Exception e) { Debug.LogError(e); }
+            catch (TargetInvocationException e) { Failed(e.InnerException); }
+            catch (Exception e) { Failed(e); }
         }
+
+        /// <summary>An exception in a script ends that call only, as in Unity; it goes to the error output.</summary>
+        static void Failed(Exception e) { Console.Error.WriteLine("[exception] " + e); }
 
         class Invocation
         {

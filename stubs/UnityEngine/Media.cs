@@ -180,7 +180,7 @@ namespace UnityEngine
         public float volume { get; set; } = 1;
         public bool loop { get; set; }
 
-        public void Play() { if (clip != null) Debug.Log("[audio] play " + clip.name + " " + clip.length + "s"); }
+        public void Play() { if (clip != null) System.Console.WriteLine("[audio] play " + clip.name + " " + clip.length + "s"); }
         public void Stop() { }
     }
 
@@ -205,6 +205,6 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         public string state { get; private set; }
-        public void Play(string stateName) { state = stateName; Debug.Log("[anim] " + name + " " + stateName); }
+        public void Play(string stateName) { state = stateName; System.Console.WriteLine("[anim] " + name + " " + stateName); }
     }
 }
