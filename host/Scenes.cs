@@ -36,7 +36,36 @@ static class Scenes
                 main.FindChild("GameRecord").gameObject.AddComponent<UI_Main_Record>();
                 main.FindChild("GameRecordInfo").gameObject.AddComponent<UI_Main_RecordInfo>();
                 break;
+            case "PlayGame":
+                Message();
+                Transform play = new GameObject("UI_PlayGame").transform;
+                play.gameObject.AddComponent<UI_PlayGame>().ssdk = play.gameObject.AddComponent<ShareSDK>();
+                play.gameObject.AddComponent<StepPlayGame>();
+                Children(play.FindChild("Players"), "self", "right", "left");
+                foreach (string slots in new[] { "CardAni", "CardAni/Effect/bomb", "CardAni/Effect/straight", "CardAni/Effect/chainpairs" })
+                {
+                    Children(play.FindChild(slots), "first", "second", "third");
+                }
+                Children(play.FindChild("PlayButton"), "jiaodizhu", "qiangdizhu", "chupai", "yaobuqi");
+                for (int i = 0; i < 20; i++) Off(play, "SelfCard/" + i);
+                for (int i = 0; i < 20; i++) Off(play, "Players/right/ShowCard/" + i, "Players/left/ShowCard/" + i);
+                Off(play, "ShareDesk", "rightview/CreaterDeleGame", "titilebar/del", "rightview/talk", "rightview/record",
+                    "Setting", "ChatInterface", "DeleGame_Creater", "DeleGame_Gaming", "DeleGame_Gaming_result",
+                    "DeleGame_NoCreate", "GameAllOver", "GameOver", "QuitGame", "QuitGame_StepPlay", "StepGameManage",
+                    "Players/HeadInfo", "message2", "PlayButton/jiaodizhu", "PlayButton/qiangdizhu", "PlayButton/chupai",
+                    "PlayButton/yaobuqi");
+                play.FindChild("CardAni").gameObject.AddComponent<CardAni>();
+                play.FindChild("TimeClock").gameObject.AddComponent<TimeClockManage>();
+                play.FindChild("DeleGame_Gaming").gameObject.AddComponent<DeleGame_Time>();
+                play.FindChild("rightview/record").gameObject.AddComponent<Button_plus>();
+                break;
         }
+    }
+
+    /// <summary>Names the children that the code reaches both by name and by index, in their order.</summary>
+    static void Children(Transform parent, params string[] names)
+    {
+        foreach (string name in names) parent.FindChild(name);
     }
 
     /// <summary>The message box every scene holds (UI_Message), its box and connect panel hidden.</summary>
