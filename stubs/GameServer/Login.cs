@@ -73,9 +73,10 @@ static class Login
         return Pack(0);
     }
 
-    // id, tab (0 daily, 1 beginner, 2 achievement), state (1 done), progress, target, reward, text
+    // id, tab (0 daily, 1 beginner, 2 achievement), state (1 done), then as UI_Task feeds the Task constructor:
+    // reward, target, progress, text
     static object[] Task(int id, byte tab, int done, int need, int gold, string info)
     {
-        return new object[] { id, tab, (byte)(done >= need ? 1 : 0), Math.Min(done, need), need, gold, info };
+        return new object[] { id, tab, (byte)(done >= need ? 1 : 0), gold, need, Math.Min(done, need), info };
     }
 }
