@@ -13,7 +13,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// The start: loads scene 0, runs the frame loop on the main thread and, between frames, the
-/// commands typed on standard input (one a line), as Unity and a player's taps would.
+/// commands typed on standard input (one a line, one a frame), as Unity and a player's taps would.
 /// </summary>
 static class Program
 {
@@ -33,10 +33,10 @@ static class Program
         {
             DateTime start = DateTime.UtcNow;
             if (inputFrames.Count > 0) inputFrames.Dequeue()();
-            while (inputFrames.Count == 0 && Time.realtimeSinceStartup >= waitUntil && commands.TryTake(out string line))
+            if (inputFrames.Count == 0 && Time.realtimeSinceStartup >= waitUntil && commands.TryTake(out string line))
             {
-                if (line == null) { Engine.QuitRequested = true; break; }
-                Run(line);
+                if (line == null) Engine.QuitRequested = true;
+                else Run(line);
             }
             Engine.Frame();
             Console.Out.Flush();
@@ -128,7 +128,7 @@ static class Program
     {
         if (arg.StartsWith("@"))
         {
-            GameObject go = Lookup(arg.Substring(1));
+            GameObject go = GameObject.Find(arg.Substring(1)) ?? throw new ArgumentException("no object at " + arg);
             return type == typeof(GameObject) ? go : (object)go.GetComponent(type);
         }
         if (type == typeof(string)) return arg;
@@ -178,15 +178,15 @@ static class Program
         Engine.After(float.Parse(words[1], CultureInfo.InvariantCulture), () => go.FindComponent<IPointerUpHandler>().OnPointerUp(data));
     }
 
-    /// <summary>set path text: types into an InputField, or sets a Text.</summary>
+    /// <summary>set path text: types into an InputField (the scene holds the field the code reads), or sets a Text.</summary>
     static void Set(string rest)
     {
         string[] words = rest.Split(new[] { ' ' }, 2);
-        GameObject go = Lookup(words[0]);
+        GameObject go = GameObject.Find(words[0]) ?? throw new ArgumentException("no object at " + words[0]);
         string text = words.Length > 1 ? words[1] : "";
-        InputField input = go.FindComponent<InputField>();
-        if (input != null) input.text = text;
-        else go.GetComponent<Text>().text = text;
+        Text label = go.FindComponent<Text>();
+        if (label != null && go.FindComponent<InputField>() == null) label.text = text;
+        else go.GetComponent<InputField>().text = text;
     }
 
     /// <summary>show [path]: the tree below it - names, active flags, texts - in place of a screen.</summary>

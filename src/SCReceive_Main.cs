@@ -32,6 +32,8 @@ public class SCReceive_Main : CHandleBase
     }
     public override void RegistAllHandle()
     {
+        loginIndex = 0;
+        MSystem.card1Num = -1;
         this.RegistHandle(12, new CHandleMgrBase.Handle(this.JionRoom));
         this.RegistHandle(13, new CHandleMgrBase.Handle(this.RoomCard));
         this.RegistHandle(14, new CHandleMgrBase.Handle(this.LightMess));

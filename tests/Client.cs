@@ -41,14 +41,24 @@ sealed class Client : IDisposable
     }
 
     /// <summary>Waits until the output holds the text, and fails the test if it never does.</summary>
-    public void Expect(string text, int seconds = 20)
+    public void Expect(string text, int seconds = 20, int from = 0)
     {
         var clock = Stopwatch.StartNew();
-        while (!Output.Contains(text))
+        while (Output.IndexOf(text, from) < 0)
         {
             Assert.True(clock.Elapsed.TotalSeconds < seconds, "client never showed \"" + text + "\":\n" + Output);
             Thread.Sleep(50);
         }
+    }
+
+    /// <summary>What `show path` prints now.</summary>
+    public string Show(string path)
+    {
+        int from = Output.Length;
+        Send("show " + path, "scene");
+        Expect("scene ", 20, from);
+        string text = Output.Substring(from);
+        return text.Substring(0, text.LastIndexOf("> scene"));
     }
 
     public void Dispose()

@@ -134,6 +134,7 @@ namespace MyGameConnect
         }
         public void RegistAllHandle()
         {
+            m_HandleDiction.Clear();
             for (int i = 0; i < m_HandleList.Count; i++)
             {
                 CHandleBase cHandle = (CHandleBase) m_HandleList[i];
