@@ -33,7 +33,8 @@ static class Program
         {
             DateTime start = DateTime.UtcNow;
             if (inputFrames.Count > 0) inputFrames.Dequeue()();
-            if (inputFrames.Count == 0 && Time.realtimeSinceStartup >= waitUntil && commands.TryTake(out string line))
+            bool started = Engine.frameCount > Engine.LoadFrame;
+            if (started && inputFrames.Count == 0 && Time.realtimeSinceStartup >= waitUntil && commands.TryTake(out string line))
             {
                 if (line == null) Engine.QuitRequested = true;
                 else Run(line);
@@ -44,6 +45,7 @@ static class Program
             if (ms > 0) Thread.Sleep(ms);
         }
         Console.Out.Flush();
+        Environment.Exit(0);
         return 0;
     }
 

@@ -61,6 +61,21 @@ sealed class Client : IDisposable
         return text.Substring(0, text.LastIndexOf("> scene"));
     }
 
+    /// <summary>Shows the path until it holds the text, and fails the test if it never does.</summary>
+    public string Until(string path, string text, int seconds = 15)
+    {
+        var clock = Stopwatch.StartNew();
+        string shown;
+        while (!(shown = Show(path)).Contains(text))
+        {
+            Assert.True(clock.Elapsed.TotalSeconds < seconds, path + " never showed \"" + text + "\":\n" + shown);
+            Thread.Sleep(100);
+        }
+        return shown;
+    }
+
+    public bool Exited(int seconds) { return process.WaitForExit(seconds * 1000); }
+
     public void Dispose()
     {
         try { process.StandardInput.WriteLine("quit"); if (!process.WaitForExit(3000)) process.Kill(); } catch (Exception) { }

@@ -31,13 +31,17 @@ sealed class Server : IDisposable
         Expect("listening");
     }
 
+    static readonly Random random = new Random();
+
+    /// <summary>A free port under 32768: the client reads the gate port as a signed short.</summary>
     static int FreePort()
     {
-        var l = new TcpListener(IPAddress.Loopback, 0);
-        l.Start();
-        int port = ((IPEndPoint)l.LocalEndpoint).Port;
-        l.Stop();
-        return port;
+        while (true)
+        {
+            int port = random.Next(20000, 32767);
+            var l = new TcpListener(IPAddress.Loopback, port);
+            try { l.Start(); l.Stop(); return port; } catch (SocketException) { }
+        }
     }
 
     public string Output { get { lock (output) return output.ToString(); } }
@@ -66,8 +70,8 @@ sealed class Server : IDisposable
     public Client Guest(string id)
     {
         var client = Client();
-        client.Expect("[scene] Login");
-        client.Send("wait 1", "call UI_Login.Button_Login " + id);
+        client.Until("UI_Login/Login", "\n  start\n");
+        client.Send("call UI_Login.Button_Login " + id);
         client.Expect("[scene] Main");
         return client;
     }

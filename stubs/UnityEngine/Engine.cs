@@ -27,6 +27,8 @@ namespace UnityEngine
         public static int frameCount { get; private set; }
         public static bool QuitRequested { get; set; }
         public static int LoadedLevel { get; private set; }
+        /// <summary>The frame at whose end the last scene was loaded: its objects start in the next one.</summary>
+        public static int LoadFrame { get; private set; }
         public static IEnumerable<GameObject> Roots { get { return roots.ToList(); } }
 
         internal static float Now { get { return (float)clock.Elapsed.TotalSeconds; } }
@@ -43,6 +45,7 @@ namespace UnityEngine
             string name = level as string ?? Scenes[index];
             foreach (GameObject g in roots.ToList()) if (!g.keepOnLoad) g.DestroyNow();
             LoadedLevel = index;
+            LoadFrame = frameCount;
             Console.WriteLine("[scene] " + name);
             BuildScene(name);
         }
