@@ -24,9 +24,12 @@ public class Util
         return part;
     }
 
+    /// <summary>Low byte first; LoginToMain reads its 2-byte port through this too.</summary>
     public static int lBytesToInt(byte[] b)
     {
-        return BitConverter.ToInt32(b, 0);
+        int n = 0;
+        for (int i = b.Length - 1; i >= 0; i--) n = (n << 8) | b[i];
+        return n;
     }
 
     public static short lBytesToShort(byte[] b)

@@ -1,5 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
 using System.Threading;
 using Xunit;
 
@@ -255,6 +260,62 @@ public class LobbyTests
             client.Expect("[Quit]");
             Assert.True(client.Exited(10));
             Assert.DoesNotContain("wx-user", File.ReadAllText(Path.Combine(client.DataPath, "option.txt")));
+        }
+    }
+
+    [Fact]
+    public void WithoutHeartbeatRepliesTheLobbyReconnectsAndRejoins()
+    {
+        using (var server = new Server())
+        using (var client = server.Guest("guest1"))
+        {
+            client.Send("wait 1");
+            server.Signal("STOP");
+            client.Until("UI_Message", "正在重连", 45);
+            Thread.Sleep(5000);
+            server.Signal("CONT");
+            server.Expect("gate 11 from ?\ngate 11 from ?");
+            client.Until("UI_Message", "Connect (off)", 30);
+        }
+    }
+
+    /// <summary>A login server that answers every request with the given reply, behind a server list naming it.</summary>
+    static int FakeLogin(params int[] reply)
+    {
+        var login = new TcpListener(IPAddress.Loopback, 0);
+        var http = new TcpListener(IPAddress.Loopback, 0);
+        login.Start();
+        http.Start();
+        int loginPort = ((IPEndPoint)login.LocalEndpoint).Port;
+        Serve(http, request => Encoding.UTF8.GetBytes("HTTP/1.1 200 OK\r\nConnection: close\r\n\r\n127.0.0.1\n" + loginPort + "\nurl\n1\n0\na\ni\n0\n"));
+        Serve(login, request => BitConverter.GetBytes(8 + reply.Length * 4).Concat(request.Skip(4).Take(4)).Concat(reply.SelectMany(BitConverter.GetBytes)).ToArray());
+        return ((IPEndPoint)http.LocalEndpoint).Port;
+    }
+
+    static void Serve(TcpListener listener, Func<byte[], byte[]> answer)
+    {
+        new Thread(() =>
+        {
+            while (true)
+                using (var c = listener.AcceptTcpClient())
+                {
+                    var buffer = new byte[4096];
+                    int n = c.GetStream().Read(buffer, 0, buffer.Length);
+                    byte[] a = answer(buffer.Take(n).ToArray());
+                    c.GetStream().Write(a, 0, a.Length);
+                }
+        }) { IsBackground = true }.Start();
+    }
+
+    [Fact]
+    public void AnMd5ErrorFromTheLoginServerIsShown()
+    {
+        int proxy = FakeLogin(2);
+        using (var client = new Client(new Dictionary<string, string> { { "http_proxy", "http://127.0.0.1:" + proxy } }))
+        {
+            client.Until("UI_Login/Login", "\n  start\n");
+            client.Send("call UI_Login.Button_Login guest1");
+            client.Until("UI_Message", "md5错误");
         }
     }
 }

@@ -76,8 +76,11 @@ sealed class Server : IDisposable
         return client;
     }
 
+    /// <summary>Stops (or resumes) the whole process, as a server that stops answering.</summary>
+    public void Signal(string signal) { Process.Start("kill", "-" + signal + " " + process.Id).WaitForExit(); }
+
     public void Dispose()
     {
-        try { process.Kill(); } catch (Exception) { }
+        try { Signal("CONT"); process.Kill(); } catch (Exception) { }
     }
 }
