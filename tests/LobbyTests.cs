@@ -264,6 +264,23 @@ public class LobbyTests
     }
 
     [Fact]
+    public void QuittingByTheBackKeyKeepsTheSavedLogin()
+    {
+        using (var server = new Server())
+        using (var client = server.Client("wx-user"))
+        {
+            client.Until("UI_Login/Login", "\n  start\n");
+            client.Send("call UI_Login.WechatAppLogin");
+            client.Expect("[scene] Main");
+            client.Send("key Escape");
+            client.Until("UI_GameMain", "  QuitGame\n");
+            client.Send("call UI_GameMain.Button_Quit_OK");
+            Assert.True(client.Exited(10));
+            Assert.Contains("wx-user", File.ReadAllText(Path.Combine(client.DataPath, "option.txt")));
+        }
+    }
+
+    [Fact]
     public void WithoutHeartbeatRepliesTheLobbyReconnectsAndRejoins()
     {
         using (var server = new Server())
