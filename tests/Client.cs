@@ -68,7 +68,7 @@ sealed class Client : IDisposable
         string shown;
         while (!(shown = Show(path)).Contains(text))
         {
-            Assert.True(clock.Elapsed.TotalSeconds < seconds, path + " never showed \"" + text + "\":\n" + shown);
+            Assert.True(clock.Elapsed.TotalSeconds < seconds, path + " never showed \"" + text + "\":\n" + Output);
             Thread.Sleep(100);
         }
         return shown;

@@ -233,6 +233,8 @@ namespace MyGameConnect
         /// 收到的数据
         void ReceiveMessage(IAsyncResult ar)
         {
+            // A read begun on a connection that has since been replaced ends on its own stream, not this one.
+            if (ar.AsyncState != m_NetworkStream) return;
             if(!SetConnect)
             {
                 try
@@ -433,7 +435,7 @@ namespace MyGameConnect
             {
                 // Starts the read loop. ReceiveMessage re-issues BeginRead after each successful
                 // read.
-                m_NetworkStream.BeginRead(m_byteDataList, 0, buffSize, ReceiveMessage, null);
+                m_NetworkStream.BeginRead(m_byteDataList, 0, buffSize, ReceiveMessage, m_NetworkStream);
             }
         }
 
