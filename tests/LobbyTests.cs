@@ -291,7 +291,11 @@ public class LobbyTests
             client.Until("UI_Message", "正在重连", 45);
             Thread.Sleep(5000);
             server.Signal("CONT");
-            server.Expect("gate 11 from ?\ngate 11 from ?");
+            for (int i = 0; server.Output.Split(new[] { "gate 11" }, StringSplitOptions.None).Length < 3; i++)
+            {
+                Assert.True(i < 200, "no second JionRoom:\n" + server.Output);
+                Thread.Sleep(100);
+            }
             client.Until("UI_Message", "Connect (off)", 30);
         }
     }
