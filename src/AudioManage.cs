@@ -114,7 +114,7 @@ public class AudioManage : MonoBehaviour {
 	/// track. Any other id leaves the path as "Audio/" and loads that.
 	/// </summary>
 	public void SetBackGroundAudio(int audioID){
-		if(!isShortcut1)return;
+		if(!isShortcut1 && audioID != 0)return;
 		string audioPath="Audio/";
 		switch (audioID) {
 		case 0:

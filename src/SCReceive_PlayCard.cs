@@ -17,8 +17,8 @@ public class SCReceive_PlayCard : CHandleBase
     }
 
     /// <summary>
-    /// Opcode to handler map. JionRoom, JoinGame, Talk, ChangeGame, NeedGold, Tuoguan and AddGold
-    /// are not registered here, so this table never routes packets to them.
+    /// Opcode to handler map. JionRoom, JoinGame, Talk, ChangeGame, NeedGold and AddGold are not
+    /// registered here, so this table never routes packets to them.
     /// </summary>
     public override void RegistAllHandle()
     {
@@ -42,6 +42,7 @@ public class SCReceive_PlayCard : CHandleBase
         RegistHandle(40, Online);//玩家在线状态
         RegistHandle(41, GameNum);  //局数
         RegistHandle(58, PlayerTalk);  //玩家聊天
+        RegistHandle(43, Tuoguan);  //托管
     }
 
     /// <summary>

@@ -169,6 +169,7 @@ public class UI_DialogManage {
     public static bool IsTrusteeship {
         get { return isTrusteeship; }
         set {
+            isTrusteeship = value;
         }
     }
     public static void ResetTrusteeship() {

@@ -181,7 +181,7 @@ namespace UnityEngine
         public bool loop { get; set; }
 
         public void Play() { if (clip != null) System.Console.WriteLine("[audio] play " + clip.name + " " + clip.length + "s"); }
-        public void Stop() { }
+        public void Stop() { if (clip != null) System.Console.WriteLine("[audio] stop " + clip.name); }
     }
 
     public class AudioListener : Behaviour { }
