@@ -8,13 +8,6 @@ public class CSSend_Main : CSendBase
     {
     }
 
-    void Send(MessageID id, byte[] body)
-    {
-        byte[] lengthBytes = Util.toLH(body.Length + 8);
-        byte[] cmdBytes = Util.toLH((int)id);
-        SendPacket(Util.collectTwoBytes(Util.collectTwoBytes(lengthBytes, cmdBytes), body), id);
-    }
-
     public void JionRoom()
     {
         byte[] seedl = Util.toLH(MSystem.seed);

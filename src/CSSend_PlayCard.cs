@@ -9,13 +9,6 @@ public class CSSend_PlayCard : CSendBase
     {
     }
 
-    void Send(MessageID id, byte[] body)
-    {
-        byte[] lengthBytes = Util.toLH(body.Length + 8);
-        byte[] cmdBytes = Util.toLH((int)id);
-        SendPacket(Util.collectTwoBytes(Util.collectTwoBytes(lengthBytes, cmdBytes), body), id);
-    }
-
     public void QuitGame()
     {
         Send(MessageID.QuitGame, Util.toLH(0));

@@ -26,6 +26,11 @@ namespace MyGameConnect
                 m_Parent.SendPacket(packet);
             }
         }
+        /// <summary>Frames the body as MSystem frames its requests: [int length][int id][body].</summary>
+        protected void Send(MessageID id, byte[] body)
+        {
+            SendPacket(Util.collectTwoBytes(Util.collectTwoBytes(Util.toLH(body.Length + 8), Util.toLH((int)id)), body), id);
+        }
 
     }
     

@@ -1,0 +1,34 @@
+using System;
+using System.Linq;
+using System.Text.RegularExpressions;
+
+/// <summary>Three clients at one table: the first creates the room with its rules, the others join by number.</summary>
+sealed class Table : IDisposable
+{
+    public readonly Server Server = new Server();
+    public readonly Client[] Players;
+    public readonly string Room;
+
+    public Table(int flag = 2, int state = 0, bool hei3 = true, int seated = 3)
+    {
+        Client owner = Server.Guest("p1");
+        owner.Send("call UI_GameMain.Button_CreateGame", "call UI_GameMain.Toggle_SetFlag " + flag, "call UI_GameMain.Toggle_SetState " + state);
+        if (!hei3) owner.Send("call UI_GameMain.Toggle_SetHei3");
+        owner.Send("call UI_GameMain.Button_CreateGame_Ok");
+        Room = Regex.Match(owner.Until("UI_PlayGame/titilebar", "DeskID \""), "DeskID \"(\\d{5})\"").Groups[1].Value;
+        Players = new[] { owner }.Concat(Enumerable.Range(2, seated - 1).Select(i => Join(Server.Guest("p" + i), Room))).ToArray();
+    }
+
+    public static Client Join(Client client, string room)
+    {
+        client.Send("call UI_GameMain.Button_JionGame");
+        foreach (char digit in room) client.Send("call UI_GameMain.Button_JionGame_Button " + digit);
+        return client;
+    }
+
+    public void Dispose()
+    {
+        foreach (Client c in Players) c.Dispose();
+        Server.Dispose();
+    }
+}
