@@ -191,7 +191,7 @@ static class Program
         else go.GetComponent<InputField>().text = text;
     }
 
-    /// <summary>show [path]: the tree below it - names, active flags, texts - in place of a screen.</summary>
+    /// <summary>show [path]: the tree below it - names, active flags, texts, pictures, raised cards - in place of a screen.</summary>
     static void Show(string path)
     {
         if (path.Length > 0) Print(Lookup(path).transform, 0);
@@ -207,6 +207,10 @@ static class Program
         if (text != null && text.text.Length > 0) line.Append(" \"").Append(text.text).Append('"');
         InputField input = go.FindComponent<InputField>();
         if (input != null) line.Append(" [").Append(input.text).Append(']');
+        Image image = go.FindComponent<Image>();
+        if (image != null && image.sprite != null) line.Append(" {").Append(image.sprite.name).Append('}');
+        CardInfo card = go.FindComponent<CardInfo>();
+        if (card != null && card.up) line.Append(" up");
         Toggle toggle = go.FindComponent<Toggle>();
         if (toggle != null) line.Append(toggle.isOn ? " [x]" : " [ ]");
         Console.WriteLine(line);
