@@ -80,7 +80,8 @@ static class Program
         }
         catch (Exception e)
         {
-            Console.WriteLine("command failed: " + (e is TargetInvocationException ? e.InnerException : e));
+            Exception inner = e is TargetInvocationException ? e.InnerException : e;
+            Console.WriteLine("command failed: " + (inner is ArgumentException ? inner.Message : inner.ToString()));
         }
     }
 

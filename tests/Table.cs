@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Text.RegularExpressions;
+using System.Threading;
 
 /// <summary>Three clients at one table: the first creates the room with its rules, the others join by number.</summary>
 sealed class Table : IDisposable
@@ -24,6 +25,16 @@ sealed class Table : IDisposable
         client.Send("call UI_GameMain.Button_JionGame");
         foreach (char digit in room) client.Send("call UI_GameMain.Button_JionGame_Button " + digit);
         return client;
+    }
+
+    /// <summary>The player whose turn it is: the one shown the play buttons.</summary>
+    public Client Turn()
+    {
+        for (int i = 0; ; i = (i + 1) % Players.Length)
+        {
+            if (Players[i].Show("UI_PlayGame/PlayButton").Contains("  chupai\n")) return Players[i];
+            Thread.Sleep(100);
+        }
     }
 
     public void Dispose()
