@@ -52,7 +52,7 @@ static class Scenes
                 Off(play, "ShareDesk", "rightview/CreaterDeleGame", "titilebar/del", "rightview/talk", "rightview/record",
                     "Setting", "ChatInterface", "DeleGame_Creater", "DeleGame_Gaming", "DeleGame_Gaming_result",
                     "DeleGame_NoCreate", "GameAllOver", "GameOver", "QuitGame", "QuitGame_StepPlay", "StepGameManage",
-                    "Players/HeadInfo", "message2", "PlayButton/jiaodizhu", "PlayButton/qiangdizhu", "PlayButton/chupai",
+                    "Players/HeadInfo", "Players/self/Info", "Players/right/Info", "Players/left/Info", "message2", "PlayButton/jiaodizhu", "PlayButton/qiangdizhu", "PlayButton/chupai",
                     "PlayButton/yaobuqi");
                 play.FindChild("CardAni").gameObject.AddComponent<CardAni>();
                 play.FindChild("TimeClock").gameObject.AddComponent<TimeClockManage>();

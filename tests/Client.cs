@@ -68,7 +68,7 @@ sealed class Client : IDisposable
         string shown;
         while (!(shown = Show(path)).Contains(text))
         {
-            Assert.True(clock.Elapsed.TotalSeconds < seconds, path + " never showed \"" + text + "\":\n" + Output);
+            Assert.True(clock.Elapsed.TotalSeconds < seconds, path + " never showed \"" + text + "\":\n" + Output.Substring(Math.Max(0, Output.Length - 4000)));
             Thread.Sleep(100);
         }
         return shown;

@@ -18,6 +18,7 @@ sealed class Table : IDisposable
         owner.Send("call UI_GameMain.Button_CreateGame_Ok");
         Room = Regex.Match(owner.Until("UI_PlayGame/titilebar", "DeskID \""), "DeskID \"(\\d{5})\"").Groups[1].Value;
         Players = new[] { owner }.Concat(Enumerable.Range(2, seated - 1).Select(i => Join(Server.Guest("p" + i), Room))).ToArray();
+        if (seated == 3) foreach (Client c in Players) c.Until("UI_PlayGame/SelfCard", state == 0 ? "  15 {" : "  14 {", 30);
     }
 
     public static Client Join(Client client, string room)
