@@ -124,7 +124,6 @@ class Room
         foreach (var q in Seats)
         {
             if (q != null && q != x && q.InTable) q.Conn?.Send(id, f);
-            else Console.WriteLine("DBG skip " + id + " " + q?.Id + " " + q?.InTable + " " + (q?.Conn != null));
         }
     }
 
@@ -209,7 +208,7 @@ class Room
     {
         var ops = Ops;
         int n = ops.Count;
-        if (Seats[Turn].Auto) After(1000, () => { if (Ops == ops && ops.Count == n && Playing && Seats[Turn].Auto) AutoPlay(); });
+        if (Seats[Turn].Auto) After(300, () => { if (Ops == ops && ops.Count == n && Playing && Seats[Turn].Auto) AutoPlay(); });
     }
 
     // Trusteeship: lead the lowest single (♠3 first, the highest when the next seat holds one card), follow with
@@ -240,7 +239,6 @@ class Room
     // cards null: a pass.
     void Play(int seat, byte[] cards)
     {
-        Console.WriteLine("DBG play seat " + seat + " turn " + Turn + " " + (cards == null ? "pass" : string.Join(",", cards)));
         if (!Playing || seat != Turn) return;
         CCardMode mode = null;
         int code = cards == null ? (Last < 0 ? 1 : 0) : Judge(seat, cards, out mode);
@@ -332,7 +330,7 @@ class Room
         if (Seats.All(q => q.Ready)) Deal();
     }
 
-    // Before the first deal the owner dissolves at once; later a vote, unanswered seats agreeing after five minutes.
+    // Before the first deal the owner dissolves at once; later a vote, unanswered seats agreeing after 30 seconds.
     void Dele(int seat)
     {
         if (Round < 0)
@@ -348,8 +346,8 @@ class Room
         var v = Votes = new int[3];
         Votes[seat] = 1;
         Applicant = Seats[seat].Nick;
-        VoteEnd = DateTime.Now.AddMinutes(5);
-        After(300000, () => { if (Votes == v) Dissolve(3); });
+        VoteEnd = DateTime.Now.AddSeconds(30);
+        After(30000, () => { if (Votes == v) Dissolve(3); });
         SendVote();
     }
 
