@@ -181,14 +181,18 @@ static class Program
         Engine.After(float.Parse(words[1], CultureInfo.InvariantCulture), () => go.FindComponent<IPointerUpHandler>().OnPointerUp(data));
     }
 
-    /// <summary>set path text: types into an InputField (the scene holds the field the code reads), or sets a Text.</summary>
+    /// <summary>set path text: types into an InputField (the scene holds the field the code reads), moves a Slider, flips a Toggle (true/false), or sets a Text.</summary>
     static void Set(string rest)
     {
         string[] words = rest.Split(new[] { ' ' }, 2);
         GameObject go = GameObject.Find(words[0]) ?? throw new ArgumentException("no object at " + words[0]);
         string text = words.Length > 1 ? words[1] : "";
         Text label = go.FindComponent<Text>();
-        if (label != null && go.FindComponent<InputField>() == null) label.text = text;
+        Slider slider = go.FindComponent<Slider>();
+        Toggle toggle = go.FindComponent<Toggle>();
+        if (slider != null) slider.value = float.Parse(text, CultureInfo.InvariantCulture);
+        else if (toggle != null) toggle.isOn = bool.Parse(text);
+        else if (label != null && go.FindComponent<InputField>() == null) label.text = text;
         else go.GetComponent<InputField>().text = text;
     }
 

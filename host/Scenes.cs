@@ -1,5 +1,6 @@
 using cn.sharesdk.unity3d;
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
 /// The scene table: what each scene the code loads holds - the root objects, the components the
@@ -58,6 +59,10 @@ static class Scenes
                 play.FindChild("TimeClock").gameObject.AddComponent<TimeClockManage>();
                 play.FindChild("DeleGame_Gaming").gameObject.AddComponent<DeleGame_Time>();
                 play.FindChild("rightview/record").gameObject.AddComponent<Button_plus>();
+                play.FindChild("Setting/Volume1").gameObject.AddComponent<Slider>();
+                play.FindChild("Setting/Volume2").gameObject.AddComponent<Slider>();
+                play.FindChild("Setting/Audio1").gameObject.AddComponent<Toggle>();
+                play.FindChild("Setting/Audio2").gameObject.AddComponent<Toggle>();
                 break;
         }
     }
