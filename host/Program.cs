@@ -99,7 +99,7 @@ static class Program
         return t.gameObject;
     }
 
-    /// <summary>call Type.Method [args]: a public handler, run as a scene's button runs it.</summary>
+    /// <summary>call Type.Method [args]: a public handler, run as a scene's button runs it; an @path argument comes last and may hold spaces.</summary>
     static void Call(string rest)
     {
         string[] words = rest.Split(' ');
@@ -107,6 +107,8 @@ static class Program
         string typeName = words[0].Substring(0, dot), methodName = words[0].Substring(dot + 1);
         Type type = typeof(UI_Welcome).Assembly.GetType(typeName) ?? throw new ArgumentException("no type " + typeName);
         string[] args = words.Skip(1).ToArray();
+        int at = Array.FindIndex(args, a => a.StartsWith("@"));
+        if (at >= 0) args = args.Take(at).Concat(new[] { string.Join(" ", args.Skip(at)) }).ToArray();
         MethodInfo method = type.GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static)
             .Where(m => m.Name == methodName && m.GetParameters().Length == args.Length)
             .OrderBy(m => m.GetParameters().Any(p => p.ParameterType == typeof(string)) ? 1 : 0)

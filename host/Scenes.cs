@@ -32,6 +32,10 @@ static class Scenes
                     "Message", "Ranking", "checkvideo", "CreateGame", "CreateGame/ErrorMess", "JionGame", "JionGame/ErrorMess",
                     "GamePlay", "GameRecord", "GameRecordInfo", "AddCard", "QuitGame", "QuitGameToLogin",
                     "Main_Game/moreImag", "Main_Game/middleground/room3", "Main_Game/middleground/room4");
+                Rows(main, "Trade/TradeCont/Scroll View/Viewport/Content/Trade", "ServiceChat/Talk/Scroll View/Viewport/Content/TalkCont",
+                    "GameRecord/Scroll View/Viewport/Content/1", "GameRecordInfo/backGround2/Scroll View/Viewport/Content/1",
+                    "Achievement/Scroll View0/Viewport/Content/Achievement1", "Achievement/Scroll View1/Viewport/Content/Achievement1",
+                    "Achievement/Scroll View2/Viewport/Content/Achievement1");
                 main.FindChild("HeadMainInfo").gameObject.AddComponent<UI_MyInfo>();
                 main.FindChild("Achievement").gameObject.AddComponent<UI_Task>();
                 main.FindChild("GameRecord").gameObject.AddComponent<UI_Main_Record>();
@@ -55,6 +59,7 @@ static class Scenes
                     "DeleGame_NoCreate", "GameAllOver", "GameOver", "QuitGame", "QuitGame_StepPlay", "StepGameManage",
                     "Players/HeadInfo", "Players/self/Info", "Players/right/Info", "Players/left/Info", "message2", "PlayButton/jiaodizhu", "PlayButton/qiangdizhu", "PlayButton/chupai",
                     "PlayButton/yaobuqi");
+                Rows(play, "ChatInterface/Record/Scroll View/Viewport/Content/Text");
                 play.FindChild("CardAni").gameObject.AddComponent<CardAni>();
                 play.FindChild("TimeClock").gameObject.AddComponent<TimeClockManage>();
                 play.FindChild("DeleGame_Gaming").gameObject.AddComponent<DeleGame_Time>();
@@ -65,6 +70,12 @@ static class Scenes
                 play.FindChild("Setting/Audio2").gameObject.AddComponent<Toggle>();
                 break;
         }
+    }
+
+    /// <summary>The template rows that lists clone, each the first child of its list.</summary>
+    static void Rows(Transform root, params string[] paths)
+    {
+        foreach (string path in paths) root.FindChild(path);
     }
 
     /// <summary>Names the children that the code reaches both by name and by index, in their order.</summary>
