@@ -36,6 +36,8 @@ static class Scenes
                     "GameRecord/Scroll View/Viewport/Content/1", "GameRecordInfo/backGround2/Scroll View/Viewport/Content/1",
                     "Achievement/Scroll View0/Viewport/Content/Achievement1", "Achievement/Scroll View1/Viewport/Content/Achievement1",
                     "Achievement/Scroll View2/Viewport/Content/Achievement1");
+                main.FindChild("checkvideo/accountPass").gameObject.AddComponent<InputField>();
+                main.FindChild("checkvideo/accountPass/Text").gameObject.AddComponent<Text>();
                 main.FindChild("HeadMainInfo").gameObject.AddComponent<UI_MyInfo>();
                 main.FindChild("Achievement").gameObject.AddComponent<UI_Task>();
                 main.FindChild("GameRecord").gameObject.AddComponent<UI_Main_Record>();

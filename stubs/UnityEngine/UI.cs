@@ -1,5 +1,7 @@
 // Stand-in for Unity's UI components (not Unity itself): plain holders of what the scripts set and
 // read; the host's `show` prints them in place of a screen.
+using System.Linq;
+
 namespace UnityEngine.UI
 {
     public class Graphic : Behaviour
@@ -36,7 +38,19 @@ namespace UnityEngine.UI
 
     public class InputField : Selectable
     {
-        public string text { get; set; } = "";
+        string value = "";
+
+        /// <summary>What is typed shows in the field's text child, its textComponent in Unity.</summary>
+        public string text
+        {
+            get { return value; }
+            set
+            {
+                this.value = value;
+                Text shown = transform.childCount == 0 ? null : transform.Cast<Transform>().Where(c => c.name == "Text").Select(c => c.gameObject.FindComponent<Text>()).FirstOrDefault();
+                if (shown != null) shown.text = value;
+            }
+        }
     }
 }
 

@@ -1,0 +1,82 @@
+using System;
+using System.Text.RegularExpressions;
+using System.Threading;
+using Xunit;
+
+/// <summary>Records and replays of the rounds really played.</summary>
+public class RecordTests
+{
+    /// <summary>One round played by trusteeship, then the room dissolved by everyone: the owner is back in the lobby.</summary>
+    static Client PlayOneRound(Table t)
+    {
+        foreach (var c in t.Players) c.Send("call UI_PlayGame.Button_Top_Tuoguan");
+        foreach (var c in t.Players) c.Until("UI_PlayGame", "  GameOver\n", 120);
+        Client owner = t.Players[0];
+        owner.Send("call UI_PlayGame.Button_DeleGame_Gaming", "call UI_PlayGame.Button_DeleGame_Creater_OK");
+        t.Players[1].Until("UI_PlayGame", "  DeleGame_Gaming\n");
+        t.Players[1].Send("call UI_PlayGame.Button_SendAgreeDeleGame 1");
+        t.Players[2].Send("call UI_PlayGame.Button_SendAgreeDeleGame 1");
+        owner.Until("UI_PlayGame/DeleGame_Gaming_result", "同意解散游戏");
+        int from = owner.Output.Length;
+        owner.Send("call UI_PlayGame.Button_DeleGame_Gaming_Result_Suc");
+        owner.Expect("[scene] Main", 20, from);
+        return owner;
+    }
+
+    [Fact]
+    public void APlayedMatchIsListedWithTheDetailOfItsRounds()
+    {
+        using (var t = new Table(hei3: false))
+        {
+            Client owner = PlayOneRound(t);
+            owner.Send("call UI_GameMain.Button_GameRecord");
+            string list = owner.Until("UI_GameMain/GameRecord", t.Room + "号房间");
+            Assert.Contains("Name_2 \"游客100003\"", list);
+            owner.Send("call UI_GameMain.Button_Record_OpenInfo @UI_GameMain/GameRecord/Scroll View/Viewport/Content/1/index");
+            string detail = owner.Until("UI_GameMain/GameRecordInfo", "luxiang \"");
+            Assert.Matches("score1 \"-?\\d+\"", detail);
+            owner.Send("call UI_GameMain.Button_Record_CloseInfo");
+            owner.Until("UI_GameMain", "GameRecordInfo (off)");
+            owner.Send("call UI_GameMain.Button_GameRecord_Close");
+            owner.Until("UI_GameMain", "GameRecord (off)");
+        }
+    }
+
+    [Fact]
+    public void ARoundIsReplayedFromItsIdWithEveryHandFaceUp()
+    {
+        using (var t = new Table(hei3: false))
+        {
+            Client owner = PlayOneRound(t);
+            owner.Send("call UI_GameMain.Button_GameRecord");
+            owner.Until("UI_GameMain/GameRecord", t.Room + "号房间");
+            owner.Send("call UI_GameMain.Button_Record_OpenInfo @UI_GameMain/GameRecord/Scroll View/Viewport/Content/1/index");
+            string id = Regex.Match(owner.Until("UI_GameMain/GameRecordInfo", "luxiang \""), "luxiang \"(\\d+)\"").Groups[1].Value;
+            owner.Send("call UI_GameMain.Button_Quit_CheckVideo_Show", "set UI_GameMain/checkvideo/accountPass " + id, "call UI_GameMain.Button_Quit_CheckVideo");
+            owner.Expect("[scene] PlayGame");
+            string table = owner.Until("UI_PlayGame/Players/left/ShowCard", "{b_");
+            owner.Until("UI_PlayGame/CardAni", "_0_0 {b_", 20);
+            owner.Send("call UI_PlayGame.Button_StepGame_Quit");
+            owner.Until("UI_PlayGame", "  QuitGame_StepPlay\n");
+            owner.Send("call UI_PlayGame.Button_StepQuit_Esc");
+            owner.Until("UI_PlayGame", "QuitGame_StepPlay (off)");
+            int from = owner.Output.Length;
+            owner.Send("call UI_PlayGame.Button_Over_Quit");
+            owner.Expect("[scene] Main", 20, from);
+        }
+    }
+
+    [Fact]
+    public void AReplayIdThatIsNotANumberIsRefused()
+    {
+        using (var server = new Server())
+        using (var client = server.Guest("p1"))
+        {
+            client.Send("call UI_GameMain.Button_Quit_CheckVideo_Show", "set UI_GameMain/checkvideo/accountPass abc", "call UI_GameMain.Button_Quit_CheckVideo");
+            client.Until("UI_Message", "请输入正确的录像ID");
+            client.Send("call UI_GameMain.Button_Quit_CheckVideo_Show", "set UI_GameMain/checkvideo/accountPass 0", "call UI_GameMain.Button_Quit_CheckVideo");
+            client.Until("UI_Message", "请输入正确的录像ID");
+            Assert.DoesNotContain("gate 92", server.Output);
+        }
+    }
+}
