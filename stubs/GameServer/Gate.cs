@@ -28,7 +28,7 @@ class Gate
     {
         var b = Frame(id, Pack(fields));
         try { c.GetStream().Write(b, 0, b.Length); }
-        catch (Exception e) { Console.WriteLine("DBG send " + id + " " + e); }
+        catch (Exception) { }
     }
 
     void Handle(int id, Reader r)

@@ -122,9 +122,7 @@ class Room
     void SendBut(Player x, int id, params object[] f)
     {
         foreach (var q in Seats)
-        {
             if (q != null && q != x && q.InTable) q.Conn?.Send(id, f);
-        }
     }
 
     int Score(int seat)
@@ -155,10 +153,12 @@ class Room
         if (flag == 1 && p.InTable && Playing) Restore(p);
     }
 
-    // 54: state 2, the hand, what each seat shows on the table, the clock; then whose turn it is.
+    // 54: state 2, the hand, what each seat shows on the table, the clock; then whose turn it is. The client
+    // leaves trusteeship on 54 and 53, and so does the server.
     void Restore(Player p)
     {
         int s = Array.IndexOf(Seats, p);
+        p.Auto = false;
         p.Conn.Send(54, 2, (byte)Hands[s].Count, Hands[s], Shown.Select(c => new object[] { (byte)c.Length, c }), Seconds);
         p.Conn.Send(50, TurnMsg(s));
     }
@@ -295,6 +295,7 @@ class Room
         {
             q.Rounds++;
             if (q == Seats[w]) q.Wins++;
+            q.Auto = false;
         }
         Send(53, w, left, Bombs, score, new[] { (w + 1) % 3, (w + 2) % 3 }.Select(i => new object[] { (byte)i, (byte)left[i], Hands[i] }));
         if (Round + 1 == Rounds) End();
