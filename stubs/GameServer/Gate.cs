@@ -18,7 +18,10 @@ class Gate
             lock (L) Handle(BitConverter.ToInt32(f, 4), new Reader(f));
         lock (L)
             if (P != null && P.Conn == this)
+            {
                 P.Conn = null;
+                P.Room?.Online(P, 0);
+            }
     }
 
     public void Send(int id, params object[] fields)
@@ -37,6 +40,7 @@ class Gate
         }
         Console.WriteLine("gate " + id + " from " + (P == null ? "?" : P.Id.ToString()));
         if (id == 11) Login(r);
+        else if (P != null) Room.Handle(P, id, r);
     }
 
     // JionRoom: int 4, int seed, int 4, int playerId, str md5(seed + playerId) → 12, 13, 14
@@ -61,5 +65,6 @@ class Gate
         p.Fresh = false;
         Send(13, p.Diamonds, 0);
         Send(14, Notice);
+        p.Room?.Online(p, 1);
     }
 }

@@ -21,6 +21,7 @@ static class Program
     public const string Notice = "欢迎来到跑得快，文明游戏，禁止赌博", BuyInfo = "钻石请联系客服购买";
     public static Dictionary<string, Player> Accounts = new Dictionary<string, Player>();
     public static Dictionary<int, Player> Players = new Dictionary<int, Player>();
+    public static Dictionary<int, Room> Rooms = new Dictionary<int, Room>();
     public static HashSet<int> Ended = new HashSet<int>();
     public static Dictionary<int, byte[]> Videos = new Dictionary<int, byte[]>();
     public static List<(int[] ids, byte[] rec)> Matches = new List<(int[] ids, byte[] rec)>();
@@ -178,6 +179,7 @@ class Player
     public byte Sex = 1;
     public bool Fresh = true, InTable, Ready, Auto;
     public Gate Conn;
+    public Room Room;
     public List<int[]> Orders = new List<int[]>();       // diamonds, state (1 paid), time
     public List<object[]> Talk = new List<object[]>();   // time, text, state (1 support)
 }
