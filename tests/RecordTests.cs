@@ -39,6 +39,14 @@ public class RecordTests
             owner.Until("UI_GameMain", "GameRecordInfo (off)");
             owner.Send("call UI_GameMain.Button_GameRecord_Close");
             owner.Until("UI_GameMain", "GameRecord (off)");
+            int from = owner.Output.Length;
+            owner.Send("call UI_GameMain.Button_GameRecord", "call UI_GameMain.Button_Record_OpenInfo @UI_GameMain/GameRecord/Scroll View/Viewport/Content/1/index",
+                "call UI_GameMain.Button_LookVD @UI_GameMain/GameRecordInfo/backGround2/Scroll View/Viewport/Content/1/index");
+            owner.Expect("[scene] PlayGame", 20, from);
+            from = owner.Output.Length;
+            owner.Send("call UI_PlayGame.Button_Over_Quit");
+            owner.Expect("[scene] Main", 20, from);
+            owner.Until("UI_GameMain/GameRecordInfo", "luxiang \"");
         }
     }
 
@@ -52,8 +60,9 @@ public class RecordTests
             owner.Until("UI_GameMain/GameRecord", t.Room + "号房间");
             owner.Send("call UI_GameMain.Button_Record_OpenInfo @UI_GameMain/GameRecord/Scroll View/Viewport/Content/1/index");
             string id = Regex.Match(owner.Until("UI_GameMain/GameRecordInfo", "luxiang \""), "luxiang \"(\\d+)\"").Groups[1].Value;
+            int start = owner.Output.Length;
             owner.Send("call UI_GameMain.Button_Quit_CheckVideo_Show", "set UI_GameMain/checkvideo/accountPass " + id, "call UI_GameMain.Button_Quit_CheckVideo");
-            owner.Expect("[scene] PlayGame");
+            owner.Expect("[scene] PlayGame", 20, start);
             string table = owner.Until("UI_PlayGame/Players/left/ShowCard", "{b_");
             owner.Until("UI_PlayGame/CardAni", "_0_0 {b_", 20);
             owner.Send("call UI_PlayGame.Button_StepGame_Quit");
