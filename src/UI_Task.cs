@@ -144,6 +144,8 @@ public class UI_Task : MonoBehaviour
                     else
                         MSystem.GetConnectToResult.page = true;
                     int start = 4;
+                    // Each opening reads the tasks anew.
+                    foreach (List<Task> list in taskList) list.Clear();
                     for (int i = 0; i < count; i++)
                     {
                         int tempId = Util.lBytesToInt(Util.getPartOfBytes(MSystem.GetConnectToResult.data, start, 4));

@@ -228,6 +228,8 @@ public class LobbyTests
             client.Until("UI_GameMain/Achievement", "Scroll View0 (off)");
             client.Send("call UI_GameMain.ButtonCloseTask");
             client.Until("UI_GameMain", "Achievement (off)");
+            client.Send("call UI_GameMain.ButtonOpenTask", "wait 1");
+            Assert.Equal(3, client.Until("UI_GameMain/Achievement", "完成3局牌局").Split(new[] { "btText" }, StringSplitOptions.None).Length - 1);
         }
     }
 
