@@ -180,6 +180,38 @@ public class TableFlowTests
     }
 
     [Fact]
+    public void AfterTheLastRoundTheMatchSummaryIsShownSharedAndLeft()
+    {
+        using (var t = new Table())
+        {
+            foreach (Client c in t.Players) c.Send("call UI_PlayGame.Button_Top_Tuoguan");
+            for (int round = 1; round < 10; round++)
+            {
+                PlayOut(t, "GameOver");
+                foreach (Client c in t.Players) c.Send("call UI_PlayGame.Button_Over_Restart");
+                foreach (Client c in t.Players) c.Until("UI_PlayGame/titilebar", "第" + (round + 1) + "/10局", 30);
+            }
+            PlayOut(t, "GameAllOver");
+            string summary = t.Players[0].Show("UI_PlayGame/GameAllOver/Info");
+            foreach (Client c in t.Players) Assert.Equal(summary, c.Show("UI_PlayGame/GameAllOver/Info"));
+            for (int i = 0; i < 3; i++) Assert.Contains("name \"游客10000" + (i + 1) + "\"\n    ID \"ID:10000" + (i + 1) + "\"", summary);
+            var wins = Regex.Matches(summary, "win \"(\\d+)/(\\d+)\"").Cast<Match>().ToList();
+            Assert.Equal(10, wins.Sum(m => int.Parse(m.Groups[1].Value)));
+            Assert.All(wins, m => Assert.Equal(10, int.Parse(m.Groups[1].Value) + int.Parse(m.Groups[2].Value)));
+            Assert.Equal(0, Regex.Matches(summary, "scores \"(-?\\d+)\"").Cast<Match>().Sum(m => int.Parse(m.Groups[1].Value)));
+            Assert.Single(Regex.Matches(summary, "\n    win\n"));
+            Client p1 = t.Players[0];
+            p1.Send("call UI_PlayGame.Button_GameAllOver_Share");
+            p1.Expect("[share] WeChat");
+            p1.Until("UI_Message", "分享成功");
+            Assert.True(File.Exists(Path.Combine(p1.DataPath, "Screenshot.png")));
+            int from = p1.Output.Length;
+            p1.Send("call UI_PlayGame.Button_GameAllOver_Quit");
+            p1.Expect("[scene] Main", 20, from);
+        }
+    }
+
+    [Fact]
     public void TheHandIsDealtCardByCardHighestFirst()
     {
         using (var t = new Table(seated: 2))
