@@ -54,6 +54,20 @@ public class TableTests
     }
 
     [Fact]
+    public void JoiningADissolvedRoomShowsItsError()
+    {
+        using (var t = new Table(seated: 1))
+        using (var late = t.Server.Guest("p2"))
+        {
+            int from = t.Players[0].Output.Length;
+            t.Players[0].Send("call UI_PlayGame.Button_DeleGame_Creater", "call UI_PlayGame.Button_DeleGame_Creater_OK");
+            t.Players[0].Expect("[scene] Main", 20, from);
+            Table.Join(late, t.Room);
+            late.Until("UI_GameMain/JionGame", "房间已解散");
+        }
+    }
+
+    [Fact]
     public void TheHeadOfASeatShowsItsPlayer()
     {
         using (var t = new Table())
