@@ -14,17 +14,12 @@ public class RecordTests
         Client owner = t.Players[0];
         owner.Send("call UI_PlayGame.Button_DeleGame_Gaming", "call UI_PlayGame.Button_DeleGame_Creater_OK");
         t.Players[1].Until("UI_PlayGame", "  DeleGame_Gaming\n");
-        t.Players[1].Send("call UI_PlayGame.Button_SendAgreeDeleGame 1");
-        t.Players[2].Send("call UI_PlayGame.Button_SendAgreeDeleGame 1");
-        owner.Until("UI_PlayGame/DeleGame_Gaming_result", "同意解散游戏");
-        int from = owner.Output.Length;
-        owner.Send("call UI_PlayGame.Button_DeleGame_Gaming_Result_Suc");
-        owner.Expect("[scene] Main", 20, from);
+        t.Agree(owner);
         return owner;
     }
 
     [Fact]
-    public void APlayedMatchIsListedWithTheDetailOfItsRounds()
+    public void APlayedMatchIsListedWithTheDetailOfItsRoundsAndReplayedToItsEnd()
     {
         using (var t = new Table(hei3: false))
         {
@@ -43,15 +38,15 @@ public class RecordTests
             owner.Send("call UI_GameMain.Button_GameRecord", "call UI_GameMain.Button_Record_OpenInfo @UI_GameMain/GameRecord/Scroll View/Viewport/Content/1/index",
                 "call UI_GameMain.Button_LookVD @UI_GameMain/GameRecordInfo/backGround2/Scroll View/Viewport/Content/1/index");
             owner.Expect("[scene] PlayGame", 20, from);
+            owner.Until("UI_Message", "播放完毕返回首页...", 150);
             from = owner.Output.Length;
-            owner.Send("call UI_PlayGame.Button_Over_Quit");
             owner.Expect("[scene] Main", 20, from);
             owner.Until("UI_GameMain/GameRecordInfo", "luxiang \"");
         }
     }
 
     [Fact]
-    public void ARoundIsReplayedFromItsIdWithEveryHandFaceUp()
+    public void ARoundIsReplayedFromItsIdWithEveryHandFaceUpAndStoppedWhileDealing()
     {
         using (var t = new Table(hei3: false))
         {
@@ -72,6 +67,12 @@ public class RecordTests
             int from = owner.Output.Length;
             owner.Send("call UI_PlayGame.Button_Over_Quit");
             owner.Expect("[scene] Main", 20, from);
+            start = owner.Output.Length;
+            owner.Send("call UI_GameMain.Button_Quit_CheckVideo_Show", "set UI_GameMain/checkvideo/accountPass " + id, "call UI_GameMain.Button_Quit_CheckVideo");
+            owner.Expect("[scene] PlayGame", 20, start);
+            owner.Send("call StepPlayGame.Stop");
+            Thread.Sleep(2000);
+            Assert.DoesNotContain("{b_", owner.Show("UI_PlayGame/Players/left/ShowCard"));
         }
     }
 

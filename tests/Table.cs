@@ -38,6 +38,19 @@ sealed class Table : IDisposable
         }
     }
 
+    /// <summary>The others agree to the owner's request to dissolve; each given player reads the result and is back in the lobby.</summary>
+    public void Agree(params Client[] back)
+    {
+        foreach (Client c in Players.Skip(1)) c.Send("call UI_PlayGame.Button_SendAgreeDeleGame 1");
+        foreach (Client c in back)
+        {
+            c.Until("UI_PlayGame/DeleGame_Gaming_result", "同意解散游戏，解散成功");
+            int from = c.Output.Length;
+            c.Send("call UI_PlayGame.Button_DeleGame_Gaming_Result_Suc");
+            c.Expect("[scene] Main", 20, from);
+        }
+    }
+
     public void Dispose()
     {
         foreach (Client c in Players) c.Dispose();

@@ -95,14 +95,7 @@ public class TableRoomTests
         using (var t = new Table())
         {
             AskToDissolve(t);
-            foreach (Client c in t.Players.Skip(1)) c.Send("call UI_PlayGame.Button_SendAgreeDeleGame 1");
-            foreach (Client c in t.Players)
-            {
-                c.Until("UI_PlayGame/DeleGame_Gaming_result", "同意解散游戏，解散成功");
-                int from = c.Output.Length;
-                c.Send("call UI_PlayGame.Button_DeleGame_Gaming_Result_Suc");
-                c.Expect("[scene] Main", 20, from);
-            }
+            t.Agree(t.Players);
         }
     }
 
