@@ -7,9 +7,10 @@ using static Program;
 class Gate
 {
     TcpClient c;
+    int n;
     public Player P;
 
-    public Gate(TcpClient c) { this.c = c; }
+    public Gate(TcpClient c, int n) { this.c = c; this.n = n; }
 
     public void Run()
     {
@@ -55,6 +56,12 @@ class Gate
         if (result != 0)
         {
             Send(12, result);
+            return;
+        }
+        // A client that dialled again while the server was silent: only its newest connection is kept.
+        if (p.Conn != null && p.Conn.n > n)
+        {
+            c.Close();
             return;
         }
         if (p.Conn != null && p.Conn != this) p.Conn.c.Close();

@@ -31,9 +31,9 @@ static class Program
     {
         LoginPort = int.Parse(args[1]);
         GatePort = int.Parse(args[2]);
-        Listen(int.Parse(args[0]), Http.Serve);
-        Listen(LoginPort, Login.Serve);
-        Listen(GatePort, c => new Gate(c).Run());
+        Listen(int.Parse(args[0]), (c, n) => Http.Serve(c));
+        Listen(LoginPort, (c, n) => Login.Serve(c));
+        Listen(GatePort, (c, n) => new Gate(c, n).Run());
         Console.WriteLine("listening http=" + args[0] + " login=" + LoginPort + " gate=" + GatePort);
         string line;
         while ((line = Console.ReadLine()) != null)
@@ -41,19 +41,21 @@ static class Program
         Thread.Sleep(Timeout.Infinite);
     }
 
-    static void Listen(int port, Action<TcpClient> serve)
+    // serve gets the connection and its number in the order of acceptance.
+    static void Listen(int port, Action<TcpClient, int> serve)
     {
         var l = new TcpListener(IPAddress.Loopback, port);
         l.Start();
         new Thread(() =>
         {
-            while (true)
+            for (int n = 1; ; n++)
             {
                 var c = l.AcceptTcpClient();
+                int k = n;
                 c.NoDelay = true;
                 new Thread(() =>
                 {
-                    try { serve(c); }
+                    try { serve(c, k); }
                     catch (Exception e) { Console.WriteLine("port " + port + ": " + e.Message); }
                     finally { c.Close(); }
                 }) { IsBackground = true }.Start();
