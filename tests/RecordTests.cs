@@ -18,6 +18,12 @@ public class RecordTests
         return owner;
     }
 
+    /// <summary>A replay id typed into the lobby's video box and sent.</summary>
+    static void AskReplay(Client client, string id)
+    {
+        client.Send("call UI_GameMain.Button_Quit_CheckVideo_Show", "set UI_GameMain/checkvideo/accountPass " + id, "call UI_GameMain.Button_Quit_CheckVideo");
+    }
+
     [Fact]
     public void APlayedMatchIsListedWithTheDetailOfItsRoundsAndReplayedToItsEnd()
     {
@@ -56,9 +62,9 @@ public class RecordTests
             owner.Send("call UI_GameMain.Button_Record_OpenInfo @UI_GameMain/GameRecord/Scroll View/Viewport/Content/1/index");
             string id = Regex.Match(owner.Until("UI_GameMain/GameRecordInfo", "luxiang \""), "luxiang \"(\\d+)\"").Groups[1].Value;
             int start = owner.Output.Length;
-            owner.Send("call UI_GameMain.Button_Quit_CheckVideo_Show", "set UI_GameMain/checkvideo/accountPass " + id, "call UI_GameMain.Button_Quit_CheckVideo");
+            AskReplay(owner, id);
             owner.Expect("[scene] PlayGame", 20, start);
-            string table = owner.Until("UI_PlayGame/Players/left/ShowCard", "{b_");
+            owner.Until("UI_PlayGame/Players/left/ShowCard", "{b_");
             owner.Until("UI_PlayGame/CardAni", "_0_0 {b_", 20);
             owner.Send("call UI_PlayGame.Button_StepGame_Quit");
             owner.Until("UI_PlayGame", "  QuitGame_StepPlay\n");
@@ -68,7 +74,7 @@ public class RecordTests
             owner.Send("call UI_PlayGame.Button_Over_Quit");
             owner.Expect("[scene] Main", 20, from);
             start = owner.Output.Length;
-            owner.Send("call UI_GameMain.Button_Quit_CheckVideo_Show", "set UI_GameMain/checkvideo/accountPass " + id, "call UI_GameMain.Button_Quit_CheckVideo");
+            AskReplay(owner, id);
             owner.Expect("[scene] PlayGame", 20, start);
             owner.Send("call StepPlayGame.Stop");
             Thread.Sleep(2000);
@@ -82,9 +88,9 @@ public class RecordTests
         using (var server = new Server())
         using (var client = server.Guest("p1"))
         {
-            client.Send("call UI_GameMain.Button_Quit_CheckVideo_Show", "set UI_GameMain/checkvideo/accountPass abc", "call UI_GameMain.Button_Quit_CheckVideo");
+            AskReplay(client, "abc");
             client.Until("UI_Message", "请输入正确的录像ID");
-            client.Send("call UI_GameMain.Button_Quit_CheckVideo_Show", "set UI_GameMain/checkvideo/accountPass 0", "call UI_GameMain.Button_Quit_CheckVideo");
+            AskReplay(client, "0");
             client.Until("UI_Message", "请输入正确的录像ID");
             Assert.DoesNotContain("gate 92", server.Output);
         }
