@@ -133,14 +133,17 @@ public class UI_GameMain : MonoBehaviour
         AudioManage.Getsinle().SetBackGroundAudio(1);
 
 
-        // Coming back from a step-by-step replay reopens the record detail view, and the flag is
-        // cleared so this happens only once.
+        // Coming back from a step-by-step replay reopens the record detail view when the records
+        // hold that match, and the flag is cleared so this happens only once.
         if (StepPlayGame.isStepPlayGame)
         {
+            StepPlayGame.isStepPlayGame = false;
+            if (UI_Main_RecordInfo.currentIndex < UI_Main_Record.matchList.Count)
+            {
             my_Tra.FindChild("GameRecord").GetComponent<UI_Main_Record>().SetInfo();
             my_Tra.FindChild("GameRecordInfo").GetComponent<UI_Main_RecordInfo>().SetInfo(UI_Main_RecordInfo.currentIndex + 1);
             my_Tra.FindChild("GameRecordInfo").gameObject.SetActive(true);
-            StepPlayGame.isStepPlayGame = false;
+            }
         }
         // Starts the 30 s heartbeat timeout counting from when this screen opens.
         UI_PlayGame.reseiveHeatTime = System.DateTime.Now;
@@ -350,6 +353,7 @@ public class UI_GameMain : MonoBehaviour
                         {
                             RectTransform rec = my_Tra.FindChild("Trade/TradeCont/Scroll View/Viewport/Content").GetChild(i).GetComponent<RectTransform>();
 
+                            rec.gameObject.SetActive(true);
                             rec.anchoredPosition = new Vector2(15, firstPosY);
                             firstPosY -= 165;
 
@@ -486,6 +490,7 @@ public class UI_GameMain : MonoBehaviour
                         for (int i = 0; i < payTalkListCount; i++)
                         {
                             RectTransform rec = content.GetChild(i).GetComponent<RectTransform>();
+                            rec.gameObject.SetActive(true);
                             rec.anchoredPosition = new Vector2(10, firstPosY);
                             firstPosY -= 100;
 

@@ -374,11 +374,11 @@ public class UI_Login : MonoBehaviour
         Debug.Log(str + "--------------text");
         if (str != null && str.Length > 0)
         {
-            my_tra.FindChild("Mess/Scroll View/Viewport/Content/Text").GetComponent<Text>().text = str;
+            my_tra.FindChild("Login/Mess/Scroll View/Viewport/Content/Text").GetComponent<Text>().text = str;
         }
         else
         {
-            my_tra.FindChild("Mess/Scroll View/Viewport/Content/Text").GetComponent<Text>().text = "没有新协议";
+            my_tra.FindChild("Login/Mess/Scroll View/Viewport/Content/Text").GetComponent<Text>().text = "没有新协议";
         }
     }
     public void Button_Mess_Close()

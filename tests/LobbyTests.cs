@@ -94,7 +94,7 @@ public class LobbyTests
         {
             client.Expect("[scene] Login");
             client.Send("wait 1", "call UI_Login.Button_Mess_Open");
-            client.Until("UI_Login/Mess", "用户协议");
+            client.Until("UI_Login/Login/Mess", "用户协议");
             client.Send("call UI_Login.Button_Mess_Close");
             client.Until("UI_Login/Login", "Mess (off)");
         }
@@ -151,6 +151,9 @@ public class LobbyTests
         using (var server = new Server())
         using (var client = server.Guest("guest1"))
         {
+            client.Send("call UI_GameMain.ButtonOpenShopRecord");
+            client.Until("UI_GameMain/Trade", "Trade (off)");
+            client.Send("call UI_GameMain.ButtonCloseShopRecord");
             server.Send("order 100001 30");
             server.Send("order 100001 60");
             server.Send("paid 100001 0");
@@ -159,6 +162,7 @@ public class LobbyTests
             string rows = client.Until("UI_GameMain/Trade", "等待付款");
             Assert.Contains("JinbiNum \"30\"", rows);
             Assert.Contains("已付款", rows);
+            Assert.DoesNotContain("Trade (off)", rows);
             client.Send("call UI_GameMain.ButtonCloseShopRecord");
             client.Until("UI_GameMain", "Trade (off)");
         }
@@ -171,12 +175,13 @@ public class LobbyTests
         using (var client = server.Guest("guest1"))
         {
             client.Send("call UI_GameMain.ButtonOpenTalk", "call UI_GameMain.SendTalk @UI_GameMain/ServiceChat/InputField", "wait 1");
-            client.Until("UI_GameMain/ServiceChat", "InputField []");
+            client.Until("UI_GameMain/ServiceChat", "TalkCont (off)");
             Assert.DoesNotContain("login cmd 25", server.Output);
             server.Send("reply 100001 客服在");
             client.Send("set UI_GameMain/ServiceChat/InputField 你好", "call UI_GameMain.SendTalk @UI_GameMain/ServiceChat/InputField");
             string chat = client.Until("UI_GameMain/ServiceChat", "talkSelf \"你好\"");
             Assert.Contains("KefuCont \"客服在\"", chat);
+            Assert.DoesNotContain("TalkCont (off)", chat);
             client.Send("call UI_GameMain.ButtonCloseTalk");
             client.Until("UI_GameMain", "ServiceChat (off)");
         }
@@ -224,6 +229,8 @@ public class LobbyTests
             client.Send("call UI_GameMain.ButtonOpenTask");
             string tasks = client.Until("UI_GameMain/Achievement", "完成3局牌局");
             Assert.Contains("Scroll View1 (off)", tasks);
+            Assert.Contains("Num1 \"0\"\n              Num2 \"3\"", tasks);
+            Assert.Contains("Num2 \"10\"", tasks);
             client.Send("call UI_Task.Button_OpenIndex 2");
             client.Until("UI_GameMain/Achievement", "Scroll View0 (off)");
             client.Send("call UI_GameMain.ButtonCloseTask");

@@ -6,7 +6,7 @@ using Xunit;
 /// <summary>Records and replays of the rounds really played.</summary>
 public class RecordTests
 {
-    /// <summary>One round played by trusteeship, then the room dissolved by everyone: the owner is back in the lobby.</summary>
+    /// <summary>One round played by trusteeship, then the room dissolved by everyone: the owner and the first joiner are back in the lobby.</summary>
     static Client PlayOneRound(Table t)
     {
         foreach (var c in t.Players) c.Send("call UI_PlayGame.Button_Top_Tuoguan");
@@ -14,7 +14,7 @@ public class RecordTests
         Client owner = t.Players[0];
         owner.Send("call UI_PlayGame.Button_DeleGame_Gaming", "call UI_PlayGame.Button_DeleGame_Creater_OK");
         t.Players[1].Until("UI_PlayGame", "  DeleGame_Gaming\n");
-        t.Agree(owner);
+        t.Agree(owner, t.Players[1]);
         return owner;
     }
 
@@ -79,6 +79,17 @@ public class RecordTests
             owner.Send("call StepPlayGame.Stop");
             Thread.Sleep(2000);
             Assert.DoesNotContain("{b_", owner.Show("UI_PlayGame/Players/left/ShowCard"));
+            Client other = t.Players[1];
+            start = other.Output.Length;
+            AskReplay(other, id);
+            other.Expect("[scene] PlayGame", 20, start);
+            from = other.Output.Length;
+            other.Send("call UI_PlayGame.Button_Over_Quit");
+            other.Expect("[scene] Main", 20, from);
+            other.Send("call UI_GameMain.Button_CreateGame", "call UI_GameMain.Button_CreateGame_Ok");
+            other.Until("UI_PlayGame/titilebar", "DeskID \"");
+            Thread.Sleep(3000);
+            Assert.DoesNotContain("{b_", other.Show("UI_PlayGame/Players/left/ShowCard"));
         }
     }
 

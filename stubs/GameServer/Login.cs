@@ -74,9 +74,9 @@ static class Login
     }
 
     // id, tab (0 daily, 1 beginner, 2 achievement), state (1 done), then as UI_Task feeds the Task constructor:
-    // reward, target, progress, text
+    // reward, progress, target, text
     static object[] Task(int id, byte tab, int done, int need, int gold, string info)
     {
-        return new object[] { id, tab, (byte)(done >= need ? 1 : 0), gold, need, Math.Min(done, need), info };
+        return new object[] { id, tab, (byte)(done >= need ? 1 : 0), gold, Math.Min(done, need), need, info };
     }
 }
