@@ -538,8 +538,8 @@ public class SCReceive_PlayCard : CHandleBase
         #endregion
         LogUtils.debug("同步游戏状态-----80---当前出牌的人-:" + resultsCardsPos + "-----是否清空桌面----:" + (isCleanTableBoolean == 0 ? "清空" : "保留"));
 
-        // Prompt index is seat + 5, which is passed as is to setPrompt.
-        UI_DialogManage.setPrompt(resultsCardsPos + 5, PlayGamePrompt.Null, null);
+        // Prompt index is the seat's local position + 5: the acting seat's prompt is cleared.
+        UI_DialogManage.setPrompt(Common.GetLocalPos(resultsCardsPos) + 5, PlayGamePrompt.Null, null);
 
         // The acting seat's previous cards are cleared from the table before the seat plays again.
         CardAni.GetSingle().ClearCard(resultsCardsPos);

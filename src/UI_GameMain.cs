@@ -714,6 +714,7 @@ public class UI_GameMain : MonoBehaviour
     /// </summary>
     public void OpenButton_Quit()
     {
+        isEscQuit = false;
         UI_DialogManage.Quit_Main(true);
         AudioManage.Getsinle().SetButtonClick();
     }

@@ -31,8 +31,8 @@ public class UI_MyInfo : MonoBehaviour
         my_HeadTra = my_Tra;
         my_HeadTra.FindChild("userText/userNumText").GetComponent<Text>().text = MSystem.playerId.ToString();
         my_HeadTra.FindChild("userNameImag/nameText").GetComponent<Text>().text = MSystem.nikeName;
-        my_HeadTra.FindChild("sexImag/sexChoose/manToggle").GetComponent<Toggle>().isOn = MSystem.sex == 0 ? true : false;
-        my_HeadTra.FindChild("sexImag/sexChoose/womanToggle").GetComponent<Toggle>().isOn = MSystem.sex == 0 ? false : true;
+        my_HeadTra.FindChild("sexImag/sexChoose/manToggle").GetComponent<Toggle>().isOn = MSystem.sex == 1 ? true : false;
+        my_HeadTra.FindChild("sexImag/sexChoose/womanToggle").GetComponent<Toggle>().isOn = MSystem.sex == 1 ? false : true;
         my_HeadTra.FindChild("goldImag/nameText").GetComponent<Text>().text = MSystem.gold.ToString();
         my_HeadTra.FindChild("levelImag/nameText").GetComponent<Text>().text = Util.getLevelString(MSystem.exp);
         my_HeadTra.FindChild("fightImag/fightText").GetComponent<Text>().text = MSystem.winTime.ToString() + "胜" + (MSystem.sumTime - MSystem.winTime).ToString() + "负";

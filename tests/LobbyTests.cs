@@ -136,7 +136,9 @@ public class LobbyTests
         using (var server = new Server())
         using (var client = server.Guest("guest1"))
         {
-            client.Send("call UI_GameMain.Button_HeadInfo", "wait 0.2", "call UI_MyInfo.Button_ChangeSex 2");
+            client.Send("call UI_GameMain.Button_HeadInfo");
+            client.Until("UI_GameMain/HeadMainInfo", " manToggle [x]");
+            client.Send("call UI_MyInfo.Button_ChangeSex 2");
             server.Expect("login cmd 2 -> 0");
             client.Send("call UI_MyInfo.Button_Exit");
             client.Until("UI_GameMain/QuitGameToLogin", "QuitGameToLogin\n");
@@ -261,7 +263,7 @@ public class LobbyTests
             client.Until("UI_Login/Login", "\n  start\n");
             client.Send("call UI_Login.WechatAppLogin");
             client.Expect("[scene] Main");
-            client.Send("call UI_GameMain.OpenButton_Quit");
+            client.Send("key Escape");
             client.Until("UI_GameMain", "  QuitGame\n");
             client.Send("call UI_GameMain.Button_Quit_Exit");
             client.Until("UI_GameMain", "QuitGame (off)");

@@ -148,7 +148,8 @@ public class TableTests
             Thread.Sleep(1000);
             Client next = t.Turn();
             next.Send("call UI_PlayGame.Button_Buchu");
-            foreach (Client c in t.Players.Where(c => c != lead)) c.Until("UI_PlayGame/Prompt", "{lord_speak_pass}");
+            Thread.Sleep(2000);
+            foreach (Client c in t.Players) Assert.Matches("_\\d \\{lord_speak_pass\\}", c.Until("UI_PlayGame/Prompt", "{lord_speak_pass}"));
         }
     }
 }
