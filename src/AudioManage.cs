@@ -110,7 +110,8 @@ public class AudioManage : MonoBehaviour {
 
 
 	/// <summary>
-	/// Works only while isShortcut1 is set. Id 0 stops the music. Ids 1 and 2 select a looping
+	/// Id 0 stops the music, even while isShortcut1 is off. Otherwise it plays only while isShortcut1
+	/// is set: ids 1 and 2 select a looping
 	/// track. Any other id leaves the path as "Audio/" and loads that.
 	/// </summary>
 	public void SetBackGroundAudio(int audioID){

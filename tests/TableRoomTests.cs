@@ -160,12 +160,14 @@ public class TableRoomTests
             c.Send("call UI_PlayGame.Button_Top_Setting");
             c.Until("UI_PlayGame", "\n  Setting\n");
             int from = c.Output.Length;
-            c.Send("call UI_PlayGame.Setting_SetVolume1 @UI_PlayGame/Setting/Slider1", "call UI_PlayGame.Setting_SetVolume2 @UI_PlayGame/Setting/Slider2",
-                "call UI_PlayGame.Setting_audio1 @UI_PlayGame/Setting/Toggle1", "call UI_PlayGame.Setting_audio2 @UI_PlayGame/Setting/Toggle2");
+            c.Send("set UI_PlayGame/Setting/Volume1 0.3", "call UI_PlayGame.Setting_SetVolume1 @UI_PlayGame/Setting/Volume1",
+                "set UI_PlayGame/Setting/Volume2 0.6", "call UI_PlayGame.Setting_SetVolume2 @UI_PlayGame/Setting/Volume2",
+                "set UI_PlayGame/Setting/Audio1 false", "call UI_PlayGame.Setting_audio1 @UI_PlayGame/Setting/Audio1",
+                "set UI_PlayGame/Setting/Audio2 false", "call UI_PlayGame.Setting_audio2 @UI_PlayGame/Setting/Audio2");
             c.Expect("[audio] stop lord_play_bg1", 20, from);
             c.Send("call UI_PlayGame.Setting_Close");
             c.Until("UI_PlayGame", "Setting (off)");
-            Assert.Equal(new[] { "0", "0", "False", "False" }, File.ReadAllLines(Path.Combine(data, "option.txt")).Skip(2));
+            Assert.Equal(new[] { "0.3", "0.6", "False", "False" }, File.ReadAllLines(Path.Combine(data, "option.txt")).Skip(2));
         }
         using (var server = new Server())
         using (var again = server.Client(null, data))
@@ -174,7 +176,7 @@ public class TableRoomTests
             again.Send("call UI_Login.Button_Login p1");
             again.Expect("[scene] Main");
             Assert.DoesNotContain("[audio] play BackAudio1", again.Output);
-            Assert.Equal(new[] { "0", "0", "False", "False" }, File.ReadAllLines(Path.Combine(data, "option.txt")).Skip(2));
+            Assert.Equal(new[] { "0.3", "0.6", "False", "False" }, File.ReadAllLines(Path.Combine(data, "option.txt")).Skip(2));
         }
     }
 
