@@ -135,16 +135,13 @@ public class UI_GameMain : MonoBehaviour
 
         // Coming back from a step-by-step replay reopens the record detail view when the records
         // hold that match, and the flag is cleared so this happens only once.
-        if (StepPlayGame.isStepPlayGame)
+        if (StepPlayGame.isStepPlayGame && UI_Main_RecordInfo.currentIndex < UI_Main_Record.matchList.Count)
         {
-            StepPlayGame.isStepPlayGame = false;
-            if (UI_Main_RecordInfo.currentIndex < UI_Main_Record.matchList.Count)
-            {
             my_Tra.FindChild("GameRecord").GetComponent<UI_Main_Record>().SetInfo();
             my_Tra.FindChild("GameRecordInfo").GetComponent<UI_Main_RecordInfo>().SetInfo(UI_Main_RecordInfo.currentIndex + 1);
             my_Tra.FindChild("GameRecordInfo").gameObject.SetActive(true);
-            }
         }
+        StepPlayGame.isStepPlayGame = false;
         // Starts the 30 s heartbeat timeout counting from when this screen opens.
         UI_PlayGame.reseiveHeatTime = System.DateTime.Now;
     }

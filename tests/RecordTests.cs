@@ -24,6 +24,14 @@ public class RecordTests
         client.Send("call UI_GameMain.Button_Quit_CheckVideo_Show", "set UI_GameMain/checkvideo/accountPass " + id, "call UI_GameMain.Button_Quit_CheckVideo");
     }
 
+    /// <summary>A replay id sent, and the replay's table loaded.</summary>
+    static void Replay(Client client, string id)
+    {
+        int from = client.Output.Length;
+        AskReplay(client, id);
+        client.Expect("[scene] PlayGame", 20, from);
+    }
+
     [Fact]
     public void APlayedMatchIsListedWithTheDetailOfItsRoundsAndReplayedToItsEnd()
     {
@@ -61,9 +69,7 @@ public class RecordTests
             owner.Until("UI_GameMain/GameRecord", t.Room + "号房间");
             owner.Send("call UI_GameMain.Button_Record_OpenInfo @UI_GameMain/GameRecord/Scroll View/Viewport/Content/1/index");
             string id = Regex.Match(owner.Until("UI_GameMain/GameRecordInfo", "luxiang \""), "luxiang \"(\\d+)\"").Groups[1].Value;
-            int start = owner.Output.Length;
-            AskReplay(owner, id);
-            owner.Expect("[scene] PlayGame", 20, start);
+            Replay(owner, id);
             owner.Until("UI_PlayGame/Players/left/ShowCard", "{b_");
             owner.Until("UI_PlayGame/CardAni", "_0_0 {b_", 20);
             owner.Send("call UI_PlayGame.Button_StepGame_Quit");
@@ -73,16 +79,12 @@ public class RecordTests
             int from = owner.Output.Length;
             owner.Send("call UI_PlayGame.Button_Over_Quit");
             owner.Expect("[scene] Main", 20, from);
-            start = owner.Output.Length;
-            AskReplay(owner, id);
-            owner.Expect("[scene] PlayGame", 20, start);
+            Replay(owner, id);
             owner.Send("call StepPlayGame.Stop");
             Thread.Sleep(2000);
             Assert.DoesNotContain("{b_", owner.Show("UI_PlayGame/Players/left/ShowCard"));
             Client other = t.Players[1];
-            start = other.Output.Length;
-            AskReplay(other, id);
-            other.Expect("[scene] PlayGame", 20, start);
+            Replay(other, id);
             from = other.Output.Length;
             other.Send("call UI_PlayGame.Button_Over_Quit");
             other.Expect("[scene] Main", 20, from);
