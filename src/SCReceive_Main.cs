@@ -147,6 +147,7 @@ public class SCReceive_Main : CHandleBase
         packetDataIndex += strLen;
 
         MSystem.gm = Util.lBytesToInt(Util.getPartOfBytes(upData_bytes, packetDataIndex, 4));
+        packetDataIndex += 4;
 
 
         int strLen1 = Util.lBytesToInt(Util.getPartOfBytes(upData_bytes, packetDataIndex, 4));

@@ -608,6 +608,10 @@ public class UI_GameMain : MonoBehaviour
         StartCoroutine(ConnectTime(5f, 3));
         WWW www = new WWW("http://files.example/message_pdk.txt");
         yield return www;
+        if (!string.IsNullOrEmpty(www.error))
+        {
+            yield break;
+        }
         string str = www.text;
         // This stops the ConnectTime timeout once the download has returned. It also stops every
         // other coroutine running on this component.

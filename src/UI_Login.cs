@@ -216,6 +216,10 @@ public class UI_Login : MonoBehaviour
         yield return www;
         string str = www.text;
         string[] aa = str.Split('\n');
+        if (aa.Length < 8)
+        {
+            yield break;
+        }
         AppConfig.host = aa[0].Trim();
         AppConfig.port = int.Parse(aa[1].Trim());
         AppConfig.url = aa[2].Trim();
@@ -260,11 +264,11 @@ public class UI_Login : MonoBehaviour
         yield return www;
         string str = www.text;
         string[] aa = str.Split('\n');
-        AppConfig.host = aa[0].Trim();
-        AppConfig.port = int.Parse(aa[1].Trim());
-        AppConfig.url = aa[2].Trim();
-        if (www != null && www.isDone)
+        if (www != null && www.isDone && string.IsNullOrEmpty(www.error) && aa.Length > 2)
         {
+            AppConfig.host = aa[0].Trim();
+            AppConfig.port = int.Parse(aa[1].Trim());
+            AppConfig.url = aa[2].Trim();
             if (www.progress >= 1f)
             {
                 AppConfig.host = aa[0].Trim();
@@ -283,10 +287,10 @@ public class UI_Login : MonoBehaviour
             }
         }
 
-        if (!www.error.Equals(string.Empty))
+        if (!string.IsNullOrEmpty(www.error))
         {
             UI_Message.GetSingle().SetEndConnectMsg();
-            UI_Message.GetSingle().Mees("www.error",3);
+            UI_Message.GetSingle().Mees(www.error,3);
         }
         else
         {
@@ -302,7 +306,7 @@ public class UI_Login : MonoBehaviour
         yield return www;
         if (www != null)
         {
-            if (www.progress >= 1f)
+            if (www.progress >= 1f && string.IsNullOrEmpty(www.error) && www.text.Length > 0)
             {
                 string str = www.text;
                 string[] aa = str.Split('\n');

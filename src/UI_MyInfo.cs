@@ -114,6 +114,12 @@ public class UI_MyInfo : MonoBehaviour
                 if (MSystem.GetConnectToResult == null || !MSystem.GetConnectToResult.isSuccess())
                 {
                     Debug.Log("连接错误");
+                    SetConnectResult(100);
+                    mDoConnectResult = () =>
+                    {
+                        UI_Message.GetSingle().SetEndConnectMsg();
+                        UI_Message.GetSingle().Mees("连接错误", 3.0f);
+                    };
                     return;
                 }
                 SetConnectResult(100);
@@ -156,6 +162,12 @@ public class UI_MyInfo : MonoBehaviour
                 if (MSystem.GetConnectToResult == null || !MSystem.GetConnectToResult.isSuccess())
                 {
                     Debug.Log("连接错误");
+                    SetConnectResult(100);
+                    mDoConnectResult = () =>
+                    {
+                        UI_Message.GetSingle().SetEndConnectMsg();
+                        UI_Message.GetSingle().Mees("连接错误", 3.0f);
+                    };
                     return;
                 }
                 SetConnectResult(100);

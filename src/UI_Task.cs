@@ -284,12 +284,11 @@ public class UI_Task : MonoBehaviour
 
             tempAch.FindChild("GoldImg/GoldNum").GetComponent<Text>().text = taskList[index][i].getGold().ToString();
 
-            // The state (0, 1 or 2) picks the claim-button sprite. Only state 1 leaves the button
+            // The state (0, 1 or 2) picks the claim-button sprite. Only state 1 makes the button
             // clickable.
             tempAch.FindChild("NoBtn").GetComponent<Image>().sprite = LoadRes.GetButtonIndex(taskList[index][i].getState());
 
-            if (taskList[index][i].getState() != 1)
-                tempAch.FindChild("NoBtn").GetComponent<Button>().enabled = false;
+            tempAch.FindChild("NoBtn").GetComponent<Button>().enabled = taskList[index][i].getState() == 1;
 
         }
     }

@@ -70,6 +70,11 @@ public class LobbyTests
             {
                 again.Until("UI_GameMain/Main_Game/upground", "微信用户100001", 30);
             }
+            // With no server list to be had, the WeChat login after the startup's timeout says why.
+            using (var offline = new Client(new Dictionary<string, string> { { "http_proxy", "http://127.0.0.1:1" }, { "WECHAT_USER", "wx-user" } }))
+            {
+                offline.Until("UI_Message", "ConnectFailure", 20);
+            }
         }
     }
 

@@ -67,8 +67,8 @@ class Gate
         if (p.Conn != null && p.Conn != this) p.Conn.c.Close();
         P = p;
         p.Conn = this;
-        // The parser reads the last int twice: as a number and as the length of a string.
-        Send(12, 0, p.Id, p.Nick, (int)p.Sex, "", p.Fresh ? 0 : 1, "127.0.0.1", NewGift, 0, 0, BuyInfo, 0);
+        // The last two: gm (0) and the location.
+        Send(12, 0, p.Id, p.Nick, (int)p.Sex, "", p.Fresh ? 0 : 1, "127.0.0.1", NewGift, 0, 0, BuyInfo, 0, "");
         p.Fresh = false;
         Send(13, p.Diamonds, 0);
         Send(14, Notice);
