@@ -114,6 +114,11 @@ public class MSystem
 	/// 数据流
 	/// </summary>
 	private static NetworkStream ntwStream;
+
+	/// <summary>
+	/// Replies are handed on one at a time.
+	/// </summary>
+	private static readonly object connectLock = new object();
 	#endregion
 
 	#endregion
@@ -306,6 +311,7 @@ public class MSystem
 			sendByte=Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(four, cmd), se), seedl), idLen), id),passLength),pass);
 			ConnetToData(sendByte,  () => {
 				int index=0;
+				try {
 				connectToResult.errorCode=Util.lBytesToInt(Util.getPartOfBytes(connectToResult.data, index, 4))+"";
 				
 				index += 4;
@@ -320,6 +326,9 @@ public class MSystem
 				gateIp=ServerTool.GetUTF8(Util.getPartOfBytes(connectToResult.data,index,ipLength));
 				index+=ipLength;
 				gatePort=(short)Util.lBytesToInt(Util.getPartOfBytes(connectToResult.data, index, 2));
+				} catch (Exception ex) {
+					Debug.Log (ex.ToString ());
+				}
 				if (result != null)
 					result ();
 			});
@@ -646,10 +655,9 @@ public class MSystem
 				if (GetConnectToResult != null && GetConnectToResult.isSuccess())
 				{
 					GetConnectToResult.errorCode = Util.lBytesToInt(Util.getPartOfBytes(GetConnectToResult.data, 0, 4)) + "";
-					if (result != null)
-						result();
 				}
-				
+				if (result != null)
+					result();
 			});
 			
 		}catch(Exception ex){
@@ -678,10 +686,14 @@ public class MSystem
 			byte[] cmdBytes = Util.toLH(2);
 			sendByte = Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(lengthBytes,cmdBytes),seq), module), token), userid), sexBytes) ;
 			ConnetToData(sendByte,  () => {
+				try {
 				GetConnectToResult.errorCode = Util.lBytesToInt(Util.getPartOfBytes(GetConnectToResult.data, 0, 4)) + "";
 				LogUtils.debug(Tag, "errorCode--" + GetConnectToResult.errorCode);
 				sex = Util.getPartOfBytes(GetConnectToResult.data, 4, 1)[0];
 				LogUtils.debug(Tag, "MSystem.sex--" + sex);
+				} catch (Exception ex) {
+					Debug.Log (ex.ToString ());
+				}
 				if (result != null)
 					result ();
 			});
@@ -713,8 +725,12 @@ public class MSystem
 			byte[] cmdBytes = Util.toLH(3);
 			sendByte = Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(lengthBytes,cmdBytes),seq), module), token), userid),nicLength), nic) ;
 			ConnetToData(sendByte,  () => {
+				try {
 				int ll=Util.lBytesToInt(Util.getPartOfBytes(connectToResult.data, 4, 4));
 				nikeName=ServerTool.GetUTF8(Util.getPartOfBytes(connectToResult.data,8,ll));
+				} catch (Exception ex) {
+					Debug.Log (ex.ToString ());
+				}
 				if (result != null)
 					result ();
 			});
@@ -816,9 +832,13 @@ public class MSystem
 			string ip=domain2ip(AppConfig.host);
 			Debug.Log(ip+" "+AppConfig.port);
 			AddressFamily addressFamily = AddressFamily.InterNetwork;
-			client = new TcpClient(addressFamily);
+			// Each request keeps its own connection, and its callback reads the result it was given.
+			TcpClient client = new TcpClient(addressFamily);
+			NetworkStream ntwStream = null;
 
 			client.BeginConnect(IPAddress.Parse(ip), AppConfig.port, delegate(IAsyncResult asyncResult){
+				lock(connectLock){
+				try{
 				client.EndConnect(asyncResult);
 				LogUtils.debug("连接服务器状态:",client.Connected+"");
 				if(client.Connected){
@@ -831,6 +851,17 @@ public class MSystem
 						// 读取流中的请求返回消息，存入outBytes中
 						outBytes = new byte[16384];
 						int isEnd = ntwStream.Read(outBytes, 0, outBytes.Length);
+						// A reply in several segments is read on up to the length its header declares.
+						int streamLength = isEnd >= 4 ? Util.lBytesToInt(Util.getPartOfBytes(outBytes, 0, 4)) : 0;
+						if (streamLength > outBytes.Length)
+							Array.Resize(ref outBytes, streamLength);
+						while (isEnd < streamLength)
+						{
+							int n = ntwStream.Read(outBytes, isEnd, outBytes.Length - isEnd);
+							if (n <= 0)
+								break;
+							isEnd += n;
+						}
 						LogUtils.debug(Tag,"接收到服务器返回的数据长度: " + isEnd+"----"+outBytes.Length);
 						
 						if (isEnd > 4)
@@ -849,18 +880,27 @@ public class MSystem
 				}else{
 					connectToResult=null;
 				}
+				}catch(Exception ex){
+					LogUtils.debug(Tag, ex.ToString());
+					connectToResult=null;
+				}
 				
-				ntwStream.Close();
+				if(ntwStream!=null)
+					ntwStream.Close();
 				client.Close();
 
 				client=null;
 				Debug.Log(client==null);
 				if (result != null)
 					result ();
+				}
 			}, null);
 		}catch(Exception ex)
 		{
 			LogUtils.debug( Tag,ex.ToString());
+			connectToResult=null;
+			if (result != null)
+				result ();
 		}
 	}
 	#endregion

@@ -46,7 +46,7 @@ public class MYTest : MonoBehaviour
     {
         try
         {
-            Debug.Log("aaaaa" + clientSocket.Connected);
+            Debug.Log("aaaaa" + ((Socket)aa.AsyncState).Connected);
             ((Socket)aa.AsyncState).EndConnect(aa);
         }
         catch (Exception e)

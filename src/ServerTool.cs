@@ -14,7 +14,7 @@ public class ServerTool
         string v = a;
         Int64 o = Int64.Parse(v);
         c3 = Util.toLH((int)o);  //时间戳
-        AppConfig.key = Util.CreatMd5(o);  //key
+        AppConfig.key = Util.CreatMd5((int)o);  //key
         c5 = System.Text.Encoding.UTF8.GetBytes(AppConfig.key);
         c4 = Util.toLH(c5.Length);  //长度
     }

@@ -132,6 +132,9 @@ public class LobbyTests
             client.Send("call UI_MyInfo.Button_ChangeName", "set UI_GameMain/NameChange/Image/InputField 新名字", "call UI_GameMain.Button_EndChangeName");
             client.Until("UI_GameMain/Main_Game/upground", "userNameText \"新名字\"");
             server.Expect("login cmd 3 -> 0");
+            server.Signal("KILL");
+            client.Send("call UI_MyInfo.Button_ChangeName", "set UI_GameMain/NameChange/Image/InputField 别的名字", "call UI_GameMain.Button_EndChangeName");
+            Assert.Contains("Connect (off)", client.Until("UI_Message", "连接错误"));
         }
     }
 
@@ -149,6 +152,9 @@ public class LobbyTests
             client.Until("UI_GameMain/QuitGameToLogin", "QuitGameToLogin\n");
             client.Send("call UI_MyInfo.Button_Exit_Enter", "wait 2", "call UI_Login.Button_Login guest1");
             client.Until("UI_GameMain/Main_Game/upground", "goldNumText \"10\"");
+            server.Signal("KILL");
+            client.Send("call UI_GameMain.Button_HeadInfo", "call UI_MyInfo.Button_ChangeSex 1");
+            Assert.Contains("Connect (off)", client.Until("UI_Message", "连接错误"));
         }
     }
 
@@ -191,6 +197,9 @@ public class LobbyTests
             Assert.DoesNotContain("TalkCont (off)", chat);
             client.Send("call UI_GameMain.ButtonCloseTalk");
             client.Until("UI_GameMain", "ServiceChat (off)");
+            server.Signal("KILL");
+            client.Send("set UI_GameMain/ServiceChat/InputField 在吗", "call UI_GameMain.SendTalk @UI_GameMain/ServiceChat/InputField");
+            client.Until("UI_Message", "发送失败");
         }
     }
 

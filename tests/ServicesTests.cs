@@ -33,5 +33,7 @@ public class ServicesTests
             Assert.Equal(id, MSystem.playerId);
             Assert.True(Ask(done => MSystem.GetRelief(done)).isSuccess());
         }
+        // With the server gone, a request still answers, with no result.
+        Assert.Null(Ask(done => MSystem.LoginToMain(done)));
     }
 }

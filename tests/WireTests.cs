@@ -1,6 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
 using MyGameConnect;
 using Xunit;
 
@@ -58,17 +61,47 @@ public class WireTests
     }
 
     [Fact]
-    public void ABrokenLengthDropsTheBuffer()
+    public void ABrokenLengthDropsTheBufferAndACutFrameWaitsForItsRest()
     {
         var mgr = new CHandleMgrBase();
         var got = Dispatch(mgr, 13);
         byte[] shortLength = BitConverter.GetBytes(2).Concat(BitConverter.GetBytes(13)).ToArray();
         Assert.Equal(1, mgr.ReceiveByte(shortLength, 8));
-        byte[] cut = Frame(13, BitConverter.GetBytes(5)).Take(10).ToArray();
-        Assert.Equal(1, mgr.ReceiveByte(cut, 10));
+        byte[] cut = Frame(13, BitConverter.GetBytes(5));
+        Assert.Equal(0, mgr.ReceiveByte(cut.Take(10).ToArray(), 10));
+        Assert.Empty(got);
+        mgr.ReceiveByte(cut.Skip(10).ToArray(), 2);
         byte[] good = Frame(13, BitConverter.GetBytes(6));
         mgr.ReceiveByte(good, (uint)good.Length);
-        Assert.Equal(new[] { "13:6" }, got);
+        Assert.Equal(new[] { "13:5", "13:6" }, got);
+    }
+
+    [Fact]
+    public void PacketsSplitAcrossReadsOfTheGateConnectionArriveWhole()
+    {
+        var mgr = new CHandleMgrBase();
+        var got = Dispatch(mgr, 13, 14);
+        var net = new ClientNetMgr();
+        net.SetClientSendDataMgr(new ClientSendDataBase(), mgr);
+        ClientNetMgr.Read = true;
+        var listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        net.StartConnect("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port);
+        using (var server = listener.AcceptTcpClient())
+        {
+            server.NoDelay = true;
+            byte[] a = Frame(13, BitConverter.GetBytes(5)), b = Frame(14, BitConverter.GetBytes(7)), c = Frame(13, BitConverter.GetBytes(9));
+            // A whole packet and the start of the next; that packet's rest; a read shorter than its packet; its rest.
+            foreach (byte[] read in new[] { a.Concat(b.Take(6)).ToArray(), b.Skip(6).ToArray(), c.Take(6).ToArray(), c.Skip(6).ToArray() })
+            {
+                server.GetStream().Write(read, 0, read.Length);
+                Thread.Sleep(300);
+                net.Update();
+            }
+        }
+        net.StopConnect();
+        listener.Stop();
+        Assert.Equal(new[] { "13:5", "14:7", "13:9" }, got);
     }
 
     [Fact]

@@ -77,10 +77,8 @@ namespace MyGameConnect
                     }
                     if (this.m_nbyteDataLength < cReadPacket.GetPacketLen()) 	//m_nPakageLen数据长度 -- 网络协议0
                     {
-                        Debug.LogError("====== 接到服务器协议 协议解析错误 this.m_nbyteDataLength < cReadPacket.GetPacketLen () ");
-                        Array.Clear(this.m_byteDataList, 0, 1024 * 16);
-                        this.m_nbyteDataLength = 0;
-                        return 1;
+                        // The rest of the packet comes with the next read: it stays buffered until then.
+                        return 0;
                     }
                     Handle handle = this.GetHandle(cReadPacket.GetMessageID());		//拿到接受到服务器的ID  
                     Debug.Log("====== 接到服务器协议 Receive messageid: " + cReadPacket.GetMessageID().ToString() + "| packetLen:" + cReadPacket.GetPacketLen().ToString());

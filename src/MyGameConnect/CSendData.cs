@@ -205,6 +205,11 @@ namespace MyGameConnect
             }
             byte[] pList = System.Text.Encoding.UTF8.GetBytes(strValue);
             int nLength = pList.Length;
+            // The length goes in one byte: a longer string is not written.
+            if (nLength > byte.MaxValue)
+            {
+                return false;
+            }
             return WriteBlob(pList, (byte)nLength);
         }
         

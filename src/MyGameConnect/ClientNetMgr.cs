@@ -157,6 +157,7 @@ namespace MyGameConnect
                     m_NetworkStream = m_tcpClient.GetStream();
                     StartReceiveData();
                     m_bConnectState = true;
+                    SetConnect = true;
   
                     mClientSendDataMgr.CreateSendThread();
 
@@ -264,15 +265,15 @@ namespace MyGameConnect
                             int receiveLength = m_NetworkStream.EndRead(ar);
                             // Framing: the first 4 bytes hold the total packet length including
                             // that header, and bytes 4 to 7 hold the message number. A read of 4
-                            // bytes or fewer is treated as a network error and does not start
-                            // another read.
+                            // bytes or fewer is treated as a network error: the socket is closed
+                            // and no other read starts.
                             if (receiveLength > 4)
                             {//已方法区分独立的数据包，已包头长度分开的
                                 int addressLen = Util.lBytesToInt(Util.getPartOfBytes(m_byteDataList, 0, 4));
                                 Debug.Log("====== 接到服务器数据:" + receiveLength + "大小,包里面显示大小：" + addressLen);
-                                // Exactly one whole packet arrived, so it is copied out and
-                                // queued.
-                                if (receiveLength == addressLen)
+                                // One whole packet, or only its start, arrived: it is copied out and
+                                // queued, and the handler keeps a start until the rest comes.
+                                if (receiveLength <= addressLen)
                                 {//数据包相同，等于一次性给完了一个数据包
                                     byte[] byteDataLIst = new byte[receiveLength];
                                     System.Array.Copy(m_byteDataList, byteDataLIst, receiveLength);
@@ -291,7 +292,7 @@ namespace MyGameConnect
                                     while (true)
                                     {
                                         // A remainder of 8 bytes or fewer (length plus message
-                                        // number) is not parsed.
+                                        // number) is not parsed here.
                                         if (strLineByt.Length > 8)
                                         {
 
@@ -326,6 +327,14 @@ namespace MyGameConnect
                                             break;
                                         }
                                     }
+                                    // What is left, the start of the next packet, is queued for the handler to complete.
+                                    if (strLineByt.Length > 0)
+                                    {
+                                        lock (m_DelayReceiveDataArray)
+                                        {
+                                            m_DelayReceiveDataArray.Add(new CSendData((uint)strLineByt.Length, strLineByt));
+                                        }
+                                    }
                                     Array.Clear(m_byteDataList, 0, buffSize);
                                 }
 
@@ -339,11 +348,13 @@ namespace MyGameConnect
                             else
                             {
                                 NetworkError();
+                                CloseSocket();
                             }
                         }
                         catch (Exception)
                         {
                             NetworkError();
+                            CloseSocket();
                         }
                     }
                 }
@@ -401,7 +412,8 @@ namespace MyGameConnect
             {
                 m_tcpClient.Close();
                 m_tcpClient = null;
-                m_NetworkStream.Close();
+                if (m_NetworkStream != null)
+                    m_NetworkStream.Close();
                 m_NetworkStream = null;
             }
         }

@@ -52,7 +52,7 @@ namespace MyGameConnect
                 // SendDataFromList drains it on the sender thread.
                 lock (m_SendDataList)
                 {
-                    m_SendDataList.Add(new CSendData(nLength, (short)nMessageID, bDataList));//
+                    m_SendDataList.Add(new CSendData(nLength, (short)nMessageID, bDataList).m_bDataList);//
                 }
             }
         }

@@ -42,10 +42,9 @@ static class Login
             return Players.TryGetValue(id, out p) && p.Seed == seed ? Pack(0, p.Seed, p.Id, "127.0.0.1", (short)GatePort) : Pack(1);
         }
         if (cmd == 92) return Pack(0);
-        // The prefix (int time, str key): the key is the md5 of the whole millisecond time, of which only
-        // the low 32 bits are sent, so it cannot be checked.
-        r.I();
-        r.S();
+        // The prefix (int time, str key): the key is the md5 of the time.
+        int time = r.I();
+        if (!Md5Is(r.S(), time + "")) return Pack(2);
         if (cmd == 20)
         {
             string acc = r.S();
