@@ -47,9 +47,8 @@ public class CCard
             // 3 (NUMBER_5) and color 2.
             nNumber = (byte)(index / 4 + 1);
             nColor = (byte)(index % 4 + 1);
-            // Jokers do not reset nLaiziNumber here, so it keeps any earlier value.
-            nLaiziNumber = nNumber;
         }
+        nLaiziNumber = nNumber;
     }
 
     public byte GetIndex()

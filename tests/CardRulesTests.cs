@@ -27,6 +27,16 @@ public class CardRulesTests
         Assert.Contains(style, Styles(Cards(ranks)));
     }
 
+    [Theory]
+    [InlineData(52, 14)]
+    [InlineData(53, 15)]
+    public void AJokerCountsAsItsOwnNumber(byte index, byte number)
+    {
+        CCard card = new CCard();
+        card.SetIndex(index);
+        Assert.Equal(number, card.GetLaiziNumber());
+    }
+
     [Fact]
     public void CardsThatFormNoStyleHaveNone()
     {
