@@ -681,7 +681,7 @@ public class CCardManager : object
 				return cardAarr[0].GetNumber();
 			}
 		}
-		else if (laizi.Count == 3)
+		else if (laizi.Count == 3 && cardAarr[0].GetNumber() <= (int)CCard.NUMBER_2)
 		{
 			return cardAarr[0].GetNumber();
 		}

@@ -79,6 +79,9 @@ public class CardRulesTests
         byte four = 2;
         Assert.Contains(CCardManager.card_style_three, CCardManager.CheckCardMode(Cards(9, 9, 4), four).Select(m => m.cCardStyle));
         Assert.Empty(CCardManager.CheckCardMode(Cards(9, 9, 5), four));
+        // Three fours make a soft bomb with a nine, but not with a joker.
+        Assert.Contains(CCardManager.card_style_bomb3, CCardManager.CheckCardMode(Cards(9, 4, 4, 4), four).Select(m => m.cCardStyle));
+        Assert.DoesNotContain(CCardManager.card_style_bomb3, CCardManager.CheckCardMode(new byte[] { 52, C(4, 1), C(4, 2), C(4, 3) }, four).Select(m => m.cCardStyle));
     }
 
     [Fact]
