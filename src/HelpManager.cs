@@ -405,6 +405,7 @@ public class HelpManager
             List<CCard> tempDouble = new List<CCard>();
             List<CCard> tempLaiziEx = new List<CCard>();
             List<CCard> tempNormalList = new List<CCard>();
+            List<CCard> tempLaiziList = new List<CCard>();
             List<CCard> oneList = new List<CCard>();
             List<CCard> towList = new List<CCard>();
             List<CCard> threeList = new List<CCard>();
@@ -416,9 +417,9 @@ public class HelpManager
             // Removes the run's cards from a copy of the hand, so kickers never reuse them.
             CCardManager.EarseCard(ref temp, ref retList);
             CCardManager.GetJokeNumber2(ref temp, ref tempSignle,ref tempDouble, ref tempLaiziEx);
-            // This call refills laiziListEx, the outer wild list, with the wild cards left after
-            // the run; it is not a separate list.
-            CCardManager.GetLaiziNormal(ref tempLaiziEx,ref laiziListEx, ref tempNormalList);
+            // The wild cards left after the run go to their own list, so the outer wild list stays
+            // the same for the next run.
+            CCardManager.GetLaiziNormal(ref tempLaiziEx,ref tempLaiziList, ref tempNormalList);
             CCardManager.GetOneTowThreeFour(ref tempNormalList, ref oneList, ref towList, ref threeList, ref fourList);
             //合并剩下的
             List<CCard> specialAll = new List<CCard>();

@@ -97,6 +97,15 @@ public class CardRulesTests
     }
 
     [Fact]
+    public void HelpUsesEachWildCardOnceInEveryRun()
+    {
+        // Fours are wild: once 777 666 is found, no later run may hold one four twice.
+        byte[] hand = Cards(4, 4, 6, 6, 6, 7, 7, 7, 10, 10, 10);
+        var groups = HelpManager.Help(hand, 2, Desk(7, 8, 5));
+        Assert.All(groups, g => Assert.Equal(g.GetCard().Count, g.GetCard().Distinct().Count()));
+    }
+
+    [Fact]
     public void HelpOffersABombAgainstAnyNonBomb()
     {
         byte[] hand = Cards(3, 7, 7, 7, 7);
