@@ -125,7 +125,7 @@ public class Contro_Input {
     void PhoneUp()
     {
         if (!mInputDown) return;
-        if (Input.GetTouch(0).phase == TouchPhase.Ended) InputUp();
+        if (Input.GetTouch(0).phase == TouchPhase.Ended || Input.GetTouch(0).phase == TouchPhase.Canceled) InputUp();
     }
     void InputUp()
     {
