@@ -132,6 +132,8 @@ public class Contro_Input {
         // Clears the press and drag state and tells the UI that the selection is finished.
         mInputDown = false;
         mInputMove = false;
+        PhoneMoveTemp = Vector2.zero;
+        PhoneStandaTemp = 0;
         UI_PlayGame.GetSingle().SetEndOfSelectCard();
     }
 
