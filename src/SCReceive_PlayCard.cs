@@ -269,7 +269,7 @@ public class SCReceive_PlayCard : CHandleBase
         if (UI_PlayGame.playGame_OnOver)
             return true;
         int pos = Util.lBytesToInt(Util.getPartOfBytes(result, 8, LengthResult.Int));
-        int tempReturnPos2 = 0;
+        int tempReturnPos2 = -1;
         try
         {
             // Keys 0..2 are searched for the entry whose stored position equals the departing
