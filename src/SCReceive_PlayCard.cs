@@ -649,14 +649,14 @@ public class SCReceive_PlayCard : CHandleBase
         byte resultsCardsAction = Util.getPartOfBytes(bs, index, 1)[0];//出牌动作 不出1
         index += 1;
         // A pass carries no seat byte, so the seat is taken from play_pos set by the last
-        // GameState. The payersArray indexer throws if that seat has no entry.
+        // GameState. A seat with no payersArray entry is voiced as sex 1, as on a play.
         if (resultsCardsAction == 1)//不出
         {
             int localPos1 = Common.GetLocalPos(UI_PlayGame.GetSingle().play_pos);
             UI_DialogManage.setPrompt(localPos1, PlayGamePrompt.Buchu, null);
             #region 音效
 
-            SetGameStateAudio(resultsCardsAction, (byte)UI_PlayGame.payersArray[UI_PlayGame.GetSingle().play_pos].getSex(), CardType.c1, null, false);
+            SetGameStateAudio(resultsCardsAction, (byte)(UI_PlayGame.payersArray.ContainsKey(UI_PlayGame.GetSingle().play_pos) ? UI_PlayGame.payersArray[UI_PlayGame.GetSingle().play_pos].getSex() : 1), CardType.c1, null, false);
             #endregion
             return true;
         }
