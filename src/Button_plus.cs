@@ -45,6 +45,7 @@ public class Button_plus : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
         if (Recording) return;
         StartRecording = false;
         string[] ss = Microphone.devices;
+        if (ss.Length == 0) return;
         AudioManage.Getsinle().Mute();
         AudioManage.Getsinle().SetVolume1(0);
         AudioManage.Getsinle().SetVolume2(0);
