@@ -68,6 +68,8 @@ public class Button_plus : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
         // path is never reached.
         if (totalTime < 2)
         {
+            Microphone.End(Microphone.devices[0]);
+            AudioManage.Getsinle().BackAudio();
             UI_Message.GetSingle().Mees("请至少录音两秒哦", 1.5f);
             AudioManage.Getsinle().SetVolume1(1);
             AudioManage.Getsinle().SetVolume2(1);
