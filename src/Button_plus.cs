@@ -75,9 +75,9 @@ public class Button_plus : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
             AudioManage.Getsinle().SetVolume2(1);
             return;
         }
-        // Rounds the duration up to whole seconds, so 3.4 s becomes 4 and a 4 s mono clip gives
-        // 8000 * 4 * 1 = 32000 samples.
-        endSendTime = (int)totalTime + 1;
+        // Rounds the duration up to whole seconds, at most the clip's 30, so 3.4 s becomes 4 and a
+        // 4 s mono clip gives 8000 * 4 * 1 = 32000 samples.
+        endSendTime = Math.Min((int)totalTime + 1, 30);
         Microphone.End(Microphone.devices[0]);
         samples = new float[8000 * endSendTime * audiClip.channels];
         audioChannelNum = audiClip.channels;

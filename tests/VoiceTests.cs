@@ -3,14 +3,16 @@ using Xunit;
 /// <summary>Voice chat at the table: record, compress, sign, upload, relay, download, play.</summary>
 public class VoiceTests
 {
-    [Fact]
-    public void AVoiceMessageOfTwoSecondsIsHeardAtTheOtherSeats()
+    [Theory]
+    [InlineData("2.5", "3s", 30)]
+    [InlineData("31", "30s", 60)]
+    public void AVoiceMessageIsHeardAtTheOtherSeatsForAtMost30Seconds(string held, string heard, int seconds)
     {
         using (var t = new Table(hei3: false))
         {
-            t.Players[0].Send("press UI_PlayGame/rightview/record 2.5");
-            t.Players[1].Expect("[audio] play newClip 3s", 30);
-            t.Players[2].Expect("[audio] play newClip 3s", 30);
+            t.Players[0].Send("press UI_PlayGame/rightview/record " + held);
+            t.Players[1].Expect("[audio] play newClip " + heard, seconds);
+            t.Players[2].Expect("[audio] play newClip " + heard, seconds);
             Assert.Contains("http POST http://upload.example/pdk/upload.php", t.Server.Output);
         }
     }
