@@ -187,7 +187,8 @@ public class UI_PlayGame : MonoBehaviour
 
         #region [修改说明]创建分享房间
         UnityEngine.Debug.Log("这里是安卓设备^_^");
-        my_tra.FindChild("ShareDesk").gameObject.SetActive(true);
+        if ((0 == MSystem.SelfPos) && (!playGame) && (UI_PlayGame.payersArray.Count < 3))
+            my_tra.FindChild("ShareDesk").gameObject.SetActive(true);
         #endregion
 
     }
