@@ -1605,9 +1605,9 @@ public class UI_PlayGame : MonoBehaviour
         content.SetShareType(4);
         content.SetUrl(AppConfig.url);
         content.SetTitle("朋友圈跑得快");
-        // The room label is [16张] only for rooType 0. currentFlag 2 advertises 10 rounds; any
-        // other value advertises 20.
-        content.SetText((rooType == 0 ? "[16张]" : "[15张]") + " 房号[" + deskID + "]" + (0 == UI_GameMain.currentStateHei3 ? ",首局出黑桃3!" : "") + "速来一起[" + (UI_GameMain.currentFlag == 2 ? "10" : "20") + "局]跑得快啊!");
+        // The room label is [16张] for rooType 0, [15张] for 1 and [2人场] for 2. currentFlag 2
+        // advertises 10 rounds; any other value advertises 20.
+        content.SetText((rooType == 0 ? "[16张]" : rooType == 1 ? "[15张]" : "[2人场]") + " 房号[" + deskID + "]" + (0 == UI_GameMain.currentStateHei3 ? ",首局出黑桃3!" : "") + "速来一起[" + (UI_GameMain.currentFlag == 2 ? "10" : "20") + "局]跑得快啊!");
         content.SetImagePath(Application.streamingAssetsPath+"/90.png");
         ssdk.ShareContent(PlatformType.WeChat, content);
     }
