@@ -1644,6 +1644,8 @@ public class UI_PlayGame : MonoBehaviour
         }
         result.Apply();
         byte[] byt = result.EncodeToPNG();
+        Destroy(texture2d);
+        Destroy(result);
         string writePath = Application.persistentDataPath + "/Screenshot.png";
         File.WriteAllBytes(writePath, byt);
 
