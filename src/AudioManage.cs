@@ -189,8 +189,8 @@ public class AudioManage : MonoBehaviour {
 	}
 	/// <summary>
 	/// Mutes the game, plays the raw samples at full volume regardless of settings, then restores.
-	/// For a 3 s clip, the talk indicator and the unmute fire at 3.5 s, and the object is destroyed
-	/// at 4 s. lengthSamples counts samples per channel. stream is not used.
+	/// For a 3 s clip, the talk indicator and the unmute fire at 3.5 s, and the object and its clip
+	/// are destroyed at 4 s. lengthSamples counts samples per channel. stream is not used.
 	/// </summary>
 	public void SetRecordAudio(float[] data, int lengthSamples, int channels, int frequency, bool stream,int pos){
 		// The mute must happen before playback, so the voice message is not drowned out by other
@@ -208,6 +208,7 @@ public class AudioManage : MonoBehaviour {
 		tempSource.volume = 1f;
 		tempSource.Play ();
 		GameObject.DestroyObject (temp, c.length+1);
+		GameObject.DestroyObject (c, c.length+1);
 		UI_PlayGame.GetSingle().Talk_Audio(pos,c.length+0.5f);
 		StartCoroutine (Back(c.length+0.5f));
 	}
