@@ -275,7 +275,7 @@ public class PlayCardDataManage
                 card1[addCard[i]].setIsLaizi(false);
                 playerList1.Add(card1[addCard[i]]);
             }
-            LogUtils.debug("抢地主结束-----57---playerList-:" + playerList.Count + "---temp---");
+            LogUtils.debug("抢地主结束-----57---playerList-:" + playerList1.Count + "---temp---");
             Common.setOrder(ref playerList1, 3);
             UI_DialogManage.SetLandLordCardShow(1,playerList1);
         }
@@ -292,7 +292,7 @@ public class PlayCardDataManage
                 playerList2.Add(card2[addCard[i]]);
             }
 
-            LogUtils.debug("抢地主结束-----57---playerList-:" + playerList.Count + "---temp---");
+            LogUtils.debug("抢地主结束-----57---playerList-:" + playerList2.Count + "---temp---");
             Common.setOrder(ref playerList2, 3);
             UI_DialogManage.SetLandLordCardShow(2, playerList2);
         }
