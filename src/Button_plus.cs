@@ -45,6 +45,7 @@ public class Button_plus : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
         if (Recording) return;
         StartRecording = false;
         string[] ss = Microphone.devices;
+        if (ss.Length == 0) return;
         AudioManage.Getsinle().Mute();
         AudioManage.Getsinle().SetVolume1(0);
         AudioManage.Getsinle().SetVolume2(0);
@@ -67,14 +68,16 @@ public class Button_plus : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
         // path is never reached.
         if (totalTime < 2)
         {
+            Microphone.End(Microphone.devices[0]);
+            AudioManage.Getsinle().BackAudio();
             UI_Message.GetSingle().Mees("请至少录音两秒哦", 1.5f);
             AudioManage.Getsinle().SetVolume1(1);
             AudioManage.Getsinle().SetVolume2(1);
             return;
         }
-        // Rounds the duration up to whole seconds, so 3.4 s becomes 4 and a 4 s mono clip gives
-        // 8000 * 4 * 1 = 32000 samples.
-        endSendTime = (int)totalTime + 1;
+        // Rounds the duration up to whole seconds, at most the clip's 30, so 3.4 s becomes 4 and a
+        // 4 s mono clip gives 8000 * 4 * 1 = 32000 samples.
+        endSendTime = Math.Min((int)totalTime + 1, 30);
         Microphone.End(Microphone.devices[0]);
         samples = new float[8000 * endSendTime * audiClip.channels];
         audioChannelNum = audiClip.channels;

@@ -125,13 +125,15 @@ public class Contro_Input {
     void PhoneUp()
     {
         if (!mInputDown) return;
-        if (Input.GetTouch(0).phase == TouchPhase.Ended) InputUp();
+        if (Input.GetTouch(0).phase == TouchPhase.Ended || Input.GetTouch(0).phase == TouchPhase.Canceled) InputUp();
     }
     void InputUp()
     {
         // Clears the press and drag state and tells the UI that the selection is finished.
         mInputDown = false;
         mInputMove = false;
+        PhoneMoveTemp = Vector2.zero;
+        PhoneStandaTemp = 0;
         UI_PlayGame.GetSingle().SetEndOfSelectCard();
     }
 

@@ -27,6 +27,16 @@ public class CardRulesTests
         Assert.Contains(style, Styles(Cards(ranks)));
     }
 
+    [Theory]
+    [InlineData(52, 14)]
+    [InlineData(53, 15)]
+    public void AJokerCountsAsItsOwnNumber(byte index, byte number)
+    {
+        CCard card = new CCard();
+        card.SetIndex(index);
+        Assert.Equal(number, card.GetLaiziNumber());
+    }
+
     [Fact]
     public void CardsThatFormNoStyleHaveNone()
     {
@@ -69,6 +79,9 @@ public class CardRulesTests
         byte four = 2;
         Assert.Contains(CCardManager.card_style_three, CCardManager.CheckCardMode(Cards(9, 9, 4), four).Select(m => m.cCardStyle));
         Assert.Empty(CCardManager.CheckCardMode(Cards(9, 9, 5), four));
+        // Three fours make a soft bomb with a nine, but not with a joker.
+        Assert.Contains(CCardManager.card_style_bomb3, CCardManager.CheckCardMode(Cards(9, 4, 4, 4), four).Select(m => m.cCardStyle));
+        Assert.DoesNotContain(CCardManager.card_style_bomb3, CCardManager.CheckCardMode(new byte[] { 52, C(4, 1), C(4, 2), C(4, 3) }, four).Select(m => m.cCardStyle));
     }
 
     [Fact]
@@ -81,6 +94,15 @@ public class CardRulesTests
         var pairs = HelpManager.Help(hand, 0, Desk(2, 2, 5));
         Assert.Equal(new[] { C(9, 3), C(9, 4) }.OrderBy(b => b), pairs.Single().GetCard().OrderBy(b => b));
         Assert.Empty(HelpManager.Help(hand, 0, Desk(2, 2, 10)));
+    }
+
+    [Fact]
+    public void HelpUsesEachWildCardOnceInEveryRun()
+    {
+        // Fours are wild: once 777 666 is found, no later run may hold one four twice.
+        byte[] hand = Cards(4, 4, 6, 6, 6, 7, 7, 7, 10, 10, 10);
+        var groups = HelpManager.Help(hand, 2, Desk(7, 8, 5));
+        Assert.All(groups, g => Assert.Equal(g.GetCard().Count, g.GetCard().Distinct().Count()));
     }
 
     [Fact]
