@@ -106,16 +106,6 @@ public class MSystem
 
 	#region 客户端通信
 	/// <summary>
-	/// Client
-	/// </summary>
-	public static TcpClient client;
-
-	/// <summary>
-	/// 数据流
-	/// </summary>
-	private static NetworkStream ntwStream;
-
-	/// <summary>
 	/// Replies are handed on one at a time.
 	/// </summary>
 	private static readonly object connectLock = new object();
@@ -811,18 +801,6 @@ public class MSystem
 	private static void ConnetToData(byte[] requestData, StartCoroutineOb.FinishFunction result)
 	{
 		LogUtils.debug("请求数据连接",Util.byteToString(requestData));
-		if(client!=null){
-			try{
-				if(ntwStream!=null){
-					ntwStream.Close();
-				}
-				client.Close();
-			}catch(Exception ex){
-				LogUtils.debug( ex.ToString());
-				FileIO.Debug_Write("ToCloseConnectError"+ex.ToString());
-			}
-		}
-		ntwStream=null;
 
 		byte[] outBytes = null;
 		try
