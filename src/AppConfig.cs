@@ -1,4 +1,4 @@
-// The project's own missing class, written from its callers: the settings read from server_pdk.txt.
+// The settings read from server_pdk.txt.
 public class AppConfig
 {
     public static bool isTest = false;

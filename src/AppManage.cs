@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// The project's own missing class, written from its callers: the back key, per view.
+// The back key, per view.
 public enum GameView
 {
     Main,

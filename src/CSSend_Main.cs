@@ -1,7 +1,7 @@
 using MyGameConnect;
 
-// The project's own missing class: the lobby requests on the long connection, framed as MSystem
-// frames its requests ([int length][int id][body]).
+// The lobby requests on the long connection, framed as MSystem frames its requests
+// ([int length][int id][body]).
 public class CSSend_Main : CSendBase
 {
     public CSSend_Main(ClientSendDataMgr mgr) : base(mgr)
