@@ -376,8 +376,8 @@ public class SCReceive_Main : CHandleBase
         return true;
     }
     /// <summary>
-    /// Match history. Each match holds a desk id, a type, three ids, three scores, three
-    /// length-prefixed names, and a list of rounds. Each round is an id, three scores and a time.
+    /// Match history. Each match holds a time, a desk id, three ids, three scores, three
+    /// length-prefixed names, and a list of rounds. Each round is a time, three scores and a video id.
     /// </summary>
     public bool LookRecord(CReadPacket packet)
     {
@@ -397,9 +397,9 @@ public class SCReceive_Main : CHandleBase
         UI_Main_Record.matchList.Clear();
         for (int i = 0; i < matchCount; i++)
         {
-            int deskID = Util.lBytesToInt(Util.getPartOfBytes(upData_bytes, packetDataIndex, 4));
+            int time = Util.lBytesToInt(Util.getPartOfBytes(upData_bytes, packetDataIndex, 4));
             packetDataIndex += 4;
-            int type = Util.lBytesToInt(Util.getPartOfBytes(upData_bytes, packetDataIndex, 4));
+            int deskID = Util.lBytesToInt(Util.getPartOfBytes(upData_bytes, packetDataIndex, 4));
             packetDataIndex += 4;
             int[] ids = new int[3];
             for (int z = 0; z < 3; z++)
@@ -438,7 +438,7 @@ public class SCReceive_Main : CHandleBase
             List<Batch> batchs = new List<Batch>();
             for (int j = 0; j < batchCount; j++)
             {
-                int batchID = Util.lBytesToInt(Util.getPartOfBytes(upData_bytes, packetDataIndex, 4));
+                int batchTime = Util.lBytesToInt(Util.getPartOfBytes(upData_bytes, packetDataIndex, 4));
                 packetDataIndex += 4;
                 int[] batchScore = new int[3];
                 for (int z = 0; z < 3; z++)
@@ -446,11 +446,11 @@ public class SCReceive_Main : CHandleBase
                     batchScore[z] = Util.lBytesToInt(Util.getPartOfBytes(upData_bytes, packetDataIndex, 4));
                     packetDataIndex += 4;
                 }
-                int batchTime = Util.lBytesToInt(Util.getPartOfBytes(upData_bytes, packetDataIndex, 4));
+                int videoId = Util.lBytesToInt(Util.getPartOfBytes(upData_bytes, packetDataIndex, 4));
                 packetDataIndex += 4;
-                batchs.Add(new Batch(batchID, batchScore, batchTime));
+                batchs.Add(new Batch(batchTime, batchScore, videoId));
             }
-            UI_Main_Record.matchList.Add(new MatchInfo(deskID, type, ids, scores, nickNames, batchs));
+            UI_Main_Record.matchList.Add(new MatchInfo(time, deskID, ids, scores, nickNames, batchs));
         }
 
         // The record UI is refreshed only if the main UI is loaded. matchList stays filled either
@@ -462,15 +462,15 @@ public class SCReceive_Main : CHandleBase
         return true;
     }
     /// <summary>
-    /// Replay of one round. It reads three players' ids, scores, sex, names and face strings. Then
-    /// it reads the first position, the desk count and the round index, then three single-byte hand
-    /// lengths with their cards, then the list of operations.
+    /// Replay of one round. It reads the time, then three players' ids, scores, sex, names and face
+    /// strings. Then it reads the desk id, the number of rounds and the round index, then three
+    /// single-byte hand lengths with their cards, then the list of operations.
     /// </summary>
     public bool LookVd(CReadPacket packet)
     {
         byte[] upData_bytes = packet.GetPacketByte();
         int packetDataIndex = 8;
-        int DeskID = Util.lBytesToInt(Util.getPartOfBytes(upData_bytes, packetDataIndex, 4));
+        int time = Util.lBytesToInt(Util.getPartOfBytes(upData_bytes, packetDataIndex, 4));
         packetDataIndex += 4;
         int[] ids = new int[3];
         ids[0] = Util.lBytesToInt(Util.getPartOfBytes(upData_bytes, packetDataIndex, 4));
@@ -554,13 +554,13 @@ public class SCReceive_Main : CHandleBase
         Debug.Log("用户头像：" + faces[0] + "  " + faces[1] + "  " + faces[2]);
 
 
-        int firPos = Util.lBytesToInt(Util.getPartOfBytes(upData_bytes, packetDataIndex, 4));
+        int deskId = Util.lBytesToInt(Util.getPartOfBytes(upData_bytes, packetDataIndex, 4));
         packetDataIndex += 4;
         int deskTmes = Util.lBytesToInt(Util.getPartOfBytes(upData_bytes, packetDataIndex, 4));
         packetDataIndex += 4;
         int jus = Util.lBytesToInt(Util.getPartOfBytes(upData_bytes, packetDataIndex, 4));
         packetDataIndex += 4;
-        Debug.Log("局数：" + jus + "  " + deskTmes + "  桌子ID" + firPos);
+        Debug.Log("局数：" + jus + "  " + deskTmes + "  桌子ID" + deskId);
 
 
         // Hand and operation lengths are single unsigned bytes, so each one is between 0 and 255.
@@ -621,11 +621,11 @@ public class SCReceive_Main : CHandleBase
 
         // SetStepPlay is called first, then SetInfo1 and SetInfo2. Nothing reaches StepPlayGame
         // unless every earlier name and face check passed.
-        StepPlayGame.SetStepPlay(DeskID, ids, scores, sex, names, faces);
+        StepPlayGame.SetStepPlay(time, ids, scores, sex, names, faces);
 
         // The round index from the server is passed on plus one, so a wire value of 0 is handed
         // over as 1.
-        StepPlayGame.SetInfo1(firPos, jus + 1, deskTmes, handCard0, handCard1, handCard2);
+        StepPlayGame.SetInfo1(deskId, jus + 1, deskTmes, handCard0, handCard1, handCard2);
         StepPlayGame.SetInfo2(opers);
         return true;
     }
