@@ -100,14 +100,14 @@ public class SCReceive_Main : CHandleBase
         packetDataIndex += nameLen;
         MSystem.sex = (byte)Util.lBytesToInt(Util.getPartOfBytes(upData_bytes, packetDataIndex, 4));
         packetDataIndex += 4;
-        int url1 = Util.lBytesToInt(Util.getPartOfBytes(upData_bytes, packetDataIndex, 4));
+        int urlLen = Util.lBytesToInt(Util.getPartOfBytes(upData_bytes, packetDataIndex, 4));
         packetDataIndex += 4;
-        if (!InPacket(upData_bytes, packetDataIndex, url1))
+        if (!InPacket(upData_bytes, packetDataIndex, urlLen))
         {
             return false;
         }
-        MSystem.headImgURL =  System.Text.Encoding.UTF8.GetString(Util.getPartOfBytes(upData_bytes, packetDataIndex, url1));
-        packetDataIndex += url1;
+        MSystem.headImgURL =  System.Text.Encoding.UTF8.GetString(Util.getPartOfBytes(upData_bytes, packetDataIndex, urlLen));
+        packetDataIndex += urlLen;
         MSystem.isNew = Util.lBytesToInt(Util.getPartOfBytes(upData_bytes, packetDataIndex, 4));
         packetDataIndex += 4;
 
@@ -118,10 +118,10 @@ public class SCReceive_Main : CHandleBase
         // parsing continues. packetDataIndex only moves past the IP if both reads succeed.
         try
         {
-            int ip1 = Util.lBytesToInt(Util.getPartOfBytes(upData_bytes, packetDataIndex, 4));
+            int ipLen = Util.lBytesToInt(Util.getPartOfBytes(upData_bytes, packetDataIndex, 4));
             packetDataIndex += 4;
-            MSystem.SelfIP = ServerTool.GetUTF8(Util.getPartOfBytes(upData_bytes, packetDataIndex, ip1));
-            packetDataIndex += ip1;
+            MSystem.SelfIP = ServerTool.GetUTF8(Util.getPartOfBytes(upData_bytes, packetDataIndex, ipLen));
+            packetDataIndex += ipLen;
         }
         catch (Exception ex)
         {
@@ -150,15 +150,14 @@ public class SCReceive_Main : CHandleBase
         packetDataIndex += 4;
 
 
-        int strLen1 = Util.lBytesToInt(Util.getPartOfBytes(upData_bytes, packetDataIndex, 4));
+        int selfPosLen = Util.lBytesToInt(Util.getPartOfBytes(upData_bytes, packetDataIndex, 4));
         packetDataIndex += 4;
-        if (!InPacket(upData_bytes, packetDataIndex, strLen1))
+        if (!InPacket(upData_bytes, packetDataIndex, selfPosLen))
         {
             return false;
         }
-        string str = ServerTool.GetUTF8(Util.getPartOfBytes(upData_bytes, packetDataIndex, strLen1));
-        packetDataIndex += strLen1;
-        MSystem.selfPos = str;
+        MSystem.selfPos = ServerTool.GetUTF8(Util.getPartOfBytes(upData_bytes, packetDataIndex, selfPosLen));
+        packetDataIndex += selfPosLen;
 
 
         // This reply counts toward the three-reply gate only when parsing reaches this point. The
@@ -368,7 +367,7 @@ public class SCReceive_Main : CHandleBase
         // The seat table is cleared first, so players from an earlier desk are not carried over.
         // Add would throw on a seat key that is already present.
         UI_PlayGame.payersArray.Clear();
-        UI_PlayGame.payersArray.Add((int)MSystem.SelfPos, new Players(MSystem.playerId, MSystem.nikeName, MSystem.headImgURL, (int)MSystem.sex, (int)MSystem.SelfPos, MSystem.ready, MSystem.score, MSystem.SelfIP, MSystem.locationPath));
+        UI_PlayGame.payersArray.Add(MSystem.SelfPos, new Players(MSystem.playerId, MSystem.nikeName, MSystem.headImgURL, MSystem.sex, MSystem.SelfPos, MSystem.ready, MSystem.score, MSystem.SelfIP, MSystem.locationPath));
         UI_PlayGame.playGame_OnOver = false;
         // payersArray and playGame_OnOver must be set before the scene load, because the PlayGame
         // scene reads these static fields.
@@ -606,15 +605,15 @@ public class SCReceive_Main : CHandleBase
             packetDataIndex += 1;
             byte pos = Util.getPartOfBytes(upData_bytes, packetDataIndex, 1)[0];
             packetDataIndex += 1;
-            byte len3 = Util.getPartOfBytes(upData_bytes, packetDataIndex, 1)[0];
+            byte cardLen = Util.getPartOfBytes(upData_bytes, packetDataIndex, 1)[0];
             packetDataIndex += 1;
-            byte[] card = new byte[len3];
-            for (int z = 0; z < len3; z++)
+            byte[] card = new byte[cardLen];
+            for (int z = 0; z < cardLen; z++)
             {
                 card[z] = Util.getPartOfBytes(upData_bytes, packetDataIndex, 1)[0];
                 packetDataIndex += 1;
             }
-            Debug.Log(st + "  " + pos + "  " + len3);
+            Debug.Log(st + "  " + pos + "  " + cardLen);
             Oper op = new Oper(st, pos, card);
             opers.Add(op);
         }
