@@ -134,7 +134,7 @@ public class UI_Task : MonoBehaviour
                     && MSystem.GetConnectToResult.isSuccess())    //成功
                 {
                     // Reply layout: a 4-byte count, then per task id(4), index(1), state(1),
-                    // data1(4), data2(4), gold(4), infoLength(4) and infoLength bytes of UTF-8.
+                    // gold(4), data1(4), data2(4), infoLength(4) and infoLength bytes of UTF-8.
                     // That is 22 fixed bytes plus the text, so a 6-byte info moves start by 28.
                     int count = Util.lBytesToInt(Util.getPartOfBytes(MSystem.GetConnectToResult.data, 0, 4));
                     LogUtils.debug("getTask", "count=" + count);
@@ -160,15 +160,15 @@ public class UI_Task : MonoBehaviour
 
                         start += 1;
 
+                        int tempGold = Util.lBytesToInt(Util.getPartOfBytes(MSystem.GetConnectToResult.data, start, 4));
+
+                        start += 4;
+
                         int tempData1 = Util.lBytesToInt(Util.getPartOfBytes(MSystem.GetConnectToResult.data, start, 4));
 
                         start += 4;
 
                         int tempData2 = Util.lBytesToInt(Util.getPartOfBytes(MSystem.GetConnectToResult.data, start, 4));
-
-                        start += 4;
-
-                        int tempGold = Util.lBytesToInt(Util.getPartOfBytes(MSystem.GetConnectToResult.data, start, 4));
 
                         start += 4;
 
@@ -183,15 +183,15 @@ public class UI_Task : MonoBehaviour
                         // Any index other than 0 or 1 goes to the achievement list.
                         if (tempIndex == (byte)0)
                         {
-                            taskList[0].Add(new Task(tempIndex, tempState, tempData1, tempGold, tempInfo, tempId, tempData2));
+                            taskList[0].Add(new Task(tempIndex, tempState, tempGold, tempData2, tempInfo, tempId, tempData1));
                         }
                         else if (tempIndex == (byte)1)
                         {
-                            taskList[1].Add(new Task(tempIndex, tempState, tempData1, tempGold, tempInfo, tempId, tempData2));
+                            taskList[1].Add(new Task(tempIndex, tempState, tempGold, tempData2, tempInfo, tempId, tempData1));
                         }
                         else
                         {
-                            taskList[2].Add(new Task(tempIndex, tempState, tempData1, tempGold, tempInfo, tempId, tempData2));
+                            taskList[2].Add(new Task(tempIndex, tempState, tempGold, tempData2, tempInfo, tempId, tempData1));
                         }
                     }
 
