@@ -181,11 +181,11 @@ public class UI_Task : MonoBehaviour
                         start += tempInfoLength;
 
                         // Any index other than 0 or 1 goes to the achievement list.
-                        if (tempIndex == (byte)0)
+                        if (tempIndex == 0)
                         {
                             taskList[0].Add(new Task(tempIndex, tempState, tempGold, tempData2, tempInfo, tempId, tempData1));
                         }
-                        else if (tempIndex == (byte)1)
+                        else if (tempIndex == 1)
                         {
                             taskList[1].Add(new Task(tempIndex, tempState, tempGold, tempData2, tempInfo, tempId, tempData1));
                         }
