@@ -354,23 +354,20 @@ public class UI_GameMain : MonoBehaviour
                             rec.anchoredPosition = new Vector2(15, firstPosY);
                             firstPosY -= 165;
 
-                            int temptemptemp = payList[i].getGold();
-                            rec.FindChild("JinbiNum").GetComponent<Text>().text = temptemptemp.ToString();
-                            int temptemp = payList[i].getOrderTime();
+                            rec.FindChild("JinbiNum").GetComponent<Text>().text = payList[i].getGold().ToString();
                             // The Unix epoch, converted to local time, is the base for the order
                             // timestamp.
                             DateTime dtStart = TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 1, 1));
                             // The order time is in seconds. Appending seven zeros multiplies it by
                             // 10,000,000, the number of TimeSpan ticks in one second. For example,
                             // 60 becomes 600000000 ticks, which is 60 s.
-                            long lTime = long.Parse(temptemp + "0000000");
+                            long lTime = long.Parse(payList[i].getOrderTime() + "0000000");
                             TimeSpan toNow = new TimeSpan(lTime);
                             dtStart.Add(toNow);
                             rec.FindChild("JinbiTime2").GetComponent<Text>().text = dtStart.Add(toNow).ToString();
 
-                            int temp = payList[i].getState();
                             // State 1 means paid. Any other value is shown as awaiting payment.
-                            if (temp == 1)
+                            if (payList[i].getState() == 1)
                             {//已支付
                                 rec.FindChild("TradeText").GetComponent<Text>().text = "已付款";
                             }
@@ -491,16 +488,14 @@ public class UI_GameMain : MonoBehaviour
                             rec.anchoredPosition = new Vector2(10, firstPosY);
                             firstPosY -= 100;
 
-                            int temptemp = payTalkList[i].getOrderTime();
-                            rec.FindChild("talkTime").GetComponent<Text>().text = Common.GetTime(temptemp);
+                            rec.FindChild("talkTime").GetComponent<Text>().text = Common.GetTime(payTalkList[i].getOrderTime());
 
                             string str = payTalkList[i].getContent();
 
-                            int temp = payTalkList[i].getState();
                             // State 1 is a reply from support, shown on the support side. Anything
                             // else is the player's own message. The unused side is hidden and
                             // cleared so a reused row keeps no old text.
-                            if (temp == 1)
+                            if (payTalkList[i].getState() == 1)
                             {//客服回复
                                 rec.FindChild("KefuName").gameObject.SetActive(true);
                                 rec.FindChild("KefuCont").gameObject.SetActive(true);
