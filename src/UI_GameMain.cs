@@ -332,7 +332,7 @@ public class UI_GameMain : MonoBehaviour
                             int dif = payListCount - contentChildCount;
                             for (int i = 0; i < dif; i++)
                             {
-                                GameObject ob = GameObject.Instantiate(my_Tra.FindChild("Trade/TradeCont/Scroll View/Viewport/Content/Trade").gameObject) as GameObject;
+                                GameObject ob = GameObject.Instantiate(my_Tra.FindChild("Trade/TradeCont/Scroll View/Viewport/Content/Trade").gameObject);
 
                                 ob.transform.SetParent(my_Tra.FindChild("Trade/TradeCont/Scroll View/Viewport/Content"));
                                 // Resets the clone's scale to one after reparenting so the row
@@ -472,7 +472,7 @@ public class UI_GameMain : MonoBehaviour
                             int dif = payTalkListCount - contentChildCount;
                             for (int i = 0; i < dif; i++)
                             {
-                                GameObject ob = GameObject.Instantiate(my_Tra.FindChild("ServiceChat/Talk/Scroll View/Viewport/Content/TalkCont").gameObject) as GameObject;
+                                GameObject ob = GameObject.Instantiate(my_Tra.FindChild("ServiceChat/Talk/Scroll View/Viewport/Content/TalkCont").gameObject);
 
                                 ob.transform.SetParent(content);
                                 ob.GetComponent<RectTransform>().localScale = Vector3.one;
