@@ -214,23 +214,22 @@ public class UI_Login : MonoBehaviour
         StartCoroutine(ConnectTime(6, 3));
         WWW www = new WWW("http://cdn.example/server_pdk.txt");
         yield return www;
-        string str = www.text;
-        string[] aa = str.Split('\n');
-        if (aa.Length < 8)
+        string[] lines = www.text.Split('\n');
+        if (lines.Length < 8)
         {
             yield break;
         }
-        AppConfig.host = aa[0].Trim();
-        AppConfig.port = int.Parse(aa[1].Trim());
-        AppConfig.url = aa[2].Trim();
-        int version = int.Parse(aa[3].Trim());
-        AppConfig.hide = aa[4].Trim();
-        AppConfig.urlandroid = aa[5].Trim();
-        AppConfig.urlios = aa[6].Trim();
-        int versionAndroid = int.Parse(aa[7].Trim());
-        if (aa.Length == 9)
+        AppConfig.host = lines[0].Trim();
+        AppConfig.port = int.Parse(lines[1].Trim());
+        AppConfig.url = lines[2].Trim();
+        int version = int.Parse(lines[3].Trim());
+        AppConfig.hide = lines[4].Trim();
+        AppConfig.urlandroid = lines[5].Trim();
+        AppConfig.urlios = lines[6].Trim();
+        int versionAndroid = int.Parse(lines[7].Trim());
+        if (lines.Length == 9)
         {
-            AppConfig.activityurl = aa[8].Trim();
+            AppConfig.activityurl = lines[8].Trim();
         }
         StopAllCoroutines();
         tourist = AppConfig.hide.Equals("0" + AppConfig.version);
@@ -262,17 +261,16 @@ public class UI_Login : MonoBehaviour
         StartCoroutine(ConnectTime(5, 3));
         WWW www = new WWW("http://cdn.example/server_pdk.txt");
         yield return www;
-        string str = www.text;
-        string[] aa = str.Split('\n');
-        if (www != null && www.isDone && string.IsNullOrEmpty(www.error) && aa.Length > 2)
+        string[] lines = www.text.Split('\n');
+        if (www != null && www.isDone && string.IsNullOrEmpty(www.error) && lines.Length > 2)
         {
-            AppConfig.host = aa[0].Trim();
-            AppConfig.port = int.Parse(aa[1].Trim());
-            AppConfig.url = aa[2].Trim();
+            AppConfig.host = lines[0].Trim();
+            AppConfig.port = int.Parse(lines[1].Trim());
+            AppConfig.url = lines[2].Trim();
             if (www.progress >= 1f)
             {
-                AppConfig.host = aa[0].Trim();
-                AppConfig.port = int.Parse(aa[1].Trim());
+                AppConfig.host = lines[0].Trim();
+                AppConfig.port = int.Parse(lines[1].Trim());
                 UI_Message.GetSingle().SetConnectMsg("正在连接...");
 
                 MSystem.Login(usid, "wechat", token, "1", () =>
@@ -308,10 +306,9 @@ public class UI_Login : MonoBehaviour
         {
             if (www.progress >= 1f && string.IsNullOrEmpty(www.error) && www.text.Length > 0)
             {
-                string str = www.text;
-                string[] aa = str.Split('\n');
-                AppConfig.host = aa[0].Trim();
-                AppConfig.port = int.Parse(aa[1].Trim());
+                string[] lines = www.text.Split('\n');
+                AppConfig.host = lines[0].Trim();
+                AppConfig.port = int.Parse(lines[1].Trim());
                 UI_Message.GetSingle().SetConnectMsg("正在连接...");
 
                 MSystem.Login(id, "local", "1", "1", () =>
@@ -484,8 +481,8 @@ public class UI_Login : MonoBehaviour
 
     public void LocationSuc(string str)
     {
-        string[] aa = str.Split(';');
-        MSystem.locationPath = (aa[3].Equals(aa[4]) ? aa[3] : aa[3] + aa[4]) + aa[5] + aa[6] + "*****";
+        string[] parts = str.Split(';');
+        MSystem.locationPath = (parts[3].Equals(parts[4]) ? parts[3] : parts[3] + parts[4]) + parts[5] + parts[6] + "*****";
     }
     public void LocationErr(string str)
     {
