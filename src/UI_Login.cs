@@ -58,9 +58,9 @@ public class UI_Login : MonoBehaviour
         ssdk.showUserHandler = GetUserInfoResultHandler;
         AudioManage.Getsinle().SetBackGroundAudio(1);
 
-        AndroidJavaClass jo = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-        AndroidJavaObject jc = jo.GetStatic<AndroidJavaObject>("currentActivity");
-        jc.Call("StartLocation");
+        AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+        AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
+        jo.Call("StartLocation");
         
         //连接服务器
         UI_Message.GetSingle().SetConnectMsg("检测更新...");
@@ -416,9 +416,9 @@ public class UI_Login : MonoBehaviour
             switch (MSystem.GetConnectToResult.errorCodeID)
             {
                 case 0:
-                    AndroidJavaClass jo = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-                    AndroidJavaObject jc = jo.GetStatic<AndroidJavaObject>("currentActivity");
-                    jc.Call("DestroyLocation");
+                    AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+                    AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
+                    jo.Call("DestroyLocation");
                     FileIO.SaveLogin(tempUserID, tempToken);
                     StartCoroutine(ConnectTime(5, 3));
                     CHandleMgr.GetSingle().RegistAllHandle();
