@@ -2,8 +2,8 @@ using System;
 using System.IO;
 using UnityEngine;
 
-// The project's own missing class, written from its callers: the saved login and sound settings,
-// one value a line in option.txt, and a debug log, under Application.persistentDataPath.
+// The saved login and sound settings, one value a line in option.txt, and a debug log, under
+// Application.persistentDataPath.
 public class FileIO
 {
     public static string usID = "null";

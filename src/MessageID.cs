@@ -1,4 +1,4 @@
-// The project's own missing enum: the ids of what the client sends on the long connection
+// The ids of what the client sends on the long connection
 // (each the id of the server's reply less one).
 public enum MessageID
 {

@@ -1,7 +1,7 @@
 using System;
 using System.Text;
 
-// The project's own missing class, written from its callers: byte helpers (little-endian) and texts.
+// Byte helpers (little-endian) and texts.
 public class Util
 {
     public static byte[] toLH(int n)

@@ -1,7 +1,6 @@
 namespace MyGameConnect
 {
-    // The project's own missing class, written from CReadPacket and CWritePacket: a message's bytes,
-    // length, id and the read/write position.
+    // A message's bytes, length, id and the read/write position.
     public class CPacket
     {
         protected byte[] m_bDataList;
