@@ -131,13 +131,13 @@ public class MSystem
 		MResult res = null;
 		try
 		{
-			byte[] seq, token, module;
-			ServerTool.GetInfo1(out seq, out token, out module);
+			byte[] seq, token, tokenLength;
+			ServerTool.GetToken(out seq, out token, out tokenLength);
 			byte[] inv = Util.toLH(invte);
-			byte[] sendByte = new byte[seq.Length + module.Length + token.Length + inv.Length + 8];
+			byte[] sendByte = new byte[seq.Length + tokenLength.Length + token.Length + inv.Length + 8];
 			byte[] lengthBytes = Util.toLH(sendByte.Length);
 			byte[] cmdBytes = Util.toLH(23);
-			sendByte = Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(lengthBytes, cmdBytes), seq), module), token), inv);
+			sendByte = Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(lengthBytes, cmdBytes), seq), tokenLength), token), inv);
 			ConnetToData(sendByte, () =>
 			{
 				res = connectToResult;
@@ -175,8 +175,8 @@ public class MSystem
 		try
 		{
 
-			byte[] seq, token, module;
-			ServerTool.GetInfo1(out seq, out token, out module);
+			byte[] seq, token, tokenLength;
+			ServerTool.GetToken(out seq, out token, out tokenLength);
 			byte[] accName = ServerTool.GetUTF8(accname);
 			byte[] accLenght = Util.toLH(accName.Length);
 
@@ -199,7 +199,7 @@ public class MSystem
 			byte[] phones = ServerTool.GetUTF8(phone_etStr);
 			byte[] phonesLenth = Util.toLH(phones.Length);
 
-			byte[] sendByte = new byte[seq.Length + module.Length +
+			byte[] sendByte = new byte[seq.Length + tokenLength.Length +
 				+token.Length + accLenght.Length + accName.Length + passWordLenth.Length +
 				passWord.Length + cPsLenth.Length + cPassWord.Length + inv.Length +
 				pLenth.Length + pName.Length + cnameLenth.Length + cname.Length + nicknamesLenth.Length
@@ -208,7 +208,7 @@ public class MSystem
 			byte[] lengthBytes = Util.toLH(sendByte.Length);
 
 			byte[] cmdBytes = Util.toLH(20);
-			sendByte = Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(lengthBytes, cmdBytes), seq), module), token), accLenght), accName), passWordLenth), passWord), cPsLenth), cPassWord), inv), pLenth), pName), cnameLenth), cname), nicknamesLenth), nicknames),phonesLenth),phones);
+			sendByte = Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(lengthBytes, cmdBytes), seq), tokenLength), token), accLenght), accName), passWordLenth), passWord), cPsLenth), cPassWord), inv), pLenth), pName), cnameLenth), cname), nicknamesLenth), nicknames),phonesLenth),phones);
 			ConnetToData(sendByte, () =>
 			{
 				res = connectToResult;
@@ -451,18 +451,18 @@ public class MSystem
 		MResult res = null;
 		try
 		{
-			byte[] seq, token, module;
+			byte[] seq, token, tokenLength;
 			
 			
-			ServerTool.GetInfo1(out seq, out token, out module);
+			ServerTool.GetToken(out seq, out token, out tokenLength);
 			byte[] uId=Util.toLH(playerId);
 			byte[] roomid=new byte[1];
 			roomid[0]=(byte)i;
-			byte[] sendByte = new byte[seq.Length + module.Length + token.Length 
+			byte[] sendByte = new byte[seq.Length + tokenLength.Length + token.Length 
 				+uId.Length+roomid.Length + 8];
 			byte[] lengthBytes = Util.toLH(sendByte.Length);
 			byte[] cmdBytes = Util.toLH(4);
-			sendByte = Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(lengthBytes,cmdBytes),seq),module), token), uId), roomid) ;
+			sendByte = Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(lengthBytes,cmdBytes),seq),tokenLength), token), uId), roomid) ;
 			ConnetToData(sendByte,  () => {
 				if (result != null)
 					result ();
@@ -480,13 +480,13 @@ public class MSystem
 	{
 		try
 		{
-			byte[] seq, token, module;
-			ServerTool.GetInfo1(out seq, out token, out module);
+			byte[] seq, token, tokenLength;
+			ServerTool.GetToken(out seq, out token, out tokenLength);
 			byte[] pid = Util.toLH(playerId);
-			byte[] sendByte = new byte[seq.Length + module.Length + token.Length + pid.Length + 8];
+			byte[] sendByte = new byte[seq.Length + tokenLength.Length + token.Length + pid.Length + 8];
 			byte[] lengthBytes = Util.toLH(sendByte.Length);
 			byte[] cmdBytes = Util.toLH(24);
-            sendByte = Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(lengthBytes, cmdBytes), seq), module), token), pid);
+            sendByte = Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(lengthBytes, cmdBytes), seq), tokenLength), token), pid);
             ConnetToData(sendByte, () =>
             {
 				if (connectToResult != null && connectToResult.isSuccess())
@@ -556,13 +556,13 @@ public class MSystem
 	{
 		try
 		{
-			byte[] seq, token, module;
-			ServerTool.GetInfo1(out seq, out token, out module);
+			byte[] seq, token, tokenLength;
+			ServerTool.GetToken(out seq, out token, out tokenLength);
 			byte[] pid = Util.toLH(playerId);
-			byte[] sendByte = new byte[seq.Length + module.Length + token.Length + pid.Length + 8];
+			byte[] sendByte = new byte[seq.Length + tokenLength.Length + token.Length + pid.Length + 8];
 			byte[] lengthBytes = Util.toLH(sendByte.Length);
 			byte[] cmdBytes = Util.toLH(12);
-            sendByte = Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(lengthBytes, cmdBytes), seq), module), token), pid);
+            sendByte = Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(lengthBytes, cmdBytes), seq), tokenLength), token), pid);
             ConnetToData(sendByte, () =>
             {
 				if (result != null)
@@ -581,13 +581,13 @@ public class MSystem
 	public static void GetTalk(StartCoroutineOb.FinishFunction result){
 		try
 		{
-			byte[] seq, token, module;
-			ServerTool.GetInfo1(out seq, out token, out module);
+			byte[] seq, token, tokenLength;
+			ServerTool.GetToken(out seq, out token, out tokenLength);
 			byte[] pid = Util.toLH(playerId);
-			byte[] sendByte = new byte[seq.Length + module.Length + token.Length + pid.Length + 8];
+			byte[] sendByte = new byte[seq.Length + tokenLength.Length + token.Length + pid.Length + 8];
 			byte[] lengthBytes = Util.toLH(sendByte.Length);
 			byte[] cmdBytes = Util.toLH(26);
-			sendByte = Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(lengthBytes, cmdBytes), seq), module), token), pid);
+			sendByte = Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(lengthBytes, cmdBytes), seq), tokenLength), token), pid);
 			ConnetToData(sendByte, () =>
 			{
 				if (connectToResult != null && connectToResult.isSuccess())
@@ -626,20 +626,20 @@ public class MSystem
 
 	public static void SendTalk(string content,StartCoroutineOb.FinishFunction result){
 		try{
-			byte[] seq, token, module;
-			ServerTool.GetInfo1(out seq, out token, out module);
+			byte[] seq, token, tokenLength;
+			ServerTool.GetToken(out seq, out token, out tokenLength);
 			byte[] pid = Util.toLH(playerId);
 
 			byte[] c = ServerTool.GetUTF8 (content);
 			byte[] cLength = Util.toLH (c.Length);
 
-			byte[] sendByte = new byte[seq.Length + module.Length + token.Length + pid.Length + cLength.Length+c.Length+8];
+			byte[] sendByte = new byte[seq.Length + tokenLength.Length + token.Length + pid.Length + cLength.Length+c.Length+8];
 
 
 
 			byte[] lengthBytes = Util.toLH(sendByte.Length);
 			byte[] cmdBytes = Util.toLH(25);
-			sendByte = Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(lengthBytes, cmdBytes), seq), module), token), pid),cLength), c);
+			sendByte = Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(lengthBytes, cmdBytes), seq), tokenLength), token), pid),cLength), c);
 			ConnetToData(sendByte, () =>
 			{
 				if (GetConnectToResult != null && GetConnectToResult.isSuccess())
@@ -666,15 +666,15 @@ public class MSystem
 		MResult res = null;
 		try
 		{
-			byte[] seq, token, module;
-			ServerTool.GetInfo1(out seq, out token, out module);
+			byte[] seq, token, tokenLength;
+			ServerTool.GetToken(out seq, out token, out tokenLength);
 			byte[] userid=Util.toLH(playerId);
 			LogUtils.debug(Tag,"传入的是--sex-"+sexChoose); 
 			byte[] sexBytes = new byte[]{sexChoose};
-			byte[] sendByte = new byte[seq.Length + module.Length + token.Length + userid.Length + sexBytes.Length + 8];
+			byte[] sendByte = new byte[seq.Length + tokenLength.Length + token.Length + userid.Length + sexBytes.Length + 8];
 			byte[] lengthBytes = Util.toLH(sendByte.Length);
 			byte[] cmdBytes = Util.toLH(2);
-			sendByte = Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(lengthBytes,cmdBytes),seq), module), token), userid), sexBytes) ;
+			sendByte = Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(lengthBytes,cmdBytes),seq), tokenLength), token), userid), sexBytes) ;
 			ConnetToData(sendByte,  () => {
 				try {
 				GetConnectToResult.errorCode = Util.lBytesToInt(Util.getPartOfBytes(GetConnectToResult.data, 0, 4)) + "";
@@ -704,16 +704,16 @@ public class MSystem
 		MResult res = null;
 		try
 		{
-			byte[] seq, token, module;
-			ServerTool.GetInfo1(out seq, out token, out module);
+			byte[] seq, token, tokenLength;
+			ServerTool.GetToken(out seq, out token, out tokenLength);
 			byte[] userid=Util.toLH(playerId);
 			LogUtils.debug(Tag,"传入的是--name-"+name); 
 			byte[] nic=ServerTool.GetUTF8(name);
 			byte[] nicLength=Util.toLH(nic.Length);
-			byte[] sendByte = new byte[seq.Length + module.Length + token.Length + userid.Length + nicLength.Length+nic.Length + 8];
+			byte[] sendByte = new byte[seq.Length + tokenLength.Length + token.Length + userid.Length + nicLength.Length+nic.Length + 8];
 			byte[] lengthBytes = Util.toLH(sendByte.Length);
 			byte[] cmdBytes = Util.toLH(3);
-			sendByte = Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(lengthBytes,cmdBytes),seq), module), token), userid),nicLength), nic) ;
+			sendByte = Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(lengthBytes,cmdBytes),seq), tokenLength), token), userid),nicLength), nic) ;
 			ConnetToData(sendByte,  () => {
 				try {
 				int ll=Util.lBytesToInt(Util.getPartOfBytes(connectToResult.data, 4, 4));
@@ -758,13 +758,13 @@ public class MSystem
 	{
 		try
 		{
-			byte[] seq, token, module;
-			ServerTool.GetInfo1(out seq, out token, out module);
+			byte[] seq, token, tokenLength;
+			ServerTool.GetToken(out seq, out token, out tokenLength);
 			byte[] pid = Util.toLH(playerId);
-			byte[] sendByte = new byte[seq.Length + module.Length + token.Length + pid.Length + 8];
+			byte[] sendByte = new byte[seq.Length + tokenLength.Length + token.Length + pid.Length + 8];
 			byte[] lengthBytes = Util.toLH(sendByte.Length);
 			byte[] cmdBytes = Util.toLH(5);
-			sendByte = Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(lengthBytes, cmdBytes), seq), module), token), pid);
+			sendByte = Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(lengthBytes, cmdBytes), seq), tokenLength), token), pid);
 			ConnetToData(sendByte, () =>
 			{
 				if (connectToResult != null && connectToResult.isSuccess())

@@ -6,17 +6,14 @@ public class ServerTool
     public delegate void DoConnectResult();
 
 
-    public static void GetInfo1(out byte[] c3, out byte[] c5, out byte[] c4)
+    public static void GetToken(out byte[] seq, out byte[] token, out byte[] tokenLength)
     {
         DateTime startTime = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
-        string a = (long)(DateTime.UtcNow - startTime).TotalMilliseconds + string.Empty;
-
-        string v = a;
-        Int64 o = Int64.Parse(v);
-        c3 = Util.toLH((int)o);  //时间戳
-        AppConfig.key = Util.CreatMd5((int)o);  //key
-        c5 = System.Text.Encoding.UTF8.GetBytes(AppConfig.key);
-        c4 = Util.toLH(c5.Length);  //长度
+        Int64 time = (long)(DateTime.UtcNow - startTime).TotalMilliseconds;
+        seq = Util.toLH((int)time);  //时间戳
+        AppConfig.key = Util.CreatMd5((int)time);  //key
+        token = System.Text.Encoding.UTF8.GetBytes(AppConfig.key);
+        tokenLength = Util.toLH(token.Length);  //长度
     }
 
     public static byte[] GetUTF8(string str)
