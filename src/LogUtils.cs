@@ -9,22 +9,22 @@ public class LogUtils
     {
     }
 
-    public static void debug(string paramString)
+    public static void debug(string msg)
     {
         if (AppConfig.isTest)
         {
-            Debug.Log(paramString);
+            Debug.Log(msg);
         }
     }
 
     /// <summary>
     /// Joins the two strings with two spaces between them.
     /// </summary>
-    public static void debug(string paramString1, string paramString2)
+    public static void debug(string tag, string msg)
     {
         if (AppConfig.isTest)
         {
-            Debug.Log(paramString1 + "  " + paramString2);
+            Debug.Log(tag + "  " + msg);
         }
     }
 }

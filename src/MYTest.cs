@@ -16,7 +16,7 @@ public class MYTest : MonoBehaviour
     public int port = 5001;
 
 
-    Contro_Input aa = new Contro_Input();
+    Contro_Input m_input = new Contro_Input();
 
     void Start()
     {
@@ -42,12 +42,12 @@ public class MYTest : MonoBehaviour
     /// <summary>
     /// Expects AsyncState to be the connecting Socket. Any exception is logged and not rethrown.
     /// </summary>
-    public void connectCallback(IAsyncResult aa)
+    public void connectCallback(IAsyncResult ar)
     {
         try
         {
-            Debug.Log("aaaaa" + ((Socket)aa.AsyncState).Connected);
-            ((Socket)aa.AsyncState).EndConnect(aa);
+            Debug.Log("aaaaa" + ((Socket)ar.AsyncState).Connected);
+            ((Socket)ar.AsyncState).EndConnect(ar);
         }
         catch (Exception e)
         {
@@ -99,8 +99,8 @@ public class MYTest : MonoBehaviour
 	}
 
 
-    public void AAA(string aaaa)
+    public void AAA(string str)
     {
-        Debug.Log(aaaa);
+        Debug.Log(str);
     }
 }

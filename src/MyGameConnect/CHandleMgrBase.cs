@@ -29,10 +29,10 @@ namespace MyGameConnect
         /// <summary>
         /// 增加处理群
         /// </summary>
-        /// <param name="base1"></param> CHandleBase 
-        public void AddHandleBase(CHandleBase base1)
+        /// <param name="cHandle"></param> CHandleBase 
+        public void AddHandleBase(CHandleBase cHandle)
         {
-            m_HandleList.Add(base1);
+            m_HandleList.Add(cHandle);
         }
 
         public Handle GetHandle(short mID)
@@ -102,20 +102,20 @@ namespace MyGameConnect
                     }
                     if (this.m_nbyteDataLength > 0)//处理服务器协议后 makeback是否为0 重置删除消息
                     {
-                        uint num = this.m_nbyteDataLength - cReadPacket.GetPacketLen();
-                        if (num > 0)		//如果消息 还有 说明还有消息 继续处理
+                        uint remainLength = this.m_nbyteDataLength - cReadPacket.GetPacketLen();
+                        if (remainLength > 0)		//如果消息 还有 说明还有消息 继续处理
                         {
-                            byte[] destinationArray = new byte[num];		//开空间 存放还剩下数据
+                            byte[] remainData = new byte[remainLength];		//开空间 存放还剩下数据
 
-                            Array.Copy(this.m_byteDataList, (long)cReadPacket.GetPacketLen(), destinationArray, 0, num);	// 拷贝 消息 
+                            Array.Copy(this.m_byteDataList, (long)cReadPacket.GetPacketLen(), remainData, 0, remainLength);	// 拷贝 消息 
                             Array.Clear(this.m_byteDataList, 0, 1024 * 16);					//高清这个消息字节数据段
-                            Array.Copy(destinationArray, 0, this.m_byteDataList, 0, num);	//放会剩余消息
+                            Array.Copy(remainData, 0, this.m_byteDataList, 0, remainLength);	//放会剩余消息
                         }
                         else
                         {
                             Array.Clear(this.m_byteDataList, 0, 1024 * 16);
                         }
-                        this.m_nbyteDataLength = num;									// 获得剩余长度
+                        this.m_nbyteDataLength = remainLength;									// 获得剩余长度
                     }
                     if (cReadPacket.GetMessageID() == 0x1e) //是否是 连接服务器ID
                     {
