@@ -14,9 +14,7 @@ public class IOSIpv6
     {
         // Returns "host&&ipv4" without calling the native getIPv6, so getIPType keeps the IPv4
         // family and the original host.
-        string mmm = mHost + "&&ipv4";
-
-        return mmm;
+        return mHost + "&&ipv4";
 	}
 
 	private static void getIPType(String serverIp, String serverPorts, out String newServerIp, out AddressFamily mIPType)

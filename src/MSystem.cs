@@ -424,22 +424,21 @@ public class MSystem
 				LogUtils.debug(Tag,"limit1--"+limOneCount+"--limit2-"+limTwoCount);
 				tempRoomLength+=18;
 			}
-			int temp=tempRoomLength;
-			int activitId=Util.lBytesToInt(Util.getPartOfBytes(res.data, temp, 4));
+			int activitId=Util.lBytesToInt(Util.getPartOfBytes(res.data, tempRoomLength, 4));
 
-			int gold1=Util.lBytesToInt(Util.getPartOfBytes(res.data, temp+4, 4));
+			int gold1=Util.lBytesToInt(Util.getPartOfBytes(res.data, tempRoomLength+4, 4));
 
-			int gold2=Util.lBytesToInt(Util.getPartOfBytes(res.data, temp+8, 4));
+			int gold2=Util.lBytesToInt(Util.getPartOfBytes(res.data, tempRoomLength+8, 4));
 
-			int gold3=Util.lBytesToInt(Util.getPartOfBytes(res.data, temp+12, 4));
+			int gold3=Util.lBytesToInt(Util.getPartOfBytes(res.data, tempRoomLength+12, 4));
 
-			int gold4=Util.lBytesToInt(Util.getPartOfBytes(res.data, temp+16, 4));
+			int gold4=Util.lBytesToInt(Util.getPartOfBytes(res.data, tempRoomLength+16, 4));
 			
 			res.singleIntDatas=new int[]{activitId,gold1,gold2,gold3,gold4};
 
-		    int mLength=Util.lBytesToInt(Util.getPartOfBytes(res.data, temp+20, 4));
+		    int mLength=Util.lBytesToInt(Util.getPartOfBytes(res.data, tempRoomLength+20, 4));
 
-			messa=Encoding.UTF8.GetString(Util.getPartOfBytes(res.data, temp+24, mLength));
+			messa=Encoding.UTF8.GetString(Util.getPartOfBytes(res.data, tempRoomLength+24, mLength));
 
 			LogUtils.debug(Tag, "message=" + activit+"-----huodongGold-----"+huodongGold);
 		}

@@ -107,7 +107,7 @@ namespace MyGameConnect
                         {
                             byte[] remainData = new byte[remainLength];		//开空间 存放还剩下数据
 
-                            Array.Copy(this.m_byteDataList, (long)cReadPacket.GetPacketLen(), remainData, 0, remainLength);	// 拷贝 消息 
+                            Array.Copy(this.m_byteDataList, cReadPacket.GetPacketLen(), remainData, 0, remainLength);	// 拷贝 消息 
                             Array.Clear(this.m_byteDataList, 0, 1024 * 16);					//高清这个消息字节数据段
                             Array.Copy(remainData, 0, this.m_byteDataList, 0, remainLength);	//放会剩余消息
                         }
@@ -147,10 +147,7 @@ namespace MyGameConnect
             Handle handle;
             if (m_HandleDiction.TryGetValue(mID, out handle))
             {
-                Dictionary<short, Handle> dictionary = new Dictionary<short, Handle>();
-                Dictionary<short, Handle> dictionary2 = m_HandleDiction;
-                dictionary = dictionary2;
-                dictionary2[mID] = (Handle)Delegate.Combine(dictionary[mID], hHandle);
+                m_HandleDiction[mID] = (Handle)Delegate.Combine(m_HandleDiction[mID], hHandle);
             }
             else
             {

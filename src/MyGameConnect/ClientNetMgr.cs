@@ -112,7 +112,7 @@ namespace MyGameConnect
         {
             if (m_NetworkStream != null)
             {
-                ((System.IO.Stream)m_NetworkStream).Close();
+                m_NetworkStream.Close();
                 m_NetworkStream = null;
             }
 
