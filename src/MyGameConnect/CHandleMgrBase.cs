@@ -71,7 +71,7 @@ namespace MyGameConnect
                     if (cReadPacket.GetPacketLen() < this.m_sPacketMinLength)
                     {
                         Debug.LogError("====== 接到服务器协议 协议解析错误 cReadPacket.GetPacketLen () < m_sPacketMinLength ");
-                        Array.Clear(this.m_byteDataList, 0, 1024 * 16);
+                        Array.Clear(this.m_byteDataList, 0, protoSize);
                         this.m_nbyteDataLength = 0;
                         return 1;
                     }
@@ -93,7 +93,7 @@ namespace MyGameConnect
                         catch (Exception exception)
                         {
                             Debug.LogError(exception.ToString());
-                            Array.Clear(this.m_byteDataList, 0, 1024 * 16);
+                            Array.Clear(this.m_byteDataList, 0, protoSize);
                             this.m_nbyteDataLength = 0;
                         }
                         finally
@@ -108,12 +108,12 @@ namespace MyGameConnect
                             byte[] remainData = new byte[remainLength];		//开空间 存放还剩下数据
 
                             Array.Copy(this.m_byteDataList, cReadPacket.GetPacketLen(), remainData, 0, remainLength);	// 拷贝 消息 
-                            Array.Clear(this.m_byteDataList, 0, 1024 * 16);					//高清这个消息字节数据段
+                            Array.Clear(this.m_byteDataList, 0, protoSize);					//高清这个消息字节数据段
                             Array.Copy(remainData, 0, this.m_byteDataList, 0, remainLength);	//放会剩余消息
                         }
                         else
                         {
-                            Array.Clear(this.m_byteDataList, 0, 1024 * 16);
+                            Array.Clear(this.m_byteDataList, 0, protoSize);
                         }
                         this.m_nbyteDataLength = remainLength;									// 获得剩余长度
                     }
