@@ -235,24 +235,24 @@ public class MSystem
 		try {
 			byte[] name = ServerTool.GetUTF8 (m_openId);
 			byte[] nameLength = Util.toLH (name.Length);
-			byte[] pay_score = ServerTool.GetUTF8 (m_plate);
-			byte[] pay_scoreLength = Util.toLH (pay_score.Length);
+			byte[] plate = ServerTool.GetUTF8 (m_plate);
+			byte[] plateLength = Util.toLH (plate.Length);
 			byte[] pass = ServerTool.GetUTF8 (m_accessToken);
 			byte[] passLength = Util.toLH (pass.Length);
-			byte[] pay_refresh = ServerTool.GetUTF8 (m_refreshToken);
-			byte[] pay_refreshLength = Util.toLH (pay_refresh.Length);
+			byte[] refresh = ServerTool.GetUTF8 (m_refreshToken);
+			byte[] refreshLength = Util.toLH (refresh.Length);
 			string ps = Util.CreatMd5 (m_openId + m_accessToken);
 			byte[] utfPs = ServerTool.GetUTF8 (ps);
 			byte[] utfPsLength = Util.toLH (utfPs.Length);
 
 			byte[] sendByte = new byte[nameLength.Length + name.Length + 
-            pay_scoreLength.Length + pay_score.Length +
+            plateLength.Length + plate.Length +
             passLength.Length + pass.Length +
-            pay_refreshLength.Length + pay_refresh.Length +
+            refreshLength.Length + refresh.Length +
             utfPsLength.Length + utfPs.Length + 8];
 			byte[] lengthBytes = Util.toLH (sendByte.Length);
 			byte[] cmdBytes = Util.toLH (1);
-			sendByte = Util.collectTwoBytes (Util.collectTwoBytes (Util.collectTwoBytes (Util.collectTwoBytes (Util.collectTwoBytes (Util.collectTwoBytes (Util.collectTwoBytes (Util.collectTwoBytes (Util.collectTwoBytes (Util.collectTwoBytes (Util.collectTwoBytes (lengthBytes, cmdBytes), nameLength), name), pay_scoreLength), pay_score), passLength), pass), pay_refreshLength), pay_refresh), utfPsLength), utfPs);
+			sendByte = Util.collectTwoBytes (Util.collectTwoBytes (Util.collectTwoBytes (Util.collectTwoBytes (Util.collectTwoBytes (Util.collectTwoBytes (Util.collectTwoBytes (Util.collectTwoBytes (Util.collectTwoBytes (Util.collectTwoBytes (Util.collectTwoBytes (lengthBytes, cmdBytes), nameLength), name), plateLength), plate), passLength), pass), refreshLength), refresh), utfPsLength), utfPs);
 			ConnetToData (sendByte, () => {
 				int index = 0;
 				Debug.Log ("连接成功开始进入大厅");
@@ -287,7 +287,7 @@ public class MSystem
 	public static void LoginToMain(StartCoroutineOb.FinishFunction result){
 		try{
 			byte[] seedl=Util.toLH(seed);
-			byte[] se=Util.toLH(seedl.Length);
+			byte[] seedLen=Util.toLH(seedl.Length);
 			byte[] id=Util.toLH(playerId);
 			byte[] idLen=Util.toLH(id.Length);
 			string ps = Util.CreatMd5(seed.ToString() + playerId.ToString());
@@ -296,9 +296,9 @@ public class MSystem
 			byte[] passLength=Util.toLH(pass.Length);
 			
 			byte[] cmd=Util.toLH(11);
-			byte[] sendByte = new byte[se.Length+seedl.Length+idLen.Length+id.Length+passLength.Length+pass.Length+8];
-			byte[] four=Util.toLH(sendByte.Length);
-			sendByte=Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(four, cmd), se), seedl), idLen), id),passLength),pass);
+			byte[] sendByte = new byte[seedLen.Length+seedl.Length+idLen.Length+id.Length+passLength.Length+pass.Length+8];
+			byte[] lengthBytes=Util.toLH(sendByte.Length);
+			sendByte=Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(lengthBytes, cmd), seedLen), seedl), idLen), id),passLength),pass);
 			ConnetToData(sendByte,  () => {
 				int index=0;
 				try {
@@ -490,9 +490,9 @@ public class MSystem
             {
 				if (connectToResult != null && connectToResult.isSuccess())
 				{
-					int num = Util.lBytesToInt(Util.getPartOfBytes(connectToResult.data, 0, 4));//记录个数
+					int count = Util.lBytesToInt(Util.getPartOfBytes(connectToResult.data, 0, 4));//记录个数
 
-					if (num == 0)
+					if (count == 0)
                     {
                         connectToResult.page = false;
                     }
@@ -503,12 +503,12 @@ public class MSystem
 
                     int index = 4;
 					
-					LogUtils.debug("getPay", "count=" + num);
+					LogUtils.debug("getPay", "count=" + count);
 
 					UI_GameMain.payList.Clear();
 					LogUtils.debug("qweqwe1");
 				
-					for (int i = 0; i < num; i++)
+					for (int i = 0; i < count; i++)
 					{
 						LogUtils.debug("qweqwe2");
 
@@ -591,12 +591,12 @@ public class MSystem
 			{
 				if (connectToResult != null && connectToResult.isSuccess())
 				{
-					int num = Util.lBytesToInt(Util.getPartOfBytes(connectToResult.data, 0, 4));
+					int count = Util.lBytesToInt(Util.getPartOfBytes(connectToResult.data, 0, 4));
 					int index = 4;
-					LogUtils.debug("getPay", "count=" + num);
+					LogUtils.debug("getPay", "count=" + count);
 
 					UI_GameMain.payTalkList.Clear();
-					for (int i = 0; i < num; i++)
+					for (int i = 0; i < count; i++)
 					{
 						int gold = Util.lBytesToInt(Util.getPartOfBytes(connectToResult.data, index, 4));
 
@@ -715,8 +715,8 @@ public class MSystem
 			sendByte = Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(lengthBytes,cmdBytes),seq), tokenLength), token), userid),nicLength), nic) ;
 			ConnetToData(sendByte,  () => {
 				try {
-				int ll=Util.lBytesToInt(Util.getPartOfBytes(connectToResult.data, 4, 4));
-				nikeName=ServerTool.GetUTF8(Util.getPartOfBytes(connectToResult.data,8,ll));
+				int nikeNameLength=Util.lBytesToInt(Util.getPartOfBytes(connectToResult.data, 4, 4));
+				nikeName=ServerTool.GetUTF8(Util.getPartOfBytes(connectToResult.data,8,nikeNameLength));
 				} catch (Exception ex) {
 					Debug.Log (ex.ToString ());
 				}
@@ -827,23 +827,23 @@ public class MSystem
 						
 						// 读取流中的请求返回消息，存入outBytes中
 						outBytes = new byte[16384];
-						int isEnd = ntwStream.Read(outBytes, 0, outBytes.Length);
+						int receiveLength = ntwStream.Read(outBytes, 0, outBytes.Length);
 						// A reply in several segments is read on up to the length its header declares.
-						int streamLength = isEnd >= 4 ? Util.lBytesToInt(Util.getPartOfBytes(outBytes, 0, 4)) : 0;
+						int streamLength = receiveLength >= 4 ? Util.lBytesToInt(Util.getPartOfBytes(outBytes, 0, 4)) : 0;
 						if (streamLength > outBytes.Length)
 							Array.Resize(ref outBytes, streamLength);
-						while (isEnd < streamLength)
+						while (receiveLength < streamLength)
 						{
-							int n = ntwStream.Read(outBytes, isEnd, outBytes.Length - isEnd);
+							int n = ntwStream.Read(outBytes, receiveLength, outBytes.Length - receiveLength);
 							if (n <= 0)
 								break;
-							isEnd += n;
+							receiveLength += n;
 						}
-						LogUtils.debug(Tag,"接收到服务器返回的数据长度: " + isEnd+"----"+outBytes.Length);
+						LogUtils.debug(Tag,"接收到服务器返回的数据长度: " + receiveLength+"----"+outBytes.Length);
 						
-						if (isEnd > 4)
+						if (receiveLength > 4)
 						{
-							connectToResult = new MResult(outBytes,isEnd);	
+							connectToResult = new MResult(outBytes,receiveLength);	
 						}
 						else
 						{
