@@ -131,13 +131,13 @@ public class MSystem
 		MResult res = null;
 		try
 		{
-			byte[] seq, token, module;
-			ServerTool.GetInfo1(out seq, out token, out module);
+			byte[] seq, token, tokenLength;
+			ServerTool.GetToken(out seq, out token, out tokenLength);
 			byte[] inv = Util.toLH(invte);
-			byte[] sendByte = new byte[seq.Length + module.Length + token.Length + inv.Length + 8];
+			byte[] sendByte = new byte[seq.Length + tokenLength.Length + token.Length + inv.Length + 8];
 			byte[] lengthBytes = Util.toLH(sendByte.Length);
 			byte[] cmdBytes = Util.toLH(23);
-			sendByte = Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(lengthBytes, cmdBytes), seq), module), token), inv);
+			sendByte = Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(lengthBytes, cmdBytes), seq), tokenLength), token), inv);
 			ConnetToData(sendByte, () =>
 			{
 				res = connectToResult;
@@ -175,8 +175,8 @@ public class MSystem
 		try
 		{
 
-			byte[] seq, token, module;
-			ServerTool.GetInfo1(out seq, out token, out module);
+			byte[] seq, token, tokenLength;
+			ServerTool.GetToken(out seq, out token, out tokenLength);
 			byte[] accName = ServerTool.GetUTF8(accname);
 			byte[] accLenght = Util.toLH(accName.Length);
 
@@ -199,7 +199,7 @@ public class MSystem
 			byte[] phones = ServerTool.GetUTF8(phone_etStr);
 			byte[] phonesLenth = Util.toLH(phones.Length);
 
-			byte[] sendByte = new byte[seq.Length + module.Length +
+			byte[] sendByte = new byte[seq.Length + tokenLength.Length +
 				+token.Length + accLenght.Length + accName.Length + passWordLenth.Length +
 				passWord.Length + cPsLenth.Length + cPassWord.Length + inv.Length +
 				pLenth.Length + pName.Length + cnameLenth.Length + cname.Length + nicknamesLenth.Length
@@ -208,7 +208,7 @@ public class MSystem
 			byte[] lengthBytes = Util.toLH(sendByte.Length);
 
 			byte[] cmdBytes = Util.toLH(20);
-			sendByte = Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(lengthBytes, cmdBytes), seq), module), token), accLenght), accName), passWordLenth), passWord), cPsLenth), cPassWord), inv), pLenth), pName), cnameLenth), cname), nicknamesLenth), nicknames),phonesLenth),phones);
+			sendByte = Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(lengthBytes, cmdBytes), seq), tokenLength), token), accLenght), accName), passWordLenth), passWord), cPsLenth), cPassWord), inv), pLenth), pName), cnameLenth), cname), nicknamesLenth), nicknames),phonesLenth),phones);
 			ConnetToData(sendByte, () =>
 			{
 				res = connectToResult;
@@ -235,24 +235,24 @@ public class MSystem
 		try {
 			byte[] name = ServerTool.GetUTF8 (m_openId);
 			byte[] nameLength = Util.toLH (name.Length);
-			byte[] pay_score = ServerTool.GetUTF8 (m_plate);
-			byte[] pay_scoreLength = Util.toLH (pay_score.Length);
+			byte[] plate = ServerTool.GetUTF8 (m_plate);
+			byte[] plateLength = Util.toLH (plate.Length);
 			byte[] pass = ServerTool.GetUTF8 (m_accessToken);
 			byte[] passLength = Util.toLH (pass.Length);
-			byte[] pay_refresh = ServerTool.GetUTF8 (m_refreshToken);
-			byte[] pay_refreshLength = Util.toLH (pay_refresh.Length);
+			byte[] refresh = ServerTool.GetUTF8 (m_refreshToken);
+			byte[] refreshLength = Util.toLH (refresh.Length);
 			string ps = Util.CreatMd5 (m_openId + m_accessToken);
 			byte[] utfPs = ServerTool.GetUTF8 (ps);
 			byte[] utfPsLength = Util.toLH (utfPs.Length);
 
 			byte[] sendByte = new byte[nameLength.Length + name.Length + 
-            pay_scoreLength.Length + pay_score.Length +
+            plateLength.Length + plate.Length +
             passLength.Length + pass.Length +
-            pay_refreshLength.Length + pay_refresh.Length +
+            refreshLength.Length + refresh.Length +
             utfPsLength.Length + utfPs.Length + 8];
 			byte[] lengthBytes = Util.toLH (sendByte.Length);
 			byte[] cmdBytes = Util.toLH (1);
-			sendByte = Util.collectTwoBytes (Util.collectTwoBytes (Util.collectTwoBytes (Util.collectTwoBytes (Util.collectTwoBytes (Util.collectTwoBytes (Util.collectTwoBytes (Util.collectTwoBytes (Util.collectTwoBytes (Util.collectTwoBytes (Util.collectTwoBytes (lengthBytes, cmdBytes), nameLength), name), pay_scoreLength), pay_score), passLength), pass), pay_refreshLength), pay_refresh), utfPsLength), utfPs);
+			sendByte = Util.collectTwoBytes (Util.collectTwoBytes (Util.collectTwoBytes (Util.collectTwoBytes (Util.collectTwoBytes (Util.collectTwoBytes (Util.collectTwoBytes (Util.collectTwoBytes (Util.collectTwoBytes (Util.collectTwoBytes (Util.collectTwoBytes (lengthBytes, cmdBytes), nameLength), name), plateLength), plate), passLength), pass), refreshLength), refresh), utfPsLength), utfPs);
 			ConnetToData (sendByte, () => {
 				int index = 0;
 				Debug.Log ("连接成功开始进入大厅");
@@ -287,7 +287,7 @@ public class MSystem
 	public static void LoginToMain(StartCoroutineOb.FinishFunction result){
 		try{
 			byte[] seedl=Util.toLH(seed);
-			byte[] se=Util.toLH(seedl.Length);
+			byte[] seedLen=Util.toLH(seedl.Length);
 			byte[] id=Util.toLH(playerId);
 			byte[] idLen=Util.toLH(id.Length);
 			string ps = Util.CreatMd5(seed.ToString() + playerId.ToString());
@@ -296,9 +296,9 @@ public class MSystem
 			byte[] passLength=Util.toLH(pass.Length);
 			
 			byte[] cmd=Util.toLH(11);
-			byte[] sendByte = new byte[se.Length+seedl.Length+idLen.Length+id.Length+passLength.Length+pass.Length+8];
-			byte[] four=Util.toLH(sendByte.Length);
-			sendByte=Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(four, cmd), se), seedl), idLen), id),passLength),pass);
+			byte[] sendByte = new byte[seedLen.Length+seedl.Length+idLen.Length+id.Length+passLength.Length+pass.Length+8];
+			byte[] lengthBytes=Util.toLH(sendByte.Length);
+			sendByte=Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(lengthBytes, cmd), seedLen), seedl), idLen), id),passLength),pass);
 			ConnetToData(sendByte,  () => {
 				int index=0;
 				try {
@@ -424,22 +424,21 @@ public class MSystem
 				LogUtils.debug(Tag,"limit1--"+limOneCount+"--limit2-"+limTwoCount);
 				tempRoomLength+=18;
 			}
-			int temp=tempRoomLength;
-			int activitId=Util.lBytesToInt(Util.getPartOfBytes(res.data, temp, 4));
+			int activitId=Util.lBytesToInt(Util.getPartOfBytes(res.data, tempRoomLength, 4));
 
-			int gold1=Util.lBytesToInt(Util.getPartOfBytes(res.data, temp+4, 4));
+			int gold1=Util.lBytesToInt(Util.getPartOfBytes(res.data, tempRoomLength+4, 4));
 
-			int gold2=Util.lBytesToInt(Util.getPartOfBytes(res.data, temp+8, 4));
+			int gold2=Util.lBytesToInt(Util.getPartOfBytes(res.data, tempRoomLength+8, 4));
 
-			int gold3=Util.lBytesToInt(Util.getPartOfBytes(res.data, temp+12, 4));
+			int gold3=Util.lBytesToInt(Util.getPartOfBytes(res.data, tempRoomLength+12, 4));
 
-			int gold4=Util.lBytesToInt(Util.getPartOfBytes(res.data, temp+16, 4));
+			int gold4=Util.lBytesToInt(Util.getPartOfBytes(res.data, tempRoomLength+16, 4));
 			
 			res.singleIntDatas=new int[]{activitId,gold1,gold2,gold3,gold4};
 
-		    int mLength=Util.lBytesToInt(Util.getPartOfBytes(res.data, temp+20, 4));
+		    int mLength=Util.lBytesToInt(Util.getPartOfBytes(res.data, tempRoomLength+20, 4));
 
-			messa=Encoding.UTF8.GetString(Util.getPartOfBytes(res.data, temp+24, mLength));
+			messa=Encoding.UTF8.GetString(Util.getPartOfBytes(res.data, tempRoomLength+24, mLength));
 
 			LogUtils.debug(Tag, "message=" + activit+"-----huodongGold-----"+huodongGold);
 		}
@@ -451,18 +450,18 @@ public class MSystem
 		MResult res = null;
 		try
 		{
-			byte[] seq, token, module;
+			byte[] seq, token, tokenLength;
 			
 			
-			ServerTool.GetInfo1(out seq, out token, out module);
+			ServerTool.GetToken(out seq, out token, out tokenLength);
 			byte[] uId=Util.toLH(playerId);
 			byte[] roomid=new byte[1];
 			roomid[0]=(byte)i;
-			byte[] sendByte = new byte[seq.Length + module.Length + token.Length 
+			byte[] sendByte = new byte[seq.Length + tokenLength.Length + token.Length 
 				+uId.Length+roomid.Length + 8];
 			byte[] lengthBytes = Util.toLH(sendByte.Length);
 			byte[] cmdBytes = Util.toLH(4);
-			sendByte = Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(lengthBytes,cmdBytes),seq),module), token), uId), roomid) ;
+			sendByte = Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(lengthBytes,cmdBytes),seq),tokenLength), token), uId), roomid) ;
 			ConnetToData(sendByte,  () => {
 				if (result != null)
 					result ();
@@ -480,20 +479,20 @@ public class MSystem
 	{
 		try
 		{
-			byte[] seq, token, module;
-			ServerTool.GetInfo1(out seq, out token, out module);
+			byte[] seq, token, tokenLength;
+			ServerTool.GetToken(out seq, out token, out tokenLength);
 			byte[] pid = Util.toLH(playerId);
-			byte[] sendByte = new byte[seq.Length + module.Length + token.Length + pid.Length + 8];
+			byte[] sendByte = new byte[seq.Length + tokenLength.Length + token.Length + pid.Length + 8];
 			byte[] lengthBytes = Util.toLH(sendByte.Length);
 			byte[] cmdBytes = Util.toLH(24);
-            sendByte = Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(lengthBytes, cmdBytes), seq), module), token), pid);
+            sendByte = Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(lengthBytes, cmdBytes), seq), tokenLength), token), pid);
             ConnetToData(sendByte, () =>
             {
 				if (connectToResult != null && connectToResult.isSuccess())
 				{
-					int num = Util.lBytesToInt(Util.getPartOfBytes(connectToResult.data, 0, 4));//记录个数
+					int count = Util.lBytesToInt(Util.getPartOfBytes(connectToResult.data, 0, 4));//记录个数
 
-					if (num == 0)
+					if (count == 0)
                     {
                         connectToResult.page = false;
                     }
@@ -504,12 +503,12 @@ public class MSystem
 
                     int index = 4;
 					
-					LogUtils.debug("getPay", "count=" + num);
+					LogUtils.debug("getPay", "count=" + count);
 
 					UI_GameMain.payList.Clear();
 					LogUtils.debug("qweqwe1");
 				
-					for (int i = 0; i < num; i++)
+					for (int i = 0; i < count; i++)
 					{
 						LogUtils.debug("qweqwe2");
 
@@ -556,13 +555,13 @@ public class MSystem
 	{
 		try
 		{
-			byte[] seq, token, module;
-			ServerTool.GetInfo1(out seq, out token, out module);
+			byte[] seq, token, tokenLength;
+			ServerTool.GetToken(out seq, out token, out tokenLength);
 			byte[] pid = Util.toLH(playerId);
-			byte[] sendByte = new byte[seq.Length + module.Length + token.Length + pid.Length + 8];
+			byte[] sendByte = new byte[seq.Length + tokenLength.Length + token.Length + pid.Length + 8];
 			byte[] lengthBytes = Util.toLH(sendByte.Length);
 			byte[] cmdBytes = Util.toLH(12);
-            sendByte = Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(lengthBytes, cmdBytes), seq), module), token), pid);
+            sendByte = Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(lengthBytes, cmdBytes), seq), tokenLength), token), pid);
             ConnetToData(sendByte, () =>
             {
 				if (result != null)
@@ -581,23 +580,23 @@ public class MSystem
 	public static void GetTalk(StartCoroutineOb.FinishFunction result){
 		try
 		{
-			byte[] seq, token, module;
-			ServerTool.GetInfo1(out seq, out token, out module);
+			byte[] seq, token, tokenLength;
+			ServerTool.GetToken(out seq, out token, out tokenLength);
 			byte[] pid = Util.toLH(playerId);
-			byte[] sendByte = new byte[seq.Length + module.Length + token.Length + pid.Length + 8];
+			byte[] sendByte = new byte[seq.Length + tokenLength.Length + token.Length + pid.Length + 8];
 			byte[] lengthBytes = Util.toLH(sendByte.Length);
 			byte[] cmdBytes = Util.toLH(26);
-			sendByte = Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(lengthBytes, cmdBytes), seq), module), token), pid);
+			sendByte = Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(lengthBytes, cmdBytes), seq), tokenLength), token), pid);
 			ConnetToData(sendByte, () =>
 			{
 				if (connectToResult != null && connectToResult.isSuccess())
 				{
-					int num = Util.lBytesToInt(Util.getPartOfBytes(connectToResult.data, 0, 4));
+					int count = Util.lBytesToInt(Util.getPartOfBytes(connectToResult.data, 0, 4));
 					int index = 4;
-					LogUtils.debug("getPay", "count=" + num);
+					LogUtils.debug("getPay", "count=" + count);
 
 					UI_GameMain.payTalkList.Clear();
-					for (int i = 0; i < num; i++)
+					for (int i = 0; i < count; i++)
 					{
 						int gold = Util.lBytesToInt(Util.getPartOfBytes(connectToResult.data, index, 4));
 
@@ -626,20 +625,20 @@ public class MSystem
 
 	public static void SendTalk(string content,StartCoroutineOb.FinishFunction result){
 		try{
-			byte[] seq, token, module;
-			ServerTool.GetInfo1(out seq, out token, out module);
+			byte[] seq, token, tokenLength;
+			ServerTool.GetToken(out seq, out token, out tokenLength);
 			byte[] pid = Util.toLH(playerId);
 
 			byte[] c = ServerTool.GetUTF8 (content);
 			byte[] cLength = Util.toLH (c.Length);
 
-			byte[] sendByte = new byte[seq.Length + module.Length + token.Length + pid.Length + cLength.Length+c.Length+8];
+			byte[] sendByte = new byte[seq.Length + tokenLength.Length + token.Length + pid.Length + cLength.Length+c.Length+8];
 
 
 
 			byte[] lengthBytes = Util.toLH(sendByte.Length);
 			byte[] cmdBytes = Util.toLH(25);
-			sendByte = Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(lengthBytes, cmdBytes), seq), module), token), pid),cLength), c);
+			sendByte = Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(lengthBytes, cmdBytes), seq), tokenLength), token), pid),cLength), c);
 			ConnetToData(sendByte, () =>
 			{
 				if (GetConnectToResult != null && GetConnectToResult.isSuccess())
@@ -666,15 +665,15 @@ public class MSystem
 		MResult res = null;
 		try
 		{
-			byte[] seq, token, module;
-			ServerTool.GetInfo1(out seq, out token, out module);
+			byte[] seq, token, tokenLength;
+			ServerTool.GetToken(out seq, out token, out tokenLength);
 			byte[] userid=Util.toLH(playerId);
 			LogUtils.debug(Tag,"传入的是--sex-"+sexChoose); 
 			byte[] sexBytes = new byte[]{sexChoose};
-			byte[] sendByte = new byte[seq.Length + module.Length + token.Length + userid.Length + sexBytes.Length + 8];
+			byte[] sendByte = new byte[seq.Length + tokenLength.Length + token.Length + userid.Length + sexBytes.Length + 8];
 			byte[] lengthBytes = Util.toLH(sendByte.Length);
 			byte[] cmdBytes = Util.toLH(2);
-			sendByte = Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(lengthBytes,cmdBytes),seq), module), token), userid), sexBytes) ;
+			sendByte = Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(lengthBytes,cmdBytes),seq), tokenLength), token), userid), sexBytes) ;
 			ConnetToData(sendByte,  () => {
 				try {
 				GetConnectToResult.errorCode = Util.lBytesToInt(Util.getPartOfBytes(GetConnectToResult.data, 0, 4)) + "";
@@ -704,20 +703,20 @@ public class MSystem
 		MResult res = null;
 		try
 		{
-			byte[] seq, token, module;
-			ServerTool.GetInfo1(out seq, out token, out module);
+			byte[] seq, token, tokenLength;
+			ServerTool.GetToken(out seq, out token, out tokenLength);
 			byte[] userid=Util.toLH(playerId);
 			LogUtils.debug(Tag,"传入的是--name-"+name); 
 			byte[] nic=ServerTool.GetUTF8(name);
 			byte[] nicLength=Util.toLH(nic.Length);
-			byte[] sendByte = new byte[seq.Length + module.Length + token.Length + userid.Length + nicLength.Length+nic.Length + 8];
+			byte[] sendByte = new byte[seq.Length + tokenLength.Length + token.Length + userid.Length + nicLength.Length+nic.Length + 8];
 			byte[] lengthBytes = Util.toLH(sendByte.Length);
 			byte[] cmdBytes = Util.toLH(3);
-			sendByte = Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(lengthBytes,cmdBytes),seq), module), token), userid),nicLength), nic) ;
+			sendByte = Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(lengthBytes,cmdBytes),seq), tokenLength), token), userid),nicLength), nic) ;
 			ConnetToData(sendByte,  () => {
 				try {
-				int ll=Util.lBytesToInt(Util.getPartOfBytes(connectToResult.data, 4, 4));
-				nikeName=ServerTool.GetUTF8(Util.getPartOfBytes(connectToResult.data,8,ll));
+				int nikeNameLength=Util.lBytesToInt(Util.getPartOfBytes(connectToResult.data, 4, 4));
+				nikeName=ServerTool.GetUTF8(Util.getPartOfBytes(connectToResult.data,8,nikeNameLength));
 				} catch (Exception ex) {
 					Debug.Log (ex.ToString ());
 				}
@@ -758,13 +757,13 @@ public class MSystem
 	{
 		try
 		{
-			byte[] seq, token, module;
-			ServerTool.GetInfo1(out seq, out token, out module);
+			byte[] seq, token, tokenLength;
+			ServerTool.GetToken(out seq, out token, out tokenLength);
 			byte[] pid = Util.toLH(playerId);
-			byte[] sendByte = new byte[seq.Length + module.Length + token.Length + pid.Length + 8];
+			byte[] sendByte = new byte[seq.Length + tokenLength.Length + token.Length + pid.Length + 8];
 			byte[] lengthBytes = Util.toLH(sendByte.Length);
 			byte[] cmdBytes = Util.toLH(5);
-			sendByte = Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(lengthBytes, cmdBytes), seq), module), token), pid);
+			sendByte = Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(lengthBytes, cmdBytes), seq), tokenLength), token), pid);
 			ConnetToData(sendByte, () =>
 			{
 				if (connectToResult != null && connectToResult.isSuccess())
@@ -828,23 +827,23 @@ public class MSystem
 						
 						// 读取流中的请求返回消息，存入outBytes中
 						outBytes = new byte[16384];
-						int isEnd = ntwStream.Read(outBytes, 0, outBytes.Length);
+						int receiveLength = ntwStream.Read(outBytes, 0, outBytes.Length);
 						// A reply in several segments is read on up to the length its header declares.
-						int streamLength = isEnd >= 4 ? Util.lBytesToInt(Util.getPartOfBytes(outBytes, 0, 4)) : 0;
+						int streamLength = receiveLength >= 4 ? Util.lBytesToInt(Util.getPartOfBytes(outBytes, 0, 4)) : 0;
 						if (streamLength > outBytes.Length)
 							Array.Resize(ref outBytes, streamLength);
-						while (isEnd < streamLength)
+						while (receiveLength < streamLength)
 						{
-							int n = ntwStream.Read(outBytes, isEnd, outBytes.Length - isEnd);
+							int n = ntwStream.Read(outBytes, receiveLength, outBytes.Length - receiveLength);
 							if (n <= 0)
 								break;
-							isEnd += n;
+							receiveLength += n;
 						}
-						LogUtils.debug(Tag,"接收到服务器返回的数据长度: " + isEnd+"----"+outBytes.Length);
+						LogUtils.debug(Tag,"接收到服务器返回的数据长度: " + receiveLength+"----"+outBytes.Length);
 						
-						if (isEnd > 4)
+						if (receiveLength > 4)
 						{
-							connectToResult = new MResult(outBytes,isEnd);	
+							connectToResult = new MResult(outBytes,receiveLength);	
 						}
 						else
 						{
