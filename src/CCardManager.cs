@@ -1,4 +1,6 @@
-public class CCardManager : object
+using System.Collections.Generic;
+
+public class CCardManager
 {
 	public const byte card_style_error = 0;
 
@@ -36,7 +38,7 @@ public class CCardManager : object
 
 	public static bool CanBig(byte[] byteCard, byte laiziCard, CCardMode deskMode)
 	{
-		global::System.Collections.Generic.List<CCardMode> list = CCardManager.CheckCardMode(byteCard, laiziCard);
+		List<CCardMode> list = CCardManager.CheckCardMode(byteCard, laiziCard);
 		for (int i = 0; i < list.Count; i++)
 		{
 			CCardMode cCardMode = list[i];
@@ -67,15 +69,15 @@ public class CCardManager : object
 		return false;
 	}
 
-	public static global::System.Collections.Generic.List<CCardMode> CheckCardMode(byte[] byteCard, byte laiziCard)
+	public static List<CCardMode> CheckCardMode(byte[] byteCard, byte laiziCard)
 	{
 		// Sorting highest first is required by every Is* helper, since they read the top rank from
 		// index 0.
 		CCardManager.Sort(ref byteCard);
-		global::System.Collections.Generic.List<CCardMode> list = new global::System.Collections.Generic.List<CCardMode>();
-		global::System.Collections.Generic.List<CCard> list2 = new global::System.Collections.Generic.List<CCard>();
-		global::System.Collections.Generic.List<CCard> list3 = new global::System.Collections.Generic.List<CCard>();
-		global::System.Collections.Generic.List<CCard> list4 = new global::System.Collections.Generic.List<CCard>();
+		List<CCardMode> list = new List<CCardMode>();
+		List<CCard> list2 = new List<CCard>();
+		List<CCard> list3 = new List<CCard>();
+		List<CCard> list4 = new List<CCard>();
 		for (int i = 0; i < byteCard.Length; i++)
 		{
 			CCard cCard = new CCard();
@@ -579,7 +581,7 @@ public class CCardManager : object
 		return list;
 	}
 
-	private static byte IsRocket(global::System.Collections.Generic.List<CCard> cardAarr)
+	private static byte IsRocket(List<CCard> cardAarr)
 	{
 		// This relies on the descending sort putting NUMBER_BJ before NUMBER_SJ.
 		if (cardAarr[0].GetNumber() == (int)CCard.NUMBER_BJ && cardAarr[1].GetNumber() == (int)CCard.NUMBER_SJ)
@@ -589,7 +591,7 @@ public class CCardManager : object
 		return CCard.NUMBER_NULL;
 	}
 
-	private static byte IsDouble(global::System.Collections.Generic.List<CCard> cardAarr, global::System.Collections.Generic.List<CCard> laizi)
+	private static byte IsDouble(List<CCard> cardAarr, List<CCard> laizi)
 	{
 		if (laizi.Count == 0)
 		{
@@ -613,7 +615,7 @@ public class CCardManager : object
 		return CCard.NUMBER_NULL;
 	}
 
-	private static byte IsThree(global::System.Collections.Generic.List<CCard> cardAarr, global::System.Collections.Generic.List<CCard> laizi)
+	private static byte IsThree(List<CCard> cardAarr, List<CCard> laizi)
 	{
 		if (laizi.Count == 0)
 		{
@@ -642,7 +644,7 @@ public class CCardManager : object
 		return CCard.NUMBER_NULL;
 	}
 
-	private static byte IsBomb1(global::System.Collections.Generic.List<CCard> cardAarr, global::System.Collections.Generic.List<CCard> laizi)
+	private static byte IsBomb1(List<CCard> cardAarr, List<CCard> laizi)
 	{
 		// Four wildcards, style 15, is the top bomb below the rocket.
 		if (laizi.Count == 4)
@@ -652,7 +654,7 @@ public class CCardManager : object
 		return CCard.NUMBER_NULL;
 	}
 
-	private static byte IsBomb2(global::System.Collections.Generic.List<CCard> cardAarr, global::System.Collections.Generic.List<CCard> laizi)
+	private static byte IsBomb2(List<CCard> cardAarr, List<CCard> laizi)
 	{
 		// Four natural cards of one rank, style 14. The sort puts them together, so only the first
 		// and last need comparing.
@@ -663,7 +665,7 @@ public class CCardManager : object
 		return CCard.NUMBER_NULL;
 	}
 
-	private static byte IsBomb3(global::System.Collections.Generic.List<CCard> cardAarr, global::System.Collections.Generic.List<CCard> laizi)
+	private static byte IsBomb3(List<CCard> cardAarr, List<CCard> laizi)
 	{
 		// Style 13 is a bomb that mixes natural cards with wildcards. Every natural card must
 		// share one rank.
@@ -688,15 +690,15 @@ public class CCardManager : object
 		return CCard.NUMBER_NULL;
 	}
 
-	private static byte IsThreeSingle(global::System.Collections.Generic.List<CCard> cardAarr, global::System.Collections.Generic.List<CCard> laizi)
+	private static byte IsThreeSingle(List<CCard> cardAarr, List<CCard> laizi)
 	{
-		global::System.Collections.Generic.List<CCard> list = new global::System.Collections.Generic.List<CCard>();
-		global::System.Collections.Generic.List<CCard> list2 = new global::System.Collections.Generic.List<CCard>();
-		global::System.Collections.Generic.List<CCard> list3 = new global::System.Collections.Generic.List<CCard>();
-		global::System.Collections.Generic.List<CCard> list4 = new global::System.Collections.Generic.List<CCard>();
-		global::System.Collections.Generic.List<CCard> list5 = new global::System.Collections.Generic.List<CCard>();
-		global::System.Collections.Generic.List<CCard> list6 = new global::System.Collections.Generic.List<CCard>();
-		global::System.Collections.Generic.List<CCard> cardAarr2 = new global::System.Collections.Generic.List<CCard>();
+		List<CCard> list = new List<CCard>();
+		List<CCard> list2 = new List<CCard>();
+		List<CCard> list3 = new List<CCard>();
+		List<CCard> list4 = new List<CCard>();
+		List<CCard> list5 = new List<CCard>();
+		List<CCard> list6 = new List<CCard>();
+		List<CCard> cardAarr2 = new List<CCard>();
 		// Cards above NUMBER_2 (jokers) go to list5 and are ignored here. The NUMBER_2 cards are
 		// regrouped by hand below, because only cards below NUMBER_2 are grouped by
 		// GetOneTowThreeFour.
@@ -754,7 +756,7 @@ public class CCardManager : object
 		return CCard.NUMBER_NULL;
 	}
 
-	private static byte IsThreeDouble(global::System.Collections.Generic.List<CCard> cardAarr, global::System.Collections.Generic.List<CCard> laizi)
+	private static byte IsThreeDouble(List<CCard> cardAarr, List<CCard> laizi)
 	{
 		// A top card above NUMBER_2 means a joker is present. Jokers cannot take part in
 		// three-with-pair.
@@ -762,10 +764,10 @@ public class CCardManager : object
 		{
 			return CCard.NUMBER_NULL;
 		}
-		global::System.Collections.Generic.List<CCard> list = new global::System.Collections.Generic.List<CCard>();
-		global::System.Collections.Generic.List<CCard> list2 = new global::System.Collections.Generic.List<CCard>();
-		global::System.Collections.Generic.List<CCard> list3 = new global::System.Collections.Generic.List<CCard>();
-		global::System.Collections.Generic.List<CCard> list4 = new global::System.Collections.Generic.List<CCard>();
+		List<CCard> list = new List<CCard>();
+		List<CCard> list2 = new List<CCard>();
+		List<CCard> list3 = new List<CCard>();
+		List<CCard> list4 = new List<CCard>();
 		CCardManager.GetOneTowThreeFour(ref cardAarr, ref list, ref list2, ref list3, ref list4);
 		if (laizi.Count == 0)
 		{
@@ -818,15 +820,15 @@ public class CCardManager : object
 		return CCard.NUMBER_NULL;
 	}
 
-	private static byte IsFourSingle(global::System.Collections.Generic.List<CCard> cardAarr, global::System.Collections.Generic.List<CCard> laizi)
+	private static byte IsFourSingle(List<CCard> cardAarr, List<CCard> laizi)
 	{
-		global::System.Collections.Generic.List<CCard> list = new global::System.Collections.Generic.List<CCard>();
-		global::System.Collections.Generic.List<CCard> list2 = new global::System.Collections.Generic.List<CCard>();
-		global::System.Collections.Generic.List<CCard> list3 = new global::System.Collections.Generic.List<CCard>();
-		global::System.Collections.Generic.List<CCard> list4 = new global::System.Collections.Generic.List<CCard>();
-		global::System.Collections.Generic.List<CCard> list5 = new global::System.Collections.Generic.List<CCard>();
-		global::System.Collections.Generic.List<CCard> list6 = new global::System.Collections.Generic.List<CCard>();
-		global::System.Collections.Generic.List<CCard> cardAarr2 = new global::System.Collections.Generic.List<CCard>();
+		List<CCard> list = new List<CCard>();
+		List<CCard> list2 = new List<CCard>();
+		List<CCard> list3 = new List<CCard>();
+		List<CCard> list4 = new List<CCard>();
+		List<CCard> list5 = new List<CCard>();
+		List<CCard> list6 = new List<CCard>();
+		List<CCard> cardAarr2 = new List<CCard>();
 		CCardManager.GetJokeNumber2(ref cardAarr, ref list5, ref list6, ref cardAarr2);
 		CCardManager.GetOneTowThreeFour(ref cardAarr2, ref list, ref list2, ref list3, ref list4);
 		if (list6.Count != 1)
@@ -922,17 +924,17 @@ public class CCardManager : object
 		return CCard.NUMBER_NULL;
 	}
 
-	private static byte IsFourDouble(global::System.Collections.Generic.List<CCard> cardAarr, global::System.Collections.Generic.List<CCard> laizi)
+	private static byte IsFourDouble(List<CCard> cardAarr, List<CCard> laizi)
 	{
 		// As in IsThreeDouble, a joker at the top rules out four-with-two-pairs.
 		if (cardAarr[0].GetNumber() > (int)CCard.NUMBER_2)
 		{
 			return CCard.NUMBER_NULL;
 		}
-		global::System.Collections.Generic.List<CCard> list = new global::System.Collections.Generic.List<CCard>();
-		global::System.Collections.Generic.List<CCard> list2 = new global::System.Collections.Generic.List<CCard>();
-		global::System.Collections.Generic.List<CCard> list3 = new global::System.Collections.Generic.List<CCard>();
-		global::System.Collections.Generic.List<CCard> list4 = new global::System.Collections.Generic.List<CCard>();
+		List<CCard> list = new List<CCard>();
+		List<CCard> list2 = new List<CCard>();
+		List<CCard> list3 = new List<CCard>();
+		List<CCard> list4 = new List<CCard>();
 		CCardManager.GetOneTowThreeFour(ref cardAarr, ref list, ref list2, ref list3, ref list4);
 		if (laizi.Count == 0)
 		{
@@ -1009,17 +1011,17 @@ public class CCardManager : object
 		return CCard.NUMBER_NULL;
 	}
 
-	private static byte IsThreeList(global::System.Collections.Generic.List<CCard> cardAarr, global::System.Collections.Generic.List<CCard> laizi)
+	private static byte IsThreeList(List<CCard> cardAarr, List<CCard> laizi)
 	{
 		// Chains of triples cannot include anything above NUMBER_A.
 		if (cardAarr[0].GetNumber() > (int)CCard.NUMBER_A)
 		{
 			return CCard.NUMBER_NULL;
 		}
-		global::System.Collections.Generic.List<CCard> list = new global::System.Collections.Generic.List<CCard>();
-		global::System.Collections.Generic.List<CCard> list2 = new global::System.Collections.Generic.List<CCard>();
-		global::System.Collections.Generic.List<CCard> list3 = new global::System.Collections.Generic.List<CCard>();
-		global::System.Collections.Generic.List<CCard> list4 = new global::System.Collections.Generic.List<CCard>();
+		List<CCard> list = new List<CCard>();
+		List<CCard> list2 = new List<CCard>();
+		List<CCard> list3 = new List<CCard>();
+		List<CCard> list4 = new List<CCard>();
 		CCardManager.GetOneTowThreeFour(ref cardAarr, ref list, ref list2, ref list3, ref list4);
 		// Quads cannot be split into a triple chain.
 		if (list4.Count != 0)
@@ -1034,7 +1036,7 @@ public class CCardManager : object
 			return CCard.NUMBER_NULL;
 		}
 		num -= list.Count * 2 + list2.Count / 2;
-		global::System.Collections.Generic.List<byte> list5 = new global::System.Collections.Generic.List<byte>();
+		List<byte> list5 = new List<byte>();
 		for (int i = 0; i < list.Count; i++)
 		{
 			list5.Add(list[i].GetNumber());
@@ -1062,24 +1064,24 @@ public class CCardManager : object
 		return b;
 	}
 
-	private static byte IsThreeListSingle(global::System.Collections.Generic.List<CCard> cardAarr, global::System.Collections.Generic.List<CCard> laizi)
+	private static byte IsThreeListSingle(List<CCard> cardAarr, List<CCard> laizi)
 	{
 		// Each unit is a triple plus one kicker, so the chain length is total/4. Example: 8 cards
 		// gives 2 triples.
 		int num = (cardAarr.Count + laizi.Count) / 4;
 		int count = laizi.Count;
-		global::System.Collections.Generic.List<CCard> list = new global::System.Collections.Generic.List<CCard>();
-		global::System.Collections.Generic.List<CCard> list2 = new global::System.Collections.Generic.List<CCard>();
-		global::System.Collections.Generic.List<CCard> list3 = new global::System.Collections.Generic.List<CCard>();
-		global::System.Collections.Generic.List<CCard> list4 = new global::System.Collections.Generic.List<CCard>();
-		global::System.Collections.Generic.List<CCard> list5 = new global::System.Collections.Generic.List<CCard>();
-		global::System.Collections.Generic.List<CCard> list6 = new global::System.Collections.Generic.List<CCard>();
-		global::System.Collections.Generic.List<CCard> cardAarr2 = new global::System.Collections.Generic.List<CCard>();
+		List<CCard> list = new List<CCard>();
+		List<CCard> list2 = new List<CCard>();
+		List<CCard> list3 = new List<CCard>();
+		List<CCard> list4 = new List<CCard>();
+		List<CCard> list5 = new List<CCard>();
+		List<CCard> list6 = new List<CCard>();
+		List<CCard> cardAarr2 = new List<CCard>();
 		CCardManager.GetJokeNumber2(ref cardAarr, ref list5, ref list6, ref cardAarr2);
 		CCardManager.GetOneTowThreeFour(ref cardAarr2, ref list, ref list2, ref list3, ref list4);
-		global::System.Collections.Generic.List<byte> list7 = new global::System.Collections.Generic.List<byte>();
-		global::System.Collections.Generic.List<byte> list8 = new global::System.Collections.Generic.List<byte>();
-		global::System.Collections.Generic.List<byte> list9 = new global::System.Collections.Generic.List<byte>();
+		List<byte> list7 = new List<byte>();
+		List<byte> list8 = new List<byte>();
+		List<byte> list9 = new List<byte>();
 		for (int i = 0; i < list3.Count; i += 3)
 		{
 			list9.Add(list3[i].GetNumber());
@@ -1108,7 +1110,7 @@ public class CCardManager : object
 				// continuous is used.
 				for (int i = 0; i < list8.Count; i++)
 				{
-					global::System.Collections.Generic.List<byte> list10 = new global::System.Collections.Generic.List<byte>();
+					List<byte> list10 = new List<byte>();
 					list10.AddRange(list9);
 					list10.Add(list8[i]);
 					CCardManager.Sort(ref list10);
@@ -1125,7 +1127,7 @@ public class CCardManager : object
 			{
 				for (int i = 0; i < list7.Count; i++)
 				{
-					global::System.Collections.Generic.List<byte> list10 = new global::System.Collections.Generic.List<byte>();
+					List<byte> list10 = new List<byte>();
 					list10.AddRange(list9);
 					list10.Add(list7[i]);
 					CCardManager.Sort(ref list10);
@@ -1136,7 +1138,7 @@ public class CCardManager : object
 				}
 				for (int i = 0; i < list8.Count; i++)
 				{
-					global::System.Collections.Generic.List<byte> list10 = new global::System.Collections.Generic.List<byte>();
+					List<byte> list10 = new List<byte>();
 					list10.AddRange(list9);
 					list10.Add(list8[i]);
 					CCardManager.Sort(ref list10);
@@ -1152,7 +1154,7 @@ public class CCardManager : object
 				// neighbouring pairs are tried.
 				for (int i = 0; i < list8.Count - 1; i++)
 				{
-					global::System.Collections.Generic.List<byte> list10 = new global::System.Collections.Generic.List<byte>();
+					List<byte> list10 = new List<byte>();
 					list10.AddRange(list9);
 					list10.Add(list8[i]);
 					list10.Add(list8[i + 1]);
@@ -1170,7 +1172,7 @@ public class CCardManager : object
 			{
 				for (int i = 0; i < list8.Count - 2; i++)
 				{
-					global::System.Collections.Generic.List<byte> list10 = new global::System.Collections.Generic.List<byte>();
+					List<byte> list10 = new List<byte>();
 					list10.AddRange(list9);
 					list10.Add(list8[i]);
 					list10.Add(list8[i + 1]);
@@ -1188,7 +1190,7 @@ public class CCardManager : object
 				{
 					for (int j = 0; j < list7.Count; j++)
 					{
-						global::System.Collections.Generic.List<byte> list10 = new global::System.Collections.Generic.List<byte>();
+						List<byte> list10 = new List<byte>();
 						list10.AddRange(list9);
 						list10.Add(list8[i]);
 						list10.Add(list7[j]);
@@ -1201,7 +1203,7 @@ public class CCardManager : object
 				}
 				for (int i = 0; i < list8.Count - 1; i++)
 				{
-					global::System.Collections.Generic.List<byte> list10 = new global::System.Collections.Generic.List<byte>();
+					List<byte> list10 = new List<byte>();
 					list10.AddRange(list9);
 					list10.Add(list8[i]);
 					list10.Add(list8[i + 1]);
@@ -1216,7 +1218,7 @@ public class CCardManager : object
 			{
 				for (int i = 0; i < list7.Count; i++)
 				{
-					global::System.Collections.Generic.List<byte> list10 = new global::System.Collections.Generic.List<byte>();
+					List<byte> list10 = new List<byte>();
 					list10.AddRange(list9);
 					list10.Add(list7[i]);
 					CCardManager.Sort(ref list10);
@@ -1227,7 +1229,7 @@ public class CCardManager : object
 				}
 				for (int i = 0; i < list8.Count; i++)
 				{
-					global::System.Collections.Generic.List<byte> list10 = new global::System.Collections.Generic.List<byte>();
+					List<byte> list10 = new List<byte>();
 					list10.AddRange(list9);
 					list10.Add(list8[i]);
 					CCardManager.Sort(ref list10);
@@ -1252,15 +1254,15 @@ public class CCardManager : object
 		return CCard.NUMBER_NULL;
 	}
 
-	private static byte IsThreeListDouble(global::System.Collections.Generic.List<CCard> cardAarr, global::System.Collections.Generic.List<CCard> laizi)
+	private static byte IsThreeListDouble(List<CCard> cardAarr, List<CCard> laizi)
 	{
-		global::System.Collections.Generic.List<CCard> list = new global::System.Collections.Generic.List<CCard>();
-		global::System.Collections.Generic.List<CCard> list2 = new global::System.Collections.Generic.List<CCard>();
-		global::System.Collections.Generic.List<CCard> list3 = new global::System.Collections.Generic.List<CCard>();
-		global::System.Collections.Generic.List<CCard> list4 = new global::System.Collections.Generic.List<CCard>();
-		global::System.Collections.Generic.List<CCard> list5 = new global::System.Collections.Generic.List<CCard>();
-		global::System.Collections.Generic.List<CCard> list6 = new global::System.Collections.Generic.List<CCard>();
-		global::System.Collections.Generic.List<CCard> cardAarr2 = new global::System.Collections.Generic.List<CCard>();
+		List<CCard> list = new List<CCard>();
+		List<CCard> list2 = new List<CCard>();
+		List<CCard> list3 = new List<CCard>();
+		List<CCard> list4 = new List<CCard>();
+		List<CCard> list5 = new List<CCard>();
+		List<CCard> list6 = new List<CCard>();
+		List<CCard> cardAarr2 = new List<CCard>();
 		CCardManager.GetJokeNumber2(ref cardAarr, ref list5, ref list6, ref cardAarr2);
 		CCardManager.GetOneTowThreeFour(ref cardAarr2, ref list, ref list2, ref list3, ref list4);
 		// Each unit is a triple plus a pair, so the chain length is total/5.
@@ -1272,8 +1274,8 @@ public class CCardManager : object
 		{
 			return CCard.NUMBER_NULL;
 		}
-		global::System.Collections.Generic.List<byte> list7 = new global::System.Collections.Generic.List<byte>();
-		global::System.Collections.Generic.List<byte> list8 = new global::System.Collections.Generic.List<byte>();
+		List<byte> list7 = new List<byte>();
+		List<byte> list8 = new List<byte>();
 		for (int i = 0; i < list3.Count; i += 3)
 		{
 			list7.Add(list3[i].GetNumber());
@@ -1303,7 +1305,7 @@ public class CCardManager : object
 			{
 				for (int i = 0; i < list8.Count; i++)
 				{
-					global::System.Collections.Generic.List<byte> list9 = new global::System.Collections.Generic.List<byte>();
+					List<byte> list9 = new List<byte>();
 					list9.AddRange(list7);
 					list9.Add(list8[i]);
 					CCardManager.Sort(ref list9);
@@ -1329,7 +1331,7 @@ public class CCardManager : object
 			{
 				for (int i = 0; i < list8.Count - 1; i++)
 				{
-					global::System.Collections.Generic.List<byte> list9 = new global::System.Collections.Generic.List<byte>();
+					List<byte> list9 = new List<byte>();
 					list9.AddRange(list7);
 					list9.Add(list8[i]);
 					list9.Add(list8[i + 1]);
@@ -1347,7 +1349,7 @@ public class CCardManager : object
 			{
 				for (int i = 0; i < list8.Count - 2; i++)
 				{
-					global::System.Collections.Generic.List<byte> list9 = new global::System.Collections.Generic.List<byte>();
+					List<byte> list9 = new List<byte>();
 					list9.AddRange(list7);
 					list9.Add(list8[i]);
 					list9.Add(list8[i + 1]);
@@ -1364,7 +1366,7 @@ public class CCardManager : object
 		{
 			for (int i = 0; i < list8.Count - 3; i++)
 			{
-				global::System.Collections.Generic.List<byte> list9 = new global::System.Collections.Generic.List<byte>();
+				List<byte> list9 = new List<byte>();
 				list9.AddRange(list7);
 				list9.Add(list8[i]);
 				list9.Add(list8[i + 1]);
@@ -1380,7 +1382,7 @@ public class CCardManager : object
 		return CCard.NUMBER_NULL;
 	}
 
-	private static byte IsDoubleList(global::System.Collections.Generic.List<CCard> cardAarr, global::System.Collections.Generic.List<CCard> laizi)
+	private static byte IsDoubleList(List<CCard> cardAarr, List<CCard> laizi)
 	{
 		byte number = cardAarr[0].GetNumber();
 		// Chains of pairs are capped at NUMBER_A, the same as straights, and the top natural card
@@ -1390,10 +1392,10 @@ public class CCardManager : object
 			return CCard.NUMBER_NULL;
 		}
 		int num = laizi.Count;
-		global::System.Collections.Generic.List<CCard> list = new global::System.Collections.Generic.List<CCard>();
-		global::System.Collections.Generic.List<CCard> list2 = new global::System.Collections.Generic.List<CCard>();
-		global::System.Collections.Generic.List<CCard> list3 = new global::System.Collections.Generic.List<CCard>();
-		global::System.Collections.Generic.List<CCard> list4 = new global::System.Collections.Generic.List<CCard>();
+		List<CCard> list = new List<CCard>();
+		List<CCard> list2 = new List<CCard>();
+		List<CCard> list3 = new List<CCard>();
+		List<CCard> list4 = new List<CCard>();
 		CCardManager.GetOneTowThreeFour(ref cardAarr, ref list, ref list2, ref list3, ref list4);
 		// Each lone card needs one wildcard to become a pair. Triples and quads cannot be part of
 		// a pair chain.
@@ -1402,7 +1404,7 @@ public class CCardManager : object
 			return CCard.NUMBER_NULL;
 		}
 		num -= list.Count;
-		global::System.Collections.Generic.List<byte> list5 = new global::System.Collections.Generic.List<byte>();
+		List<byte> list5 = new List<byte>();
 		for (int i = 0; i < list2.Count; i += 2)
 		{
 			list5.Add(list2[i].GetNumber());
@@ -1445,7 +1447,7 @@ public class CCardManager : object
 		return number;
 	}
 
-	private static byte IsSingleList(global::System.Collections.Generic.List<CCard> cardAarr, global::System.Collections.Generic.List<CCard> laizi)
+	private static byte IsSingleList(List<CCard> cardAarr, List<CCard> laizi)
 	{
 		byte number = cardAarr[0].GetNumber();
 		// The highest natural card is first after the descending sort, so anything above NUMBER_A
@@ -1486,7 +1488,7 @@ public class CCardManager : object
 		return number;
 	}
 
-	public static void GetLaiziNormal(ref global::System.Collections.Generic.List<CCard> cardAarr, ref global::System.Collections.Generic.List<CCard> laizi, ref global::System.Collections.Generic.List<CCard> normal)
+	public static void GetLaiziNormal(ref List<CCard> cardAarr, ref List<CCard> laizi, ref List<CCard> normal)
 	{
 		for (int i = 0; i < cardAarr.Count; i++)
 		{
@@ -1501,7 +1503,7 @@ public class CCardManager : object
 		}
 	}
 
-	public static void GetJokeNumber2(ref global::System.Collections.Generic.List<CCard> cardAarr, ref global::System.Collections.Generic.List<CCard> joke, ref global::System.Collections.Generic.List<CCard> number, ref global::System.Collections.Generic.List<CCard> other)
+	public static void GetJokeNumber2(ref List<CCard> cardAarr, ref List<CCard> joke, ref List<CCard> number, ref List<CCard> other)
 	{
 		for (int i = 0; i < cardAarr.Count; i++)
 		{
@@ -1522,7 +1524,7 @@ public class CCardManager : object
 		}
 	}
 
-	public static void GetOneTowThreeFour(ref global::System.Collections.Generic.List<CCard> cardAarr, ref global::System.Collections.Generic.List<CCard> one, ref global::System.Collections.Generic.List<CCard> two, ref global::System.Collections.Generic.List<CCard> three, ref global::System.Collections.Generic.List<CCard> four)
+	public static void GetOneTowThreeFour(ref List<CCard> cardAarr, ref List<CCard> one, ref List<CCard> two, ref List<CCard> three, ref List<CCard> four)
 	{
 		// An empty input leaves all four output lists untouched, which the callers rely on when
 		// every card is a wildcard.
@@ -1617,7 +1619,7 @@ public class CCardManager : object
 		return true;
 	}
 
-	public static bool CheckContinue(global::System.Collections.Generic.List<byte> number)
+	public static bool CheckContinue(List<byte> number)
 	{
 		if (number.Count == 0)
 		{
@@ -1655,7 +1657,7 @@ public class CCardManager : object
 		}
 	}
 
-	public static void Sort(ref global::System.Collections.Generic.List<byte> arr)
+	public static void Sort(ref List<byte> arr)
 	{
 		for (int i = 0; i < arr.Count; i++)
 		{
@@ -1672,7 +1674,7 @@ public class CCardManager : object
 		}
 	}
 
-	public static void SordCard(ref global::System.Collections.Generic.List<CCard> des)
+	public static void SordCard(ref List<CCard> des)
 	{
 		for (int i = 0; i < des.Count; i++)
 		{
@@ -1711,7 +1713,7 @@ public class CCardManager : object
 		}
 	}
 
-	public static void EarseCard(ref global::System.Collections.Generic.List<CCard> des, ref global::System.Collections.Generic.List<CCard> src)
+	public static void EarseCard(ref List<CCard> des, ref List<CCard> src)
 	{
 		for (int i = 0; i < src.Count; i++)
 		{
