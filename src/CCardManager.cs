@@ -84,7 +84,7 @@ public class CCardManager
 			cCard.SetIndex(byteCard[i]);
 			// Every card whose number equals laiziCard is marked as a wildcard, so several
 			// wildcards can be present at once.
-			if (cCard.GetNumber() == (int)laiziCard)
+			if (cCard.GetNumber() == laiziCard)
 			{
 				cCard.SetLaizi(true);
 			}
@@ -112,7 +112,7 @@ public class CCardManager
 		case 2:
 		{
 			byte b = CCardManager.IsRocket(list2);
-			if ((int)b != (int)CCard.NUMBER_NULL)
+			if (b != CCard.NUMBER_NULL)
 			{
 				CCardMode item2 = new CCardMode
 				{
@@ -123,7 +123,7 @@ public class CCardManager
 				list.Add(item2);
 			}
 			b = CCardManager.IsDouble(list4, list3);
-			if ((int)b != (int)CCard.NUMBER_NULL)
+			if (b != CCard.NUMBER_NULL)
 			{
 				CCardMode item3 = new CCardMode
 				{
@@ -138,7 +138,7 @@ public class CCardManager
 		case 3:
 		{
 			byte b = CCardManager.IsThree(list4, list3);
-			if ((int)b != (int)CCard.NUMBER_NULL)
+			if (b != CCard.NUMBER_NULL)
 			{
 				CCardMode item4 = new CCardMode
 				{
@@ -153,7 +153,7 @@ public class CCardManager
 		case 4:
 		{
 			byte b = CCardManager.IsBomb1(list4, list3);
-			if ((int)b != (int)CCard.NUMBER_NULL)
+			if (b != CCard.NUMBER_NULL)
 			{
 				CCardMode item5 = new CCardMode
 				{
@@ -164,7 +164,7 @@ public class CCardManager
 				list.Add(item5);
 			}
 			b = CCardManager.IsBomb2(list4, list3);
-			if ((int)b != (int)CCard.NUMBER_NULL)
+			if (b != CCard.NUMBER_NULL)
 			{
 				CCardMode item6 = new CCardMode
 				{
@@ -175,7 +175,7 @@ public class CCardManager
 				list.Add(item6);
 			}
 			b = CCardManager.IsBomb3(list4, list3);
-			if ((int)b != (int)CCard.NUMBER_NULL)
+			if (b != CCard.NUMBER_NULL)
 			{
 				CCardMode item7 = new CCardMode
 				{
@@ -186,7 +186,7 @@ public class CCardManager
 				list.Add(item7);
 			}
 			b = CCardManager.IsThreeSingle(list4, list3);
-			if ((int)b != (int)CCard.NUMBER_NULL)
+			if (b != CCard.NUMBER_NULL)
 			{
 				CCardMode item8 = new CCardMode
 				{
@@ -201,7 +201,7 @@ public class CCardManager
 		case 5:
 		{
 			byte b = CCardManager.IsSingleList(list4, list3);
-			if ((int)b != (int)CCard.NUMBER_NULL)
+			if (b != CCard.NUMBER_NULL)
 			{
 				CCardMode item9 = new CCardMode
 				{
@@ -212,7 +212,7 @@ public class CCardManager
 				list.Add(item9);
 			}
 			b = CCardManager.IsThreeDouble(list4, list3);
-			if ((int)b != (int)CCard.NUMBER_NULL)
+			if (b != CCard.NUMBER_NULL)
 			{
 				CCardMode item10 = new CCardMode
 				{
@@ -227,7 +227,7 @@ public class CCardManager
 		case 6:
 		{
 			byte b = CCardManager.IsSingleList(list4, list3);
-			if ((int)b != (int)CCard.NUMBER_NULL)
+			if (b != CCard.NUMBER_NULL)
 			{
 				CCardMode item11 = new CCardMode
 				{
@@ -238,7 +238,7 @@ public class CCardManager
 				list.Add(item11);
 			}
 			b = CCardManager.IsDoubleList(list4, list3);
-			if ((int)b != (int)CCard.NUMBER_NULL)
+			if (b != CCard.NUMBER_NULL)
 			{
 				CCardMode item12 = new CCardMode
 				{
@@ -249,7 +249,7 @@ public class CCardManager
 				list.Add(item12);
 			}
 			b = CCardManager.IsThreeList(list4, list3);
-			if ((int)b != (int)CCard.NUMBER_NULL)
+			if (b != CCard.NUMBER_NULL)
 			{
 				CCardMode item13 = new CCardMode
 				{
@@ -260,7 +260,7 @@ public class CCardManager
 				list.Add(item13);
 			}
 			b = CCardManager.IsFourSingle(list4, list3);
-			if ((int)b != (int)CCard.NUMBER_NULL)
+			if (b != CCard.NUMBER_NULL)
 			{
 				CCardMode item14 = new CCardMode
 				{
@@ -276,7 +276,7 @@ public class CCardManager
 		case 11:
 		{
 			byte b = CCardManager.IsSingleList(list4, list3);
-			if ((int)b != (int)CCard.NUMBER_NULL)
+			if (b != CCard.NUMBER_NULL)
 			{
 				CCardMode item15 = new CCardMode
 				{
@@ -291,7 +291,7 @@ public class CCardManager
 		case 8:
 		{
 			byte b = CCardManager.IsSingleList(list4, list3);
-			if ((int)b != (int)CCard.NUMBER_NULL)
+			if (b != CCard.NUMBER_NULL)
 			{
 				CCardMode item16 = new CCardMode
 				{
@@ -302,7 +302,7 @@ public class CCardManager
 				list.Add(item16);
 			}
 			b = CCardManager.IsDoubleList(list4, list3);
-			if ((int)b != (int)CCard.NUMBER_NULL)
+			if (b != CCard.NUMBER_NULL)
 			{
 				CCardMode item17 = new CCardMode
 				{
@@ -313,7 +313,7 @@ public class CCardManager
 				list.Add(item17);
 			}
 			b = CCardManager.IsThreeListSingle(list4, list3);
-			if ((int)b != (int)CCard.NUMBER_NULL)
+			if (b != CCard.NUMBER_NULL)
 			{
 				CCardMode item18 = new CCardMode
 				{
@@ -324,7 +324,7 @@ public class CCardManager
 				list.Add(item18);
 			}
 			b = CCardManager.IsFourDouble(list4, list3);
-			if ((int)b != (int)CCard.NUMBER_NULL)
+			if (b != CCard.NUMBER_NULL)
 			{
 				CCardMode item19 = new CCardMode
 				{
@@ -339,7 +339,7 @@ public class CCardManager
 		case 9:
 		{
 			byte b = CCardManager.IsSingleList(list4, list3);
-			if ((int)b != (int)CCard.NUMBER_NULL)
+			if (b != CCard.NUMBER_NULL)
 			{
 				CCardMode item20 = new CCardMode
 				{
@@ -350,7 +350,7 @@ public class CCardManager
 				list.Add(item20);
 			}
 			b = CCardManager.IsThreeList(list4, list3);
-			if ((int)b != (int)CCard.NUMBER_NULL)
+			if (b != CCard.NUMBER_NULL)
 			{
 				CCardMode item21 = new CCardMode
 				{
@@ -365,7 +365,7 @@ public class CCardManager
 		case 10:
 		{
 			byte b = CCardManager.IsSingleList(list4, list3);
-			if ((int)b != (int)CCard.NUMBER_NULL)
+			if (b != CCard.NUMBER_NULL)
 			{
 				CCardMode item22 = new CCardMode
 				{
@@ -376,7 +376,7 @@ public class CCardManager
 				list.Add(item22);
 			}
 			b = CCardManager.IsDoubleList(list4, list3);
-			if ((int)b != (int)CCard.NUMBER_NULL)
+			if (b != CCard.NUMBER_NULL)
 			{
 				CCardMode item23 = new CCardMode
 				{
@@ -387,7 +387,7 @@ public class CCardManager
 				list.Add(item23);
 			}
 			b = CCardManager.IsThreeListDouble(list4, list3);
-			if ((int)b != (int)CCard.NUMBER_NULL)
+			if (b != CCard.NUMBER_NULL)
 			{
 				CCardMode item24 = new CCardMode
 				{
@@ -402,7 +402,7 @@ public class CCardManager
 		case 12:
 		{
 			byte b = CCardManager.IsSingleList(list4, list3);
-			if ((int)b != (int)CCard.NUMBER_NULL)
+			if (b != CCard.NUMBER_NULL)
 			{
 				CCardMode item25 = new CCardMode
 				{
@@ -413,7 +413,7 @@ public class CCardManager
 				list.Add(item25);
 			}
 			b = CCardManager.IsDoubleList(list4, list3);
-			if ((int)b != (int)CCard.NUMBER_NULL)
+			if (b != CCard.NUMBER_NULL)
 			{
 				CCardMode item26 = new CCardMode
 				{
@@ -424,7 +424,7 @@ public class CCardManager
 				list.Add(item26);
 			}
 			b = CCardManager.IsThreeListSingle(list4, list3);
-			if ((int)b != (int)CCard.NUMBER_NULL)
+			if (b != CCard.NUMBER_NULL)
 			{
 				CCardMode item27 = new CCardMode
 				{
@@ -435,7 +435,7 @@ public class CCardManager
 				list.Add(item27);
 			}
 			b = CCardManager.IsThreeList(list4, list3);
-			if ((int)b != (int)CCard.NUMBER_NULL)
+			if (b != CCard.NUMBER_NULL)
 			{
 				CCardMode item28 = new CCardMode
 				{
@@ -450,7 +450,7 @@ public class CCardManager
 		case 14:
 		{
 			byte b = CCardManager.IsDoubleList(list4, list3);
-			if ((int)b != (int)CCard.NUMBER_NULL)
+			if (b != CCard.NUMBER_NULL)
 			{
 				CCardMode item29 = new CCardMode
 				{
@@ -465,7 +465,7 @@ public class CCardManager
 		case 15:
 		{
 			byte b = CCardManager.IsThreeList(list4, list3);
-			if ((int)b != (int)CCard.NUMBER_NULL)
+			if (b != CCard.NUMBER_NULL)
 			{
 				CCardMode item30 = new CCardMode
 				{
@@ -476,7 +476,7 @@ public class CCardManager
 				list.Add(item30);
 			}
 			b = CCardManager.IsThreeListDouble(list4, list3);
-			if ((int)b != (int)CCard.NUMBER_NULL)
+			if (b != CCard.NUMBER_NULL)
 			{
 				CCardMode item31 = new CCardMode
 				{
@@ -491,7 +491,7 @@ public class CCardManager
 		case 16:
 		{
 			byte b = CCardManager.IsDoubleList(list4, list3);
-			if ((int)b != (int)CCard.NUMBER_NULL)
+			if (b != CCard.NUMBER_NULL)
 			{
 				CCardMode item32 = new CCardMode
 				{
@@ -502,7 +502,7 @@ public class CCardManager
 				list.Add(item32);
 			}
 			b = CCardManager.IsThreeListSingle(list4, list3);
-			if ((int)b != (int)CCard.NUMBER_NULL)
+			if (b != CCard.NUMBER_NULL)
 			{
 				CCardMode item33 = new CCardMode
 				{
@@ -517,7 +517,7 @@ public class CCardManager
 		case 18:
 		{
 			byte b = CCardManager.IsDoubleList(list4, list3);
-			if ((int)b != (int)CCard.NUMBER_NULL)
+			if (b != CCard.NUMBER_NULL)
 			{
 				CCardMode item34 = new CCardMode
 				{
@@ -528,7 +528,7 @@ public class CCardManager
 				list.Add(item34);
 			}
 			b = CCardManager.IsThreeList(list4, list3);
-			if ((int)b != (int)CCard.NUMBER_NULL)
+			if (b != CCard.NUMBER_NULL)
 			{
 				CCardMode item35 = new CCardMode
 				{
@@ -543,7 +543,7 @@ public class CCardManager
 		case 20:
 		{
 			byte b = CCardManager.IsDoubleList(list4, list3);
-			if ((int)b != (int)CCard.NUMBER_NULL)
+			if (b != CCard.NUMBER_NULL)
 			{
 				CCardMode item36 = new CCardMode
 				{
@@ -554,7 +554,7 @@ public class CCardManager
 				list.Add(item36);
 			}
 			b = CCardManager.IsThreeListSingle(list4, list3);
-			if ((int)b != (int)CCard.NUMBER_NULL)
+			if (b != CCard.NUMBER_NULL)
 			{
 				CCardMode item37 = new CCardMode
 				{
@@ -565,7 +565,7 @@ public class CCardManager
 				list.Add(item37);
 			}
 			b = CCardManager.IsThreeListDouble(list4, list3);
-			if ((int)b != (int)CCard.NUMBER_NULL)
+			if (b != CCard.NUMBER_NULL)
 			{
 				CCardMode item38 = new CCardMode
 				{
@@ -584,7 +584,7 @@ public class CCardManager
 	private static byte IsRocket(List<CCard> cardAarr)
 	{
 		// This relies on the descending sort putting NUMBER_BJ before NUMBER_SJ.
-		if (cardAarr[0].GetNumber() == (int)CCard.NUMBER_BJ && cardAarr[1].GetNumber() == (int)CCard.NUMBER_SJ)
+		if (cardAarr[0].GetNumber() == CCard.NUMBER_BJ && cardAarr[1].GetNumber() == CCard.NUMBER_SJ)
 		{
 			return CCard.NUMBER_BJ;
 		}
@@ -683,7 +683,7 @@ public class CCardManager
 				return cardAarr[0].GetNumber();
 			}
 		}
-		else if (laizi.Count == 3 && cardAarr[0].GetNumber() <= (int)CCard.NUMBER_2)
+		else if (laizi.Count == 3 && cardAarr[0].GetNumber() <= CCard.NUMBER_2)
 		{
 			return cardAarr[0].GetNumber();
 		}
@@ -760,7 +760,7 @@ public class CCardManager
 	{
 		// A top card above NUMBER_2 means a joker is present. Jokers cannot take part in
 		// three-with-pair.
-		if (cardAarr[0].GetNumber() > (int)CCard.NUMBER_2)
+		if (cardAarr[0].GetNumber() > CCard.NUMBER_2)
 		{
 			return CCard.NUMBER_NULL;
 		}
@@ -797,14 +797,14 @@ public class CCardManager
 			{
 				// Of the pair and the lone card, the higher rank is taken as the triple, and the
 				// wildcards fill the rest.
-				return (byte)((byte)((list[0].GetNumber() <= list2[0].GetNumber()) ? list2[0].GetNumber() : list[0].GetNumber()));
+				return (list[0].GetNumber() <= list2[0].GetNumber()) ? list2[0].GetNumber() : list[0].GetNumber();
 			}
 		}
 		else if (laizi.Count == 3)
 		{
 			if (list2.Count == 2)
 			{
-				return (byte)((byte)((laizi[0].GetNumber() <= list2[0].GetNumber()) ? list2[0].GetNumber() : laizi[0].GetNumber()));
+				return (laizi[0].GetNumber() <= list2[0].GetNumber()) ? list2[0].GetNumber() : laizi[0].GetNumber();
 			}
 			if (list.Count == 2)
 			{
@@ -815,7 +815,7 @@ public class CCardManager
 		{
 			// Reached with four wildcards. One natural card is left, so it is compared with the
 			// wildcard's own rank and the higher one becomes the triple.
-			return (byte)((byte)((laizi[0].GetNumber() <= list[0].GetNumber()) ? list[0].GetNumber() : laizi[0].GetNumber()));
+			return (laizi[0].GetNumber() <= list[0].GetNumber()) ? list[0].GetNumber() : laizi[0].GetNumber();
 		}
 		return CCard.NUMBER_NULL;
 	}
@@ -901,7 +901,7 @@ public class CCardManager
 			{
 				if (list.Count == 1)
 				{
-					return (byte)((byte)((list2[0].GetNumber() <= list[0].GetNumber()) ? list[0].GetNumber() : list2[0].GetNumber()));
+					return (list2[0].GetNumber() <= list[0].GetNumber()) ? list[0].GetNumber() : list2[0].GetNumber();
 				}
 				return list2[0].GetNumber();
 			}
@@ -914,11 +914,11 @@ public class CCardManager
 		{
 			if (list2.Count != 0)
 			{
-				return (byte)((byte)((list2[0].GetNumber() <= laizi[0].GetNumber()) ? laizi[0].GetNumber() : list2[0].GetNumber()));
+				return (list2[0].GetNumber() <= laizi[0].GetNumber()) ? laizi[0].GetNumber() : list2[0].GetNumber();
 			}
 			if (list.Count != 0)
 			{
-				return (byte)((byte)((list[0].GetNumber() <= laizi[0].GetNumber()) ? laizi[0].GetNumber() : list[0].GetNumber()));
+				return (list[0].GetNumber() <= laizi[0].GetNumber()) ? laizi[0].GetNumber() : list[0].GetNumber();
 			}
 		}
 		return CCard.NUMBER_NULL;
@@ -927,7 +927,7 @@ public class CCardManager
 	private static byte IsFourDouble(List<CCard> cardAarr, List<CCard> laizi)
 	{
 		// As in IsThreeDouble, a joker at the top rules out four-with-two-pairs.
-		if (cardAarr[0].GetNumber() > (int)CCard.NUMBER_2)
+		if (cardAarr[0].GetNumber() > CCard.NUMBER_2)
 		{
 			return CCard.NUMBER_NULL;
 		}
@@ -988,7 +988,7 @@ public class CCardManager
 				}
 				if (list2.Count == 4 && list.Count == 1)
 				{
-					return (byte)((byte)((list2[0].GetNumber() <= list[0].GetNumber()) ? list[0].GetNumber() : list2[0].GetNumber()));
+					return (list2[0].GetNumber() <= list[0].GetNumber()) ? list[0].GetNumber() : list2[0].GetNumber();
 				}
 				return CCard.NUMBER_NULL;
 			}
@@ -996,15 +996,15 @@ public class CCardManager
 			{
 				if (list3.Count == 3)
 				{
-					return (byte)((byte)((list3[0].GetNumber() <= laizi[0].GetNumber()) ? laizi[0].GetNumber() : list3[0].GetNumber()));
+					return (list3[0].GetNumber() <= laizi[0].GetNumber()) ? laizi[0].GetNumber() : list3[0].GetNumber();
 				}
 				if (list2.Count == 2 && list.Count == 2)
 				{
-					return (byte)((byte)((list2[0].GetNumber() <= list[0].GetNumber()) ? list[0].GetNumber() : list2[0].GetNumber()));
+					return (list2[0].GetNumber() <= list[0].GetNumber()) ? list[0].GetNumber() : list2[0].GetNumber();
 				}
 				if (list2.Count == 4)
 				{
-					return (byte)((byte)((list2[0].GetNumber() <= laizi[0].GetNumber()) ? laizi[0].GetNumber() : list2[0].GetNumber()));
+					return (list2[0].GetNumber() <= laizi[0].GetNumber()) ? laizi[0].GetNumber() : list2[0].GetNumber();
 				}
 			}
 		}
@@ -1014,7 +1014,7 @@ public class CCardManager
 	private static byte IsThreeList(List<CCard> cardAarr, List<CCard> laizi)
 	{
 		// Chains of triples cannot include anything above NUMBER_A.
-		if (cardAarr[0].GetNumber() > (int)CCard.NUMBER_A)
+		if (cardAarr[0].GetNumber() > CCard.NUMBER_A)
 		{
 			return CCard.NUMBER_NULL;
 		}
@@ -1320,7 +1320,7 @@ public class CCardManager
 				// Three spare wildcards form one extra triple above the chain, capped at NUMBER_A.
 				if (list7[0] < CCard.NUMBER_A)
 				{
-					return (byte)((byte)list7[0] + 1);
+					return (byte)(list7[0] + 1);
 				}
 				return list7[0];
 			}
@@ -1387,7 +1387,7 @@ public class CCardManager
 		byte number = cardAarr[0].GetNumber();
 		// Chains of pairs are capped at NUMBER_A, the same as straights, and the top natural card
 		// is at index 0.
-		if (number > (int)CCard.NUMBER_A)
+		if (number > CCard.NUMBER_A)
 		{
 			return CCard.NUMBER_NULL;
 		}
@@ -1452,7 +1452,7 @@ public class CCardManager
 		byte number = cardAarr[0].GetNumber();
 		// The highest natural card is first after the descending sort, so anything above NUMBER_A
 		// rules out a straight.
-		if (number > (int)CCard.NUMBER_A)
+		if (number > CCard.NUMBER_A)
 		{
 			return CCard.NUMBER_NULL;
 		}
@@ -1691,7 +1691,7 @@ public class CCardManager
 				}
 				else
 				{
-					num = (int)cCard.GetIndex();
+					num = cCard.GetIndex();
 				}
 				int num2;
 				if (cCard2.GetLaizi())
@@ -1700,7 +1700,7 @@ public class CCardManager
 				}
 				else
 				{
-					num2 = (int)cCard2.GetIndex();
+					num2 = cCard2.GetIndex();
 				}
 				// Sorts descending. On a tie the pair is still swapped, so order among equal keys
 				// is not preserved.
@@ -1719,7 +1719,7 @@ public class CCardManager
 		{
 			for (int j = 0; j < des.Count; j++)
 			{
-				if ((int)des[j].GetIndex() == (int)src[i].GetIndex())
+				if (des[j].GetIndex() == src[i].GetIndex())
 				{
 					des.Remove(des[j]);
 					// Steps back after removal so the element shifted into slot j is not skipped.
