@@ -55,13 +55,13 @@ public class CCardManager
 				return true;
 			}
 			// Styles 13 and up are bombs and the rocket. Any of them beats a non-bomb.
-			if (deskMode.cCardStyle < 13 && cCardMode.cCardStyle >= 13)
+			if (deskMode.cCardStyle < card_style_bomb3 && cCardMode.cCardStyle >= card_style_bomb3)
 			{
 				return true;
 			}
 			// Between bombs, a higher style code wins regardless of rank, so a rocket beats every
 			// bomb. A bomb of the same style is handled by the rank check above.
-			if (deskMode.cCardStyle >= 13 && cCardMode.cCardStyle > deskMode.cCardStyle)
+			if (deskMode.cCardStyle >= card_style_bomb3 && cCardMode.cCardStyle > deskMode.cCardStyle)
 			{
 				return true;
 			}
@@ -104,7 +104,7 @@ public class CCardManager
 			{
 				cCardCount = 1,
 				cCardNumber = list2[0].GetNumber(),
-				cCardStyle = 1
+				cCardStyle = card_style_single
 			};
 			list.Add(item);
 			break;
@@ -118,7 +118,7 @@ public class CCardManager
 				{
 					cCardCount = 2,
 					cCardNumber = b,
-					cCardStyle = 16
+					cCardStyle = card_style_rocket
 				};
 				list.Add(item2);
 			}
@@ -129,7 +129,7 @@ public class CCardManager
 				{
 					cCardCount = 2,
 					cCardNumber = b,
-					cCardStyle = 2
+					cCardStyle = card_style_double
 				};
 				list.Add(item3);
 			}
@@ -144,7 +144,7 @@ public class CCardManager
 				{
 					cCardCount = 3,
 					cCardNumber = b,
-					cCardStyle = 3
+					cCardStyle = card_style_three
 				};
 				list.Add(item4);
 			}
@@ -159,7 +159,7 @@ public class CCardManager
 				{
 					cCardCount = 4,
 					cCardNumber = b,
-					cCardStyle = 15
+					cCardStyle = card_style_bomb1
 				};
 				list.Add(item5);
 			}
@@ -170,7 +170,7 @@ public class CCardManager
 				{
 					cCardCount = 4,
 					cCardNumber = b,
-					cCardStyle = 14
+					cCardStyle = card_style_bomb2
 				};
 				list.Add(item6);
 			}
@@ -181,7 +181,7 @@ public class CCardManager
 				{
 					cCardCount = 4,
 					cCardNumber = b,
-					cCardStyle = 13
+					cCardStyle = card_style_bomb3
 				};
 				list.Add(item7);
 			}
@@ -192,7 +192,7 @@ public class CCardManager
 				{
 					cCardCount = 4,
 					cCardNumber = b,
-					cCardStyle = 4
+					cCardStyle = card_style_three_single
 				};
 				list.Add(item8);
 			}
@@ -207,7 +207,7 @@ public class CCardManager
 				{
 					cCardCount = 5,
 					cCardNumber = b,
-					cCardStyle = 11
+					cCardStyle = card_style_single_list
 				};
 				list.Add(item9);
 			}
@@ -218,7 +218,7 @@ public class CCardManager
 				{
 					cCardCount = 5,
 					cCardNumber = b,
-					cCardStyle = 5
+					cCardStyle = card_style_three_double
 				};
 				list.Add(item10);
 			}
@@ -233,7 +233,7 @@ public class CCardManager
 				{
 					cCardCount = 6,
 					cCardNumber = b,
-					cCardStyle = 11
+					cCardStyle = card_style_single_list
 				};
 				list.Add(item11);
 			}
@@ -244,7 +244,7 @@ public class CCardManager
 				{
 					cCardCount = 6,
 					cCardNumber = b,
-					cCardStyle = 12
+					cCardStyle = card_style_double_list
 				};
 				list.Add(item12);
 			}
@@ -255,7 +255,7 @@ public class CCardManager
 				{
 					cCardCount = 6,
 					cCardNumber = b,
-					cCardStyle = 6
+					cCardStyle = card_style_three_list
 				};
 				list.Add(item13);
 			}
@@ -266,7 +266,7 @@ public class CCardManager
 				{
 					cCardCount = 6,
 					cCardNumber = b,
-					cCardStyle = 9
+					cCardStyle = card_style_bomb_and_single
 				};
 				list.Add(item14);
 			}
@@ -282,7 +282,7 @@ public class CCardManager
 				{
 					cCardCount = (byte)byteCard.Length,
 					cCardNumber = b,
-					cCardStyle = 11
+					cCardStyle = card_style_single_list
 				};
 				list.Add(item15);
 			}
@@ -297,7 +297,7 @@ public class CCardManager
 				{
 					cCardCount = 8,
 					cCardNumber = b,
-					cCardStyle = 11
+					cCardStyle = card_style_single_list
 				};
 				list.Add(item16);
 			}
@@ -308,7 +308,7 @@ public class CCardManager
 				{
 					cCardCount = 8,
 					cCardNumber = b,
-					cCardStyle = 12
+					cCardStyle = card_style_double_list
 				};
 				list.Add(item17);
 			}
@@ -319,7 +319,7 @@ public class CCardManager
 				{
 					cCardCount = 8,
 					cCardNumber = b,
-					cCardStyle = 7
+					cCardStyle = card_style_three_list_single
 				};
 				list.Add(item18);
 			}
@@ -330,7 +330,7 @@ public class CCardManager
 				{
 					cCardCount = 8,
 					cCardNumber = b,
-					cCardStyle = 10
+					cCardStyle = card_style_bomb_and_double
 				};
 				list.Add(item19);
 			}
@@ -345,7 +345,7 @@ public class CCardManager
 				{
 					cCardCount = 9,
 					cCardNumber = b,
-					cCardStyle = 11
+					cCardStyle = card_style_single_list
 				};
 				list.Add(item20);
 			}
@@ -356,7 +356,7 @@ public class CCardManager
 				{
 					cCardCount = 9,
 					cCardNumber = b,
-					cCardStyle = 6
+					cCardStyle = card_style_three_list
 				};
 				list.Add(item21);
 			}
@@ -371,7 +371,7 @@ public class CCardManager
 				{
 					cCardCount = 10,
 					cCardNumber = b,
-					cCardStyle = 11
+					cCardStyle = card_style_single_list
 				};
 				list.Add(item22);
 			}
@@ -382,7 +382,7 @@ public class CCardManager
 				{
 					cCardCount = 10,
 					cCardNumber = b,
-					cCardStyle = 12
+					cCardStyle = card_style_double_list
 				};
 				list.Add(item23);
 			}
@@ -393,7 +393,7 @@ public class CCardManager
 				{
 					cCardCount = 10,
 					cCardNumber = b,
-					cCardStyle = 8
+					cCardStyle = card_style_three_list_double
 				};
 				list.Add(item24);
 			}
@@ -408,7 +408,7 @@ public class CCardManager
 				{
 					cCardCount = 12,
 					cCardNumber = b,
-					cCardStyle = 11
+					cCardStyle = card_style_single_list
 				};
 				list.Add(item25);
 			}
@@ -419,7 +419,7 @@ public class CCardManager
 				{
 					cCardCount = 12,
 					cCardNumber = b,
-					cCardStyle = 12
+					cCardStyle = card_style_double_list
 				};
 				list.Add(item26);
 			}
@@ -430,7 +430,7 @@ public class CCardManager
 				{
 					cCardCount = 12,
 					cCardNumber = b,
-					cCardStyle = 7
+					cCardStyle = card_style_three_list_single
 				};
 				list.Add(item27);
 			}
@@ -441,7 +441,7 @@ public class CCardManager
 				{
 					cCardCount = 12,
 					cCardNumber = b,
-					cCardStyle = 6
+					cCardStyle = card_style_three_list
 				};
 				list.Add(item28);
 			}
@@ -456,7 +456,7 @@ public class CCardManager
 				{
 					cCardCount = 14,
 					cCardNumber = b,
-					cCardStyle = 12
+					cCardStyle = card_style_double_list
 				};
 				list.Add(item29);
 			}
@@ -471,7 +471,7 @@ public class CCardManager
 				{
 					cCardCount = 15,
 					cCardNumber = b,
-					cCardStyle = 6
+					cCardStyle = card_style_three_list
 				};
 				list.Add(item30);
 			}
@@ -482,7 +482,7 @@ public class CCardManager
 				{
 					cCardCount = 15,
 					cCardNumber = b,
-					cCardStyle = 8
+					cCardStyle = card_style_three_list_double
 				};
 				list.Add(item31);
 			}
@@ -497,7 +497,7 @@ public class CCardManager
 				{
 					cCardCount = 16,
 					cCardNumber = b,
-					cCardStyle = 12
+					cCardStyle = card_style_double_list
 				};
 				list.Add(item32);
 			}
@@ -508,7 +508,7 @@ public class CCardManager
 				{
 					cCardCount = 16,
 					cCardNumber = b,
-					cCardStyle = 7
+					cCardStyle = card_style_three_list_single
 				};
 				list.Add(item33);
 			}
@@ -523,7 +523,7 @@ public class CCardManager
 				{
 					cCardCount = 18,
 					cCardNumber = b,
-					cCardStyle = 12
+					cCardStyle = card_style_double_list
 				};
 				list.Add(item34);
 			}
@@ -534,7 +534,7 @@ public class CCardManager
 				{
 					cCardCount = 18,
 					cCardNumber = b,
-					cCardStyle = 6
+					cCardStyle = card_style_three_list
 				};
 				list.Add(item35);
 			}
@@ -549,7 +549,7 @@ public class CCardManager
 				{
 					cCardCount = 20,
 					cCardNumber = b,
-					cCardStyle = 12
+					cCardStyle = card_style_double_list
 				};
 				list.Add(item36);
 			}
@@ -560,7 +560,7 @@ public class CCardManager
 				{
 					cCardCount = 20,
 					cCardNumber = b,
-					cCardStyle = 7
+					cCardStyle = card_style_three_list_single
 				};
 				list.Add(item37);
 			}
@@ -571,7 +571,7 @@ public class CCardManager
 				{
 					cCardCount = 20,
 					cCardNumber = b,
-					cCardStyle = 8
+					cCardStyle = card_style_three_list_double
 				};
 				list.Add(item38);
 			}
