@@ -38,10 +38,10 @@ public class CCardManager
 
 	public static bool CanBig(byte[] byteCard, byte laiziCard, CCardMode deskMode)
 	{
-		List<CCardMode> list = CCardManager.CheckCardMode(byteCard, laiziCard);
-		for (int i = 0; i < list.Count; i++)
+		List<CCardMode> modes = CCardManager.CheckCardMode(byteCard, laiziCard);
+		for (int i = 0; i < modes.Count; i++)
 		{
-			CCardMode cCardMode = list[i];
+			CCardMode cCardMode = modes[i];
 			// An empty desk means any recognised play is allowed. This is only reached when the
 			// play forms at least one mode, so unrecognised cards return false.
 			if (deskMode.cCardStyle == 0)
@@ -74,10 +74,10 @@ public class CCardManager
 		// Sorting highest first is required by every Is* helper, since they read the top rank from
 		// index 0.
 		CCardManager.Sort(ref byteCard);
-		List<CCardMode> list = new List<CCardMode>();
-		List<CCard> list2 = new List<CCard>();
-		List<CCard> list3 = new List<CCard>();
-		List<CCard> list4 = new List<CCard>();
+		List<CCardMode> modes = new List<CCardMode>();
+		List<CCard> cards = new List<CCard>();
+		List<CCard> laizi = new List<CCard>();
+		List<CCard> normal = new List<CCard>();
 		for (int i = 0; i < byteCard.Length; i++)
 		{
 			CCard cCard = new CCard();
@@ -88,497 +88,497 @@ public class CCardManager
 			{
 				cCard.SetLaizi(true);
 			}
-			list2.Add(cCard);
+			cards.Add(cCard);
 		}
-		// list3 receives the wildcards and list4 the natural cards. The helpers below take
+		// laizi receives the wildcards and normal the natural cards. The helpers below take
 		// (natural, wildcard) in that order.
-		CCardManager.GetLaiziNormal(ref list2, ref list3, ref list4);
+		CCardManager.GetLaiziNormal(ref cards, ref laizi, ref normal);
 		// A play can match several modes, and every match is added. CanBig accepts the play if any
 		// one of them beats the desk. Counts without a case, such as 13, 17 and 19, produce no
 		// mode.
-		switch (list2.Count)
+		switch (cards.Count)
 		{
 		case 1:
 		{
-			CCardMode item = new CCardMode
+			CCardMode mode = new CCardMode
 			{
 				cCardCount = 1,
-				cCardNumber = list2[0].GetNumber(),
+				cCardNumber = cards[0].GetNumber(),
 				cCardStyle = card_style_single
 			};
-			list.Add(item);
+			modes.Add(mode);
 			break;
 		}
 		case 2:
 		{
-			byte b = CCardManager.IsRocket(list2);
-			if (b != CCard.NUMBER_NULL)
+			byte number = CCardManager.IsRocket(cards);
+			if (number != CCard.NUMBER_NULL)
 			{
-				CCardMode item2 = new CCardMode
+				CCardMode mode = new CCardMode
 				{
 					cCardCount = 2,
-					cCardNumber = b,
+					cCardNumber = number,
 					cCardStyle = card_style_rocket
 				};
-				list.Add(item2);
+				modes.Add(mode);
 			}
-			b = CCardManager.IsDouble(list4, list3);
-			if (b != CCard.NUMBER_NULL)
+			number = CCardManager.IsDouble(normal, laizi);
+			if (number != CCard.NUMBER_NULL)
 			{
-				CCardMode item3 = new CCardMode
+				CCardMode mode = new CCardMode
 				{
 					cCardCount = 2,
-					cCardNumber = b,
+					cCardNumber = number,
 					cCardStyle = card_style_double
 				};
-				list.Add(item3);
+				modes.Add(mode);
 			}
 			break;
 		}
 		case 3:
 		{
-			byte b = CCardManager.IsThree(list4, list3);
-			if (b != CCard.NUMBER_NULL)
+			byte number = CCardManager.IsThree(normal, laizi);
+			if (number != CCard.NUMBER_NULL)
 			{
-				CCardMode item4 = new CCardMode
+				CCardMode mode = new CCardMode
 				{
 					cCardCount = 3,
-					cCardNumber = b,
+					cCardNumber = number,
 					cCardStyle = card_style_three
 				};
-				list.Add(item4);
+				modes.Add(mode);
 			}
 			break;
 		}
 		case 4:
 		{
-			byte b = CCardManager.IsBomb1(list4, list3);
-			if (b != CCard.NUMBER_NULL)
+			byte number = CCardManager.IsBomb1(normal, laizi);
+			if (number != CCard.NUMBER_NULL)
 			{
-				CCardMode item5 = new CCardMode
+				CCardMode mode = new CCardMode
 				{
 					cCardCount = 4,
-					cCardNumber = b,
+					cCardNumber = number,
 					cCardStyle = card_style_bomb1
 				};
-				list.Add(item5);
+				modes.Add(mode);
 			}
-			b = CCardManager.IsBomb2(list4, list3);
-			if (b != CCard.NUMBER_NULL)
+			number = CCardManager.IsBomb2(normal, laizi);
+			if (number != CCard.NUMBER_NULL)
 			{
-				CCardMode item6 = new CCardMode
+				CCardMode mode = new CCardMode
 				{
 					cCardCount = 4,
-					cCardNumber = b,
+					cCardNumber = number,
 					cCardStyle = card_style_bomb2
 				};
-				list.Add(item6);
+				modes.Add(mode);
 			}
-			b = CCardManager.IsBomb3(list4, list3);
-			if (b != CCard.NUMBER_NULL)
+			number = CCardManager.IsBomb3(normal, laizi);
+			if (number != CCard.NUMBER_NULL)
 			{
-				CCardMode item7 = new CCardMode
+				CCardMode mode = new CCardMode
 				{
 					cCardCount = 4,
-					cCardNumber = b,
+					cCardNumber = number,
 					cCardStyle = card_style_bomb3
 				};
-				list.Add(item7);
+				modes.Add(mode);
 			}
-			b = CCardManager.IsThreeSingle(list4, list3);
-			if (b != CCard.NUMBER_NULL)
+			number = CCardManager.IsThreeSingle(normal, laizi);
+			if (number != CCard.NUMBER_NULL)
 			{
-				CCardMode item8 = new CCardMode
+				CCardMode mode = new CCardMode
 				{
 					cCardCount = 4,
-					cCardNumber = b,
+					cCardNumber = number,
 					cCardStyle = card_style_three_single
 				};
-				list.Add(item8);
+				modes.Add(mode);
 			}
 			break;
 		}
 		case 5:
 		{
-			byte b = CCardManager.IsSingleList(list4, list3);
-			if (b != CCard.NUMBER_NULL)
+			byte number = CCardManager.IsSingleList(normal, laizi);
+			if (number != CCard.NUMBER_NULL)
 			{
-				CCardMode item9 = new CCardMode
+				CCardMode mode = new CCardMode
 				{
 					cCardCount = 5,
-					cCardNumber = b,
+					cCardNumber = number,
 					cCardStyle = card_style_single_list
 				};
-				list.Add(item9);
+				modes.Add(mode);
 			}
-			b = CCardManager.IsThreeDouble(list4, list3);
-			if (b != CCard.NUMBER_NULL)
+			number = CCardManager.IsThreeDouble(normal, laizi);
+			if (number != CCard.NUMBER_NULL)
 			{
-				CCardMode item10 = new CCardMode
+				CCardMode mode = new CCardMode
 				{
 					cCardCount = 5,
-					cCardNumber = b,
+					cCardNumber = number,
 					cCardStyle = card_style_three_double
 				};
-				list.Add(item10);
+				modes.Add(mode);
 			}
 			break;
 		}
 		case 6:
 		{
-			byte b = CCardManager.IsSingleList(list4, list3);
-			if (b != CCard.NUMBER_NULL)
+			byte number = CCardManager.IsSingleList(normal, laizi);
+			if (number != CCard.NUMBER_NULL)
 			{
-				CCardMode item11 = new CCardMode
+				CCardMode mode = new CCardMode
 				{
 					cCardCount = 6,
-					cCardNumber = b,
+					cCardNumber = number,
 					cCardStyle = card_style_single_list
 				};
-				list.Add(item11);
+				modes.Add(mode);
 			}
-			b = CCardManager.IsDoubleList(list4, list3);
-			if (b != CCard.NUMBER_NULL)
+			number = CCardManager.IsDoubleList(normal, laizi);
+			if (number != CCard.NUMBER_NULL)
 			{
-				CCardMode item12 = new CCardMode
+				CCardMode mode = new CCardMode
 				{
 					cCardCount = 6,
-					cCardNumber = b,
+					cCardNumber = number,
 					cCardStyle = card_style_double_list
 				};
-				list.Add(item12);
+				modes.Add(mode);
 			}
-			b = CCardManager.IsThreeList(list4, list3);
-			if (b != CCard.NUMBER_NULL)
+			number = CCardManager.IsThreeList(normal, laizi);
+			if (number != CCard.NUMBER_NULL)
 			{
-				CCardMode item13 = new CCardMode
+				CCardMode mode = new CCardMode
 				{
 					cCardCount = 6,
-					cCardNumber = b,
+					cCardNumber = number,
 					cCardStyle = card_style_three_list
 				};
-				list.Add(item13);
+				modes.Add(mode);
 			}
-			b = CCardManager.IsFourSingle(list4, list3);
-			if (b != CCard.NUMBER_NULL)
+			number = CCardManager.IsFourSingle(normal, laizi);
+			if (number != CCard.NUMBER_NULL)
 			{
-				CCardMode item14 = new CCardMode
+				CCardMode mode = new CCardMode
 				{
 					cCardCount = 6,
-					cCardNumber = b,
+					cCardNumber = number,
 					cCardStyle = card_style_bomb_and_single
 				};
-				list.Add(item14);
+				modes.Add(mode);
 			}
 			break;
 		}
 		case 7:
 		case 11:
 		{
-			byte b = CCardManager.IsSingleList(list4, list3);
-			if (b != CCard.NUMBER_NULL)
+			byte number = CCardManager.IsSingleList(normal, laizi);
+			if (number != CCard.NUMBER_NULL)
 			{
-				CCardMode item15 = new CCardMode
+				CCardMode mode = new CCardMode
 				{
 					cCardCount = (byte)byteCard.Length,
-					cCardNumber = b,
+					cCardNumber = number,
 					cCardStyle = card_style_single_list
 				};
-				list.Add(item15);
+				modes.Add(mode);
 			}
 			break;
 		}
 		case 8:
 		{
-			byte b = CCardManager.IsSingleList(list4, list3);
-			if (b != CCard.NUMBER_NULL)
+			byte number = CCardManager.IsSingleList(normal, laizi);
+			if (number != CCard.NUMBER_NULL)
 			{
-				CCardMode item16 = new CCardMode
+				CCardMode mode = new CCardMode
 				{
 					cCardCount = 8,
-					cCardNumber = b,
+					cCardNumber = number,
 					cCardStyle = card_style_single_list
 				};
-				list.Add(item16);
+				modes.Add(mode);
 			}
-			b = CCardManager.IsDoubleList(list4, list3);
-			if (b != CCard.NUMBER_NULL)
+			number = CCardManager.IsDoubleList(normal, laizi);
+			if (number != CCard.NUMBER_NULL)
 			{
-				CCardMode item17 = new CCardMode
+				CCardMode mode = new CCardMode
 				{
 					cCardCount = 8,
-					cCardNumber = b,
+					cCardNumber = number,
 					cCardStyle = card_style_double_list
 				};
-				list.Add(item17);
+				modes.Add(mode);
 			}
-			b = CCardManager.IsThreeListSingle(list4, list3);
-			if (b != CCard.NUMBER_NULL)
+			number = CCardManager.IsThreeListSingle(normal, laizi);
+			if (number != CCard.NUMBER_NULL)
 			{
-				CCardMode item18 = new CCardMode
+				CCardMode mode = new CCardMode
 				{
 					cCardCount = 8,
-					cCardNumber = b,
+					cCardNumber = number,
 					cCardStyle = card_style_three_list_single
 				};
-				list.Add(item18);
+				modes.Add(mode);
 			}
-			b = CCardManager.IsFourDouble(list4, list3);
-			if (b != CCard.NUMBER_NULL)
+			number = CCardManager.IsFourDouble(normal, laizi);
+			if (number != CCard.NUMBER_NULL)
 			{
-				CCardMode item19 = new CCardMode
+				CCardMode mode = new CCardMode
 				{
 					cCardCount = 8,
-					cCardNumber = b,
+					cCardNumber = number,
 					cCardStyle = card_style_bomb_and_double
 				};
-				list.Add(item19);
+				modes.Add(mode);
 			}
 			break;
 		}
 		case 9:
 		{
-			byte b = CCardManager.IsSingleList(list4, list3);
-			if (b != CCard.NUMBER_NULL)
+			byte number = CCardManager.IsSingleList(normal, laizi);
+			if (number != CCard.NUMBER_NULL)
 			{
-				CCardMode item20 = new CCardMode
+				CCardMode mode = new CCardMode
 				{
 					cCardCount = 9,
-					cCardNumber = b,
+					cCardNumber = number,
 					cCardStyle = card_style_single_list
 				};
-				list.Add(item20);
+				modes.Add(mode);
 			}
-			b = CCardManager.IsThreeList(list4, list3);
-			if (b != CCard.NUMBER_NULL)
+			number = CCardManager.IsThreeList(normal, laizi);
+			if (number != CCard.NUMBER_NULL)
 			{
-				CCardMode item21 = new CCardMode
+				CCardMode mode = new CCardMode
 				{
 					cCardCount = 9,
-					cCardNumber = b,
+					cCardNumber = number,
 					cCardStyle = card_style_three_list
 				};
-				list.Add(item21);
+				modes.Add(mode);
 			}
 			break;
 		}
 		case 10:
 		{
-			byte b = CCardManager.IsSingleList(list4, list3);
-			if (b != CCard.NUMBER_NULL)
+			byte number = CCardManager.IsSingleList(normal, laizi);
+			if (number != CCard.NUMBER_NULL)
 			{
-				CCardMode item22 = new CCardMode
+				CCardMode mode = new CCardMode
 				{
 					cCardCount = 10,
-					cCardNumber = b,
+					cCardNumber = number,
 					cCardStyle = card_style_single_list
 				};
-				list.Add(item22);
+				modes.Add(mode);
 			}
-			b = CCardManager.IsDoubleList(list4, list3);
-			if (b != CCard.NUMBER_NULL)
+			number = CCardManager.IsDoubleList(normal, laizi);
+			if (number != CCard.NUMBER_NULL)
 			{
-				CCardMode item23 = new CCardMode
+				CCardMode mode = new CCardMode
 				{
 					cCardCount = 10,
-					cCardNumber = b,
+					cCardNumber = number,
 					cCardStyle = card_style_double_list
 				};
-				list.Add(item23);
+				modes.Add(mode);
 			}
-			b = CCardManager.IsThreeListDouble(list4, list3);
-			if (b != CCard.NUMBER_NULL)
+			number = CCardManager.IsThreeListDouble(normal, laizi);
+			if (number != CCard.NUMBER_NULL)
 			{
-				CCardMode item24 = new CCardMode
+				CCardMode mode = new CCardMode
 				{
 					cCardCount = 10,
-					cCardNumber = b,
+					cCardNumber = number,
 					cCardStyle = card_style_three_list_double
 				};
-				list.Add(item24);
+				modes.Add(mode);
 			}
 			break;
 		}
 		case 12:
 		{
-			byte b = CCardManager.IsSingleList(list4, list3);
-			if (b != CCard.NUMBER_NULL)
+			byte number = CCardManager.IsSingleList(normal, laizi);
+			if (number != CCard.NUMBER_NULL)
 			{
-				CCardMode item25 = new CCardMode
+				CCardMode mode = new CCardMode
 				{
 					cCardCount = 12,
-					cCardNumber = b,
+					cCardNumber = number,
 					cCardStyle = card_style_single_list
 				};
-				list.Add(item25);
+				modes.Add(mode);
 			}
-			b = CCardManager.IsDoubleList(list4, list3);
-			if (b != CCard.NUMBER_NULL)
+			number = CCardManager.IsDoubleList(normal, laizi);
+			if (number != CCard.NUMBER_NULL)
 			{
-				CCardMode item26 = new CCardMode
+				CCardMode mode = new CCardMode
 				{
 					cCardCount = 12,
-					cCardNumber = b,
+					cCardNumber = number,
 					cCardStyle = card_style_double_list
 				};
-				list.Add(item26);
+				modes.Add(mode);
 			}
-			b = CCardManager.IsThreeListSingle(list4, list3);
-			if (b != CCard.NUMBER_NULL)
+			number = CCardManager.IsThreeListSingle(normal, laizi);
+			if (number != CCard.NUMBER_NULL)
 			{
-				CCardMode item27 = new CCardMode
+				CCardMode mode = new CCardMode
 				{
 					cCardCount = 12,
-					cCardNumber = b,
+					cCardNumber = number,
 					cCardStyle = card_style_three_list_single
 				};
-				list.Add(item27);
+				modes.Add(mode);
 			}
-			b = CCardManager.IsThreeList(list4, list3);
-			if (b != CCard.NUMBER_NULL)
+			number = CCardManager.IsThreeList(normal, laizi);
+			if (number != CCard.NUMBER_NULL)
 			{
-				CCardMode item28 = new CCardMode
+				CCardMode mode = new CCardMode
 				{
 					cCardCount = 12,
-					cCardNumber = b,
+					cCardNumber = number,
 					cCardStyle = card_style_three_list
 				};
-				list.Add(item28);
+				modes.Add(mode);
 			}
 			break;
 		}
 		case 14:
 		{
-			byte b = CCardManager.IsDoubleList(list4, list3);
-			if (b != CCard.NUMBER_NULL)
+			byte number = CCardManager.IsDoubleList(normal, laizi);
+			if (number != CCard.NUMBER_NULL)
 			{
-				CCardMode item29 = new CCardMode
+				CCardMode mode = new CCardMode
 				{
 					cCardCount = 14,
-					cCardNumber = b,
+					cCardNumber = number,
 					cCardStyle = card_style_double_list
 				};
-				list.Add(item29);
+				modes.Add(mode);
 			}
 			break;
 		}
 		case 15:
 		{
-			byte b = CCardManager.IsThreeList(list4, list3);
-			if (b != CCard.NUMBER_NULL)
+			byte number = CCardManager.IsThreeList(normal, laizi);
+			if (number != CCard.NUMBER_NULL)
 			{
-				CCardMode item30 = new CCardMode
+				CCardMode mode = new CCardMode
 				{
 					cCardCount = 15,
-					cCardNumber = b,
+					cCardNumber = number,
 					cCardStyle = card_style_three_list
 				};
-				list.Add(item30);
+				modes.Add(mode);
 			}
-			b = CCardManager.IsThreeListDouble(list4, list3);
-			if (b != CCard.NUMBER_NULL)
+			number = CCardManager.IsThreeListDouble(normal, laizi);
+			if (number != CCard.NUMBER_NULL)
 			{
-				CCardMode item31 = new CCardMode
+				CCardMode mode = new CCardMode
 				{
 					cCardCount = 15,
-					cCardNumber = b,
+					cCardNumber = number,
 					cCardStyle = card_style_three_list_double
 				};
-				list.Add(item31);
+				modes.Add(mode);
 			}
 			break;
 		}
 		case 16:
 		{
-			byte b = CCardManager.IsDoubleList(list4, list3);
-			if (b != CCard.NUMBER_NULL)
+			byte number = CCardManager.IsDoubleList(normal, laizi);
+			if (number != CCard.NUMBER_NULL)
 			{
-				CCardMode item32 = new CCardMode
+				CCardMode mode = new CCardMode
 				{
 					cCardCount = 16,
-					cCardNumber = b,
+					cCardNumber = number,
 					cCardStyle = card_style_double_list
 				};
-				list.Add(item32);
+				modes.Add(mode);
 			}
-			b = CCardManager.IsThreeListSingle(list4, list3);
-			if (b != CCard.NUMBER_NULL)
+			number = CCardManager.IsThreeListSingle(normal, laizi);
+			if (number != CCard.NUMBER_NULL)
 			{
-				CCardMode item33 = new CCardMode
+				CCardMode mode = new CCardMode
 				{
 					cCardCount = 16,
-					cCardNumber = b,
+					cCardNumber = number,
 					cCardStyle = card_style_three_list_single
 				};
-				list.Add(item33);
+				modes.Add(mode);
 			}
 			break;
 		}
 		case 18:
 		{
-			byte b = CCardManager.IsDoubleList(list4, list3);
-			if (b != CCard.NUMBER_NULL)
+			byte number = CCardManager.IsDoubleList(normal, laizi);
+			if (number != CCard.NUMBER_NULL)
 			{
-				CCardMode item34 = new CCardMode
+				CCardMode mode = new CCardMode
 				{
 					cCardCount = 18,
-					cCardNumber = b,
+					cCardNumber = number,
 					cCardStyle = card_style_double_list
 				};
-				list.Add(item34);
+				modes.Add(mode);
 			}
-			b = CCardManager.IsThreeList(list4, list3);
-			if (b != CCard.NUMBER_NULL)
+			number = CCardManager.IsThreeList(normal, laizi);
+			if (number != CCard.NUMBER_NULL)
 			{
-				CCardMode item35 = new CCardMode
+				CCardMode mode = new CCardMode
 				{
 					cCardCount = 18,
-					cCardNumber = b,
+					cCardNumber = number,
 					cCardStyle = card_style_three_list
 				};
-				list.Add(item35);
+				modes.Add(mode);
 			}
 			break;
 		}
 		case 20:
 		{
-			byte b = CCardManager.IsDoubleList(list4, list3);
-			if (b != CCard.NUMBER_NULL)
+			byte number = CCardManager.IsDoubleList(normal, laizi);
+			if (number != CCard.NUMBER_NULL)
 			{
-				CCardMode item36 = new CCardMode
+				CCardMode mode = new CCardMode
 				{
 					cCardCount = 20,
-					cCardNumber = b,
+					cCardNumber = number,
 					cCardStyle = card_style_double_list
 				};
-				list.Add(item36);
+				modes.Add(mode);
 			}
-			b = CCardManager.IsThreeListSingle(list4, list3);
-			if (b != CCard.NUMBER_NULL)
+			number = CCardManager.IsThreeListSingle(normal, laizi);
+			if (number != CCard.NUMBER_NULL)
 			{
-				CCardMode item37 = new CCardMode
+				CCardMode mode = new CCardMode
 				{
 					cCardCount = 20,
-					cCardNumber = b,
+					cCardNumber = number,
 					cCardStyle = card_style_three_list_single
 				};
-				list.Add(item37);
+				modes.Add(mode);
 			}
-			b = CCardManager.IsThreeListDouble(list4, list3);
-			if (b != CCard.NUMBER_NULL)
+			number = CCardManager.IsThreeListDouble(normal, laizi);
+			if (number != CCard.NUMBER_NULL)
 			{
-				CCardMode item38 = new CCardMode
+				CCardMode mode = new CCardMode
 				{
 					cCardCount = 20,
-					cCardNumber = b,
+					cCardNumber = number,
 					cCardStyle = card_style_three_list_double
 				};
-				list.Add(item38);
+				modes.Add(mode);
 			}
 			break;
 		}
 		}
-		return list;
+		return modes;
 	}
 
 	private static byte IsRocket(List<CCard> cardAarr)
