@@ -692,25 +692,25 @@ public class CCardManager
 
 	private static byte IsThreeSingle(List<CCard> cardAarr, List<CCard> laizi)
 	{
-		List<CCard> list = new List<CCard>();
-		List<CCard> list2 = new List<CCard>();
-		List<CCard> list3 = new List<CCard>();
-		List<CCard> list4 = new List<CCard>();
-		List<CCard> list5 = new List<CCard>();
-		List<CCard> list6 = new List<CCard>();
-		List<CCard> cardAarr2 = new List<CCard>();
-		// Cards above NUMBER_2 (jokers) go to list5 and are ignored here. The NUMBER_2 cards are
+		List<CCard> singles = new List<CCard>();
+		List<CCard> pairs = new List<CCard>();
+		List<CCard> triples = new List<CCard>();
+		List<CCard> quads = new List<CCard>();
+		List<CCard> jokers = new List<CCard>();
+		List<CCard> twos = new List<CCard>();
+		List<CCard> belowTwo = new List<CCard>();
+		// Cards above NUMBER_2 go to jokers and are ignored here. The NUMBER_2 cards are
 		// regrouped by hand below, because only cards below NUMBER_2 are grouped by
 		// GetOneTowThreeFour.
-		CCardManager.GetJokeNumber2(ref cardAarr, ref list5, ref list6, ref cardAarr2);
-		CCardManager.GetOneTowThreeFour(ref cardAarr2, ref list, ref list2, ref list3, ref list4);
-		if (list6.Count != 1)
+		CCardManager.GetJokeNumber2(ref cardAarr, ref jokers, ref twos, ref belowTwo);
+		CCardManager.GetOneTowThreeFour(ref belowTwo, ref singles, ref pairs, ref triples, ref quads);
+		if (twos.Count != 1)
 		{
-			if (list6.Count != 2)
+			if (twos.Count != 2)
 			{
-				if (list6.Count != 3)
+				if (twos.Count != 3)
 				{
-					if (list6.Count == 4)
+					if (twos.Count == 4)
 					{
 						// Four 2s cannot form three-with-one.
 						return CCard.NUMBER_NULL;
@@ -718,40 +718,40 @@ public class CCardManager
 				}
 				else
 				{
-					list3.AddRange(list6);
+					triples.AddRange(twos);
 				}
 			}
 			else
 			{
-				list2.AddRange(list6);
+				pairs.AddRange(twos);
 			}
 		}
 		else
 		{
-			list.AddRange(list6);
+			singles.AddRange(twos);
 		}
 		if (laizi.Count == 0)
 		{
-			if (list3.Count == 3)
+			if (triples.Count == 3)
 			{
-				return list3[0].GetNumber();
+				return triples[0].GetNumber();
 			}
 		}
 		else if (laizi.Count == 1)
 		{
-			if (list3.Count == 3)
+			if (triples.Count == 3)
 			{
-				return list3[0].GetNumber();
+				return triples[0].GetNumber();
 			}
-			if (list2.Count == 2)
+			if (pairs.Count == 2)
 			{
-				return list2[0].GetNumber();
+				return pairs[0].GetNumber();
 			}
 		}
-		else if (laizi.Count == 2 && list.Count != 0)
+		else if (laizi.Count == 2 && singles.Count != 0)
 		{
 			// Two wildcards plus any lone card make the triple. The lone card's rank is reported.
-			return list[0].GetNumber();
+			return singles[0].GetNumber();
 		}
 		return CCard.NUMBER_NULL;
 	}
@@ -764,161 +764,161 @@ public class CCardManager
 		{
 			return CCard.NUMBER_NULL;
 		}
-		List<CCard> list = new List<CCard>();
-		List<CCard> list2 = new List<CCard>();
-		List<CCard> list3 = new List<CCard>();
-		List<CCard> list4 = new List<CCard>();
-		CCardManager.GetOneTowThreeFour(ref cardAarr, ref list, ref list2, ref list3, ref list4);
+		List<CCard> singles = new List<CCard>();
+		List<CCard> pairs = new List<CCard>();
+		List<CCard> triples = new List<CCard>();
+		List<CCard> quads = new List<CCard>();
+		CCardManager.GetOneTowThreeFour(ref cardAarr, ref singles, ref pairs, ref triples, ref quads);
 		if (laizi.Count == 0)
 		{
-			if (list3.Count == 3 && list2.Count == 2)
+			if (triples.Count == 3 && pairs.Count == 2)
 			{
-				return list3[0].GetNumber();
+				return triples[0].GetNumber();
 			}
 		}
 		else if (laizi.Count == 1)
 		{
-			if (list2.Count == 4)
+			if (pairs.Count == 4)
 			{
-				return list2[0].GetNumber();
+				return pairs[0].GetNumber();
 			}
-			if (list3.Count == 3 && list.Count == 1)
+			if (triples.Count == 3 && singles.Count == 1)
 			{
-				return list3[0].GetNumber();
+				return triples[0].GetNumber();
 			}
 		}
 		else if (laizi.Count == 2)
 		{
-			if (list3.Count == 3)
+			if (triples.Count == 3)
 			{
-				return list3[0].GetNumber();
+				return triples[0].GetNumber();
 			}
-			if (list2.Count == 2 && list.Count == 1)
+			if (pairs.Count == 2 && singles.Count == 1)
 			{
 				// Of the pair and the lone card, the higher rank is taken as the triple, and the
 				// wildcards fill the rest.
-				return (list[0].GetNumber() <= list2[0].GetNumber()) ? list2[0].GetNumber() : list[0].GetNumber();
+				return (singles[0].GetNumber() <= pairs[0].GetNumber()) ? pairs[0].GetNumber() : singles[0].GetNumber();
 			}
 		}
 		else if (laizi.Count == 3)
 		{
-			if (list2.Count == 2)
+			if (pairs.Count == 2)
 			{
-				return (laizi[0].GetNumber() <= list2[0].GetNumber()) ? list2[0].GetNumber() : laizi[0].GetNumber();
+				return (laizi[0].GetNumber() <= pairs[0].GetNumber()) ? pairs[0].GetNumber() : laizi[0].GetNumber();
 			}
-			if (list.Count == 2)
+			if (singles.Count == 2)
 			{
-				return list[0].GetNumber();
+				return singles[0].GetNumber();
 			}
 		}
 		else
 		{
 			// Reached with four wildcards. One natural card is left, so it is compared with the
 			// wildcard's own rank and the higher one becomes the triple.
-			return (laizi[0].GetNumber() <= list[0].GetNumber()) ? list[0].GetNumber() : laizi[0].GetNumber();
+			return (laizi[0].GetNumber() <= singles[0].GetNumber()) ? singles[0].GetNumber() : laizi[0].GetNumber();
 		}
 		return CCard.NUMBER_NULL;
 	}
 
 	private static byte IsFourSingle(List<CCard> cardAarr, List<CCard> laizi)
 	{
-		List<CCard> list = new List<CCard>();
-		List<CCard> list2 = new List<CCard>();
-		List<CCard> list3 = new List<CCard>();
-		List<CCard> list4 = new List<CCard>();
-		List<CCard> list5 = new List<CCard>();
-		List<CCard> list6 = new List<CCard>();
-		List<CCard> cardAarr2 = new List<CCard>();
-		CCardManager.GetJokeNumber2(ref cardAarr, ref list5, ref list6, ref cardAarr2);
-		CCardManager.GetOneTowThreeFour(ref cardAarr2, ref list, ref list2, ref list3, ref list4);
-		if (list6.Count != 1)
+		List<CCard> singles = new List<CCard>();
+		List<CCard> pairs = new List<CCard>();
+		List<CCard> triples = new List<CCard>();
+		List<CCard> quads = new List<CCard>();
+		List<CCard> jokers = new List<CCard>();
+		List<CCard> twos = new List<CCard>();
+		List<CCard> belowTwo = new List<CCard>();
+		CCardManager.GetJokeNumber2(ref cardAarr, ref jokers, ref twos, ref belowTwo);
+		CCardManager.GetOneTowThreeFour(ref belowTwo, ref singles, ref pairs, ref triples, ref quads);
+		if (twos.Count != 1)
 		{
-			if (list6.Count != 2)
+			if (twos.Count != 2)
 			{
-				if (list6.Count != 3)
+				if (twos.Count != 3)
 				{
-					if (list6.Count == 4)
+					if (twos.Count == 4)
 					{
 						// Four 2s stay together as the quad. In three-with-one the same case is
 						// rejected.
-						list4.AddRange(list6);
+						quads.AddRange(twos);
 					}
 				}
 				else
 				{
-					list3.AddRange(list6);
+					triples.AddRange(twos);
 				}
 			}
 			else
 			{
-				list2.AddRange(list6);
+				pairs.AddRange(twos);
 			}
 		}
 		else
 		{
-			list.AddRange(list6);
+			singles.AddRange(twos);
 		}
 		if (laizi.Count == 0)
 		{
-			if (list4.Count == 4)
+			if (quads.Count == 4)
 			{
-				return list4[0].GetNumber();
+				return quads[0].GetNumber();
 			}
 		}
 		else if (laizi.Count == 1)
 		{
-			if (list4.Count == 4)
+			if (quads.Count == 4)
 			{
-				return list4[0].GetNumber();
+				return quads[0].GetNumber();
 			}
-			if (list3.Count == 3)
+			if (triples.Count == 3)
 			{
-				return list3[0].GetNumber();
+				return triples[0].GetNumber();
 			}
 		}
 		else if (laizi.Count == 2)
 		{
-			if (list4.Count == 4)
+			if (quads.Count == 4)
 			{
-				return list4[0].GetNumber();
+				return quads[0].GetNumber();
 			}
-			if (list3.Count == 3)
+			if (triples.Count == 3)
 			{
-				return list3[0].GetNumber();
+				return triples[0].GetNumber();
 			}
-			if (list2.Count != 0)
+			if (pairs.Count != 0)
 			{
-				return list2[0].GetNumber();
+				return pairs[0].GetNumber();
 			}
 		}
 		else if (laizi.Count == 3)
 		{
-			if (list3.Count == 3)
+			if (triples.Count == 3)
 			{
-				return list3[0].GetNumber();
+				return triples[0].GetNumber();
 			}
-			if (list2.Count == 2)
+			if (pairs.Count == 2)
 			{
-				if (list.Count == 1)
+				if (singles.Count == 1)
 				{
-					return (list2[0].GetNumber() <= list[0].GetNumber()) ? list[0].GetNumber() : list2[0].GetNumber();
+					return (pairs[0].GetNumber() <= singles[0].GetNumber()) ? singles[0].GetNumber() : pairs[0].GetNumber();
 				}
-				return list2[0].GetNumber();
+				return pairs[0].GetNumber();
 			}
-			else if (list.Count != 0)
+			else if (singles.Count != 0)
 			{
-				return list[0].GetNumber();
+				return singles[0].GetNumber();
 			}
 		}
 		else
 		{
-			if (list2.Count != 0)
+			if (pairs.Count != 0)
 			{
-				return (list2[0].GetNumber() <= laizi[0].GetNumber()) ? laizi[0].GetNumber() : list2[0].GetNumber();
+				return (pairs[0].GetNumber() <= laizi[0].GetNumber()) ? laizi[0].GetNumber() : pairs[0].GetNumber();
 			}
-			if (list.Count != 0)
+			if (singles.Count != 0)
 			{
-				return (list[0].GetNumber() <= laizi[0].GetNumber()) ? laizi[0].GetNumber() : list[0].GetNumber();
+				return (singles[0].GetNumber() <= laizi[0].GetNumber()) ? laizi[0].GetNumber() : singles[0].GetNumber();
 			}
 		}
 		return CCard.NUMBER_NULL;
@@ -931,80 +931,80 @@ public class CCardManager
 		{
 			return CCard.NUMBER_NULL;
 		}
-		List<CCard> list = new List<CCard>();
-		List<CCard> list2 = new List<CCard>();
-		List<CCard> list3 = new List<CCard>();
-		List<CCard> list4 = new List<CCard>();
-		CCardManager.GetOneTowThreeFour(ref cardAarr, ref list, ref list2, ref list3, ref list4);
+		List<CCard> singles = new List<CCard>();
+		List<CCard> pairs = new List<CCard>();
+		List<CCard> triples = new List<CCard>();
+		List<CCard> quads = new List<CCard>();
+		CCardManager.GetOneTowThreeFour(ref cardAarr, ref singles, ref pairs, ref triples, ref quads);
 		if (laizi.Count == 0)
 		{
-			if (list4.Count == 4 && list2.Count == 4)
+			if (quads.Count == 4 && pairs.Count == 4)
 			{
-				return list4[0].GetNumber();
+				return quads[0].GetNumber();
 			}
 		}
 		else
 		{
 			if (laizi.Count == 1)
 			{
-				if (list4.Count == 4)
+				if (quads.Count == 4)
 				{
-					if (list.Count == 1 && list2.Count == 2)
+					if (singles.Count == 1 && pairs.Count == 2)
 					{
-						return list4[0].GetNumber();
+						return quads[0].GetNumber();
 					}
 				}
-				else if (list3.Count == 3 && list2.Count == 4)
+				else if (triples.Count == 3 && pairs.Count == 4)
 				{
-					return list3[0].GetNumber();
+					return triples[0].GetNumber();
 				}
 				return CCard.NUMBER_NULL;
 			}
 			if (laizi.Count == 2)
 			{
-				if (list4.Count == 4)
+				if (quads.Count == 4)
 				{
-					return list4[0].GetNumber();
+					return quads[0].GetNumber();
 				}
-				if (list3.Count == 3 && list.Count == 1)
+				if (triples.Count == 3 && singles.Count == 1)
 				{
-					return list3[0].GetNumber();
+					return triples[0].GetNumber();
 				}
-				if (list2.Count == 6)
+				if (pairs.Count == 6)
 				{
-					return list2[0].GetNumber();
+					return pairs[0].GetNumber();
 				}
 				return CCard.NUMBER_NULL;
 			}
 			else if (laizi.Count == 3)
 			{
-				if (list4.Count == 4)
+				if (quads.Count == 4)
 				{
-					return list4[0].GetNumber();
+					return quads[0].GetNumber();
 				}
-				if (list3.Count == 3)
+				if (triples.Count == 3)
 				{
-					return list3[0].GetNumber();
+					return triples[0].GetNumber();
 				}
-				if (list2.Count == 4 && list.Count == 1)
+				if (pairs.Count == 4 && singles.Count == 1)
 				{
-					return (list2[0].GetNumber() <= list[0].GetNumber()) ? list[0].GetNumber() : list2[0].GetNumber();
+					return (pairs[0].GetNumber() <= singles[0].GetNumber()) ? singles[0].GetNumber() : pairs[0].GetNumber();
 				}
 				return CCard.NUMBER_NULL;
 			}
 			else
 			{
-				if (list3.Count == 3)
+				if (triples.Count == 3)
 				{
-					return (list3[0].GetNumber() <= laizi[0].GetNumber()) ? laizi[0].GetNumber() : list3[0].GetNumber();
+					return (triples[0].GetNumber() <= laizi[0].GetNumber()) ? laizi[0].GetNumber() : triples[0].GetNumber();
 				}
-				if (list2.Count == 2 && list.Count == 2)
+				if (pairs.Count == 2 && singles.Count == 2)
 				{
-					return (list2[0].GetNumber() <= list[0].GetNumber()) ? list[0].GetNumber() : list2[0].GetNumber();
+					return (pairs[0].GetNumber() <= singles[0].GetNumber()) ? singles[0].GetNumber() : pairs[0].GetNumber();
 				}
-				if (list2.Count == 4)
+				if (pairs.Count == 4)
 				{
-					return (list2[0].GetNumber() <= laizi[0].GetNumber()) ? laizi[0].GetNumber() : list2[0].GetNumber();
+					return (pairs[0].GetNumber() <= laizi[0].GetNumber()) ? laizi[0].GetNumber() : pairs[0].GetNumber();
 				}
 			}
 		}
@@ -1018,236 +1018,236 @@ public class CCardManager
 		{
 			return CCard.NUMBER_NULL;
 		}
-		List<CCard> list = new List<CCard>();
-		List<CCard> list2 = new List<CCard>();
-		List<CCard> list3 = new List<CCard>();
-		List<CCard> list4 = new List<CCard>();
-		CCardManager.GetOneTowThreeFour(ref cardAarr, ref list, ref list2, ref list3, ref list4);
+		List<CCard> singles = new List<CCard>();
+		List<CCard> pairs = new List<CCard>();
+		List<CCard> triples = new List<CCard>();
+		List<CCard> quads = new List<CCard>();
+		CCardManager.GetOneTowThreeFour(ref cardAarr, ref singles, ref pairs, ref triples, ref quads);
 		// Quads cannot be split into a triple chain.
-		if (list4.Count != 0)
+		if (quads.Count != 0)
 		{
 			return CCard.NUMBER_NULL;
 		}
-		int num = laizi.Count;
+		int laiziLeft = laizi.Count;
 		// A lone card needs two wildcards and a pair needs one to become a triple. Example: one
 		// lone card and one pair need 2*1 + 2/2 = 3 wildcards.
-		if (num < list.Count * 2 + list2.Count / 2)
+		if (laiziLeft < singles.Count * 2 + pairs.Count / 2)
 		{
 			return CCard.NUMBER_NULL;
 		}
-		num -= list.Count * 2 + list2.Count / 2;
-		List<byte> list5 = new List<byte>();
-		for (int i = 0; i < list.Count; i++)
+		laiziLeft -= singles.Count * 2 + pairs.Count / 2;
+		List<byte> ranks = new List<byte>();
+		for (int i = 0; i < singles.Count; i++)
 		{
-			list5.Add(list[i].GetNumber());
+			ranks.Add(singles[i].GetNumber());
 		}
-		for (int i = 0; i < list2.Count; i += 2)
+		for (int i = 0; i < pairs.Count; i += 2)
 		{
-			list5.Add(list2[i].GetNumber());
+			ranks.Add(pairs[i].GetNumber());
 		}
-		for (int i = 0; i < list3.Count; i += 3)
+		for (int i = 0; i < triples.Count; i += 3)
 		{
-			list5.Add(list3[i].GetNumber());
+			ranks.Add(triples[i].GetNumber());
 		}
-		CCardManager.Sort(ref list5);
-		if (!CCardManager.CheckContinue(list5))
+		CCardManager.Sort(ref ranks);
+		if (!CCardManager.CheckContinue(ranks))
 		{
 			return CCard.NUMBER_NULL;
 		}
-		byte b = list5[0];
+		byte top = ranks[0];
 		// Three spare wildcards form one more triple, and it goes on top unless the chain already
 		// reaches NUMBER_A.
-		if (num == 3 && b < CCard.NUMBER_A)
+		if (laiziLeft == 3 && top < CCard.NUMBER_A)
 		{
-			b += 1;
+			top += 1;
 		}
-		return b;
+		return top;
 	}
 
 	private static byte IsThreeListSingle(List<CCard> cardAarr, List<CCard> laizi)
 	{
 		// Each unit is a triple plus one kicker, so the chain length is total/4. Example: 8 cards
 		// gives 2 triples.
-		int num = (cardAarr.Count + laizi.Count) / 4;
+		int chainLength = (cardAarr.Count + laizi.Count) / 4;
 		int count = laizi.Count;
-		List<CCard> list = new List<CCard>();
-		List<CCard> list2 = new List<CCard>();
-		List<CCard> list3 = new List<CCard>();
-		List<CCard> list4 = new List<CCard>();
-		List<CCard> list5 = new List<CCard>();
-		List<CCard> list6 = new List<CCard>();
-		List<CCard> cardAarr2 = new List<CCard>();
-		CCardManager.GetJokeNumber2(ref cardAarr, ref list5, ref list6, ref cardAarr2);
-		CCardManager.GetOneTowThreeFour(ref cardAarr2, ref list, ref list2, ref list3, ref list4);
-		List<byte> list7 = new List<byte>();
-		List<byte> list8 = new List<byte>();
-		List<byte> list9 = new List<byte>();
-		for (int i = 0; i < list3.Count; i += 3)
+		List<CCard> singles = new List<CCard>();
+		List<CCard> pairs = new List<CCard>();
+		List<CCard> triples = new List<CCard>();
+		List<CCard> quads = new List<CCard>();
+		List<CCard> jokers = new List<CCard>();
+		List<CCard> twos = new List<CCard>();
+		List<CCard> belowTwo = new List<CCard>();
+		CCardManager.GetJokeNumber2(ref cardAarr, ref jokers, ref twos, ref belowTwo);
+		CCardManager.GetOneTowThreeFour(ref belowTwo, ref singles, ref pairs, ref triples, ref quads);
+		List<byte> singleRanks = new List<byte>();
+		List<byte> pairRanks = new List<byte>();
+		List<byte> tripleRanks = new List<byte>();
+		for (int i = 0; i < triples.Count; i += 3)
 		{
-			list9.Add(list3[i].GetNumber());
+			tripleRanks.Add(triples[i].GetNumber());
 		}
-		for (int i = 0; i < list2.Count; i += 2)
+		for (int i = 0; i < pairs.Count; i += 2)
 		{
-			list8.Add(list2[i].GetNumber());
+			pairRanks.Add(pairs[i].GetNumber());
 		}
-		for (int i = 0; i < list.Count; i++)
+		for (int i = 0; i < singles.Count; i++)
 		{
-			list7.Add(list[i].GetNumber());
+			singleRanks.Add(singles[i].GetNumber());
 		}
-		CCardManager.Sort(ref list7);
-		CCardManager.Sort(ref list8);
-		CCardManager.Sort(ref list9);
+		CCardManager.Sort(ref singleRanks);
+		CCardManager.Sort(ref pairRanks);
+		CCardManager.Sort(ref tripleRanks);
 		// Natural triples that already form the full chain win, whatever the kickers are.
-		if (CCardManager.CheckContinue(list9) && list9.Count == num)
+		if (CCardManager.CheckContinue(tripleRanks) && tripleRanks.Count == chainLength)
 		{
-			return list3[0].GetNumber();
+			return triples[0].GetNumber();
 		}
 		if (count == 1)
 		{
-			if (list9.Count + 1 == num)
+			if (tripleRanks.Count + 1 == chainLength)
 			{
 				// One wildcard turns a pair into a triple. The first pair that keeps the chain
 				// continuous is used.
-				for (int i = 0; i < list8.Count; i++)
+				for (int i = 0; i < pairRanks.Count; i++)
 				{
-					List<byte> list10 = new List<byte>();
-					list10.AddRange(list9);
-					list10.Add(list8[i]);
-					CCardManager.Sort(ref list10);
-					if (CCardManager.CheckContinue(list10))
+					List<byte> chain = new List<byte>();
+					chain.AddRange(tripleRanks);
+					chain.Add(pairRanks[i]);
+					CCardManager.Sort(ref chain);
+					if (CCardManager.CheckContinue(chain))
 					{
-						return list10[0];
+						return chain[0];
 					}
 				}
 			}
 		}
 		else if (count == 2)
 		{
-			if (list9.Count + 1 == num)
+			if (tripleRanks.Count + 1 == chainLength)
 			{
-				for (int i = 0; i < list7.Count; i++)
+				for (int i = 0; i < singleRanks.Count; i++)
 				{
-					List<byte> list10 = new List<byte>();
-					list10.AddRange(list9);
-					list10.Add(list7[i]);
-					CCardManager.Sort(ref list10);
-					if (CCardManager.CheckContinue(list10))
+					List<byte> chain = new List<byte>();
+					chain.AddRange(tripleRanks);
+					chain.Add(singleRanks[i]);
+					CCardManager.Sort(ref chain);
+					if (CCardManager.CheckContinue(chain))
 					{
-						return list10[0];
+						return chain[0];
 					}
 				}
-				for (int i = 0; i < list8.Count; i++)
+				for (int i = 0; i < pairRanks.Count; i++)
 				{
-					List<byte> list10 = new List<byte>();
-					list10.AddRange(list9);
-					list10.Add(list8[i]);
-					CCardManager.Sort(ref list10);
-					if (CCardManager.CheckContinue(list10))
+					List<byte> chain = new List<byte>();
+					chain.AddRange(tripleRanks);
+					chain.Add(pairRanks[i]);
+					CCardManager.Sort(ref chain);
+					if (CCardManager.CheckContinue(chain))
 					{
-						return list10[0];
+						return chain[0];
 					}
 				}
 			}
-			if (list9.Count + 2 == num)
+			if (tripleRanks.Count + 2 == chainLength)
 			{
 				// Two wildcards complete two adjacent pairs from the sorted pair list. Only
 				// neighbouring pairs are tried.
-				for (int i = 0; i < list8.Count - 1; i++)
+				for (int i = 0; i < pairRanks.Count - 1; i++)
 				{
-					List<byte> list10 = new List<byte>();
-					list10.AddRange(list9);
-					list10.Add(list8[i]);
-					list10.Add(list8[i + 1]);
-					CCardManager.Sort(ref list10);
-					if (CCardManager.CheckContinue(list10))
+					List<byte> chain = new List<byte>();
+					chain.AddRange(tripleRanks);
+					chain.Add(pairRanks[i]);
+					chain.Add(pairRanks[i + 1]);
+					CCardManager.Sort(ref chain);
+					if (CCardManager.CheckContinue(chain))
 					{
-						return list10[0];
+						return chain[0];
 					}
 				}
 			}
 		}
 		else if (count == 3)
 		{
-			if (list9.Count + 3 == num)
+			if (tripleRanks.Count + 3 == chainLength)
 			{
-				for (int i = 0; i < list8.Count - 2; i++)
+				for (int i = 0; i < pairRanks.Count - 2; i++)
 				{
-					List<byte> list10 = new List<byte>();
-					list10.AddRange(list9);
-					list10.Add(list8[i]);
-					list10.Add(list8[i + 1]);
-					list10.Add(list8[i + 2]);
-					CCardManager.Sort(ref list10);
-					if (CCardManager.CheckContinue(list10))
+					List<byte> chain = new List<byte>();
+					chain.AddRange(tripleRanks);
+					chain.Add(pairRanks[i]);
+					chain.Add(pairRanks[i + 1]);
+					chain.Add(pairRanks[i + 2]);
+					CCardManager.Sort(ref chain);
+					if (CCardManager.CheckContinue(chain))
 					{
-						return list10[0];
+						return chain[0];
 					}
 				}
 			}
-			else if (list9.Count + 2 == num)
+			else if (tripleRanks.Count + 2 == chainLength)
 			{
-				for (int i = 0; i < list8.Count; i++)
+				for (int i = 0; i < pairRanks.Count; i++)
 				{
-					for (int j = 0; j < list7.Count; j++)
+					for (int j = 0; j < singleRanks.Count; j++)
 					{
-						List<byte> list10 = new List<byte>();
-						list10.AddRange(list9);
-						list10.Add(list8[i]);
-						list10.Add(list7[j]);
-						CCardManager.Sort(ref list10);
-						if (CCardManager.CheckContinue(list10))
+						List<byte> chain = new List<byte>();
+						chain.AddRange(tripleRanks);
+						chain.Add(pairRanks[i]);
+						chain.Add(singleRanks[j]);
+						CCardManager.Sort(ref chain);
+						if (CCardManager.CheckContinue(chain))
 						{
-							return list10[0];
+							return chain[0];
 						}
 					}
 				}
-				for (int i = 0; i < list8.Count - 1; i++)
+				for (int i = 0; i < pairRanks.Count - 1; i++)
 				{
-					List<byte> list10 = new List<byte>();
-					list10.AddRange(list9);
-					list10.Add(list8[i]);
-					list10.Add(list8[i + 1]);
-					CCardManager.Sort(ref list10);
-					if (CCardManager.CheckContinue(list10))
+					List<byte> chain = new List<byte>();
+					chain.AddRange(tripleRanks);
+					chain.Add(pairRanks[i]);
+					chain.Add(pairRanks[i + 1]);
+					CCardManager.Sort(ref chain);
+					if (CCardManager.CheckContinue(chain))
 					{
-						return list10[0];
+						return chain[0];
 					}
 				}
 			}
-			else if (list9.Count + 1 == num)
+			else if (tripleRanks.Count + 1 == chainLength)
 			{
-				for (int i = 0; i < list7.Count; i++)
+				for (int i = 0; i < singleRanks.Count; i++)
 				{
-					List<byte> list10 = new List<byte>();
-					list10.AddRange(list9);
-					list10.Add(list7[i]);
-					CCardManager.Sort(ref list10);
-					if (CCardManager.CheckContinue(list10))
+					List<byte> chain = new List<byte>();
+					chain.AddRange(tripleRanks);
+					chain.Add(singleRanks[i]);
+					CCardManager.Sort(ref chain);
+					if (CCardManager.CheckContinue(chain))
 					{
-						return list10[0];
+						return chain[0];
 					}
 				}
-				for (int i = 0; i < list8.Count; i++)
+				for (int i = 0; i < pairRanks.Count; i++)
 				{
-					List<byte> list10 = new List<byte>();
-					list10.AddRange(list9);
-					list10.Add(list8[i]);
-					CCardManager.Sort(ref list10);
-					if (CCardManager.CheckContinue(list10))
+					List<byte> chain = new List<byte>();
+					chain.AddRange(tripleRanks);
+					chain.Add(pairRanks[i]);
+					CCardManager.Sort(ref chain);
+					if (CCardManager.CheckContinue(chain))
 					{
-						return list10[0];
+						return chain[0];
 					}
 				}
 				// The third wildcard alone becomes the extra triple, placed above the chain unless
 				// it is already at NUMBER_A.
-				if (CCardManager.CheckContinue(list9))
+				if (CCardManager.CheckContinue(tripleRanks))
 				{
-					byte b = list9[0];
-					if (b < CCard.NUMBER_A)
+					byte top = tripleRanks[0];
+					if (top < CCard.NUMBER_A)
 					{
-						b += 1;
+						top += 1;
 					}
-					return b;
+					return top;
 				}
 			}
 		}
@@ -1256,126 +1256,126 @@ public class CCardManager
 
 	private static byte IsThreeListDouble(List<CCard> cardAarr, List<CCard> laizi)
 	{
-		List<CCard> list = new List<CCard>();
-		List<CCard> list2 = new List<CCard>();
-		List<CCard> list3 = new List<CCard>();
-		List<CCard> list4 = new List<CCard>();
-		List<CCard> list5 = new List<CCard>();
-		List<CCard> list6 = new List<CCard>();
-		List<CCard> cardAarr2 = new List<CCard>();
-		CCardManager.GetJokeNumber2(ref cardAarr, ref list5, ref list6, ref cardAarr2);
-		CCardManager.GetOneTowThreeFour(ref cardAarr2, ref list, ref list2, ref list3, ref list4);
+		List<CCard> singles = new List<CCard>();
+		List<CCard> pairs = new List<CCard>();
+		List<CCard> triples = new List<CCard>();
+		List<CCard> quads = new List<CCard>();
+		List<CCard> jokers = new List<CCard>();
+		List<CCard> twos = new List<CCard>();
+		List<CCard> belowTwo = new List<CCard>();
+		CCardManager.GetJokeNumber2(ref cardAarr, ref jokers, ref twos, ref belowTwo);
+		CCardManager.GetOneTowThreeFour(ref belowTwo, ref singles, ref pairs, ref triples, ref quads);
 		// Each unit is a triple plus a pair, so the chain length is total/5.
-		int num = (cardAarr.Count + laizi.Count) / 5;
-		int num2 = laizi.Count;
+		int chainLength = (cardAarr.Count + laizi.Count) / 5;
+		int laiziLeft = laizi.Count;
 		// Jokers are rejected. Lone cards, and one 2 out of an odd count, each use a wildcard to
 		// become a kicker pair, so there must be enough wildcards to cover them.
-		if (list6.Count > 2 || num2 < list.Count + list6.Count % 2 || list5.Count != 0)
+		if (twos.Count > 2 || laiziLeft < singles.Count + twos.Count % 2 || jokers.Count != 0)
 		{
 			return CCard.NUMBER_NULL;
 		}
-		List<byte> list7 = new List<byte>();
-		List<byte> list8 = new List<byte>();
-		for (int i = 0; i < list3.Count; i += 3)
+		List<byte> tripleRanks = new List<byte>();
+		List<byte> pairRanks = new List<byte>();
+		for (int i = 0; i < triples.Count; i += 3)
 		{
-			list7.Add(list3[i].GetNumber());
+			tripleRanks.Add(triples[i].GetNumber());
 		}
-		for (int i = 0; i < list2.Count; i += 2)
+		for (int i = 0; i < pairs.Count; i += 2)
 		{
-			list8.Add(list2[i].GetNumber());
+			pairRanks.Add(pairs[i].GetNumber());
 		}
-		for (int i = 0; i < list.Count; i++)
+		for (int i = 0; i < singles.Count; i++)
 		{
-			list8.Add(list[i].GetNumber());
+			pairRanks.Add(singles[i].GetNumber());
 		}
 		// The wildcards spent on completing kicker pairs are taken out before building triples.
-		num2 -= list.Count + list6.Count % 2;
-		CCardManager.Sort(ref list8);
-		CCardManager.Sort(ref list7);
-		if (list7.Count == num)
+		laiziLeft -= singles.Count + twos.Count % 2;
+		CCardManager.Sort(ref pairRanks);
+		CCardManager.Sort(ref tripleRanks);
+		if (tripleRanks.Count == chainLength)
 		{
-			if (CCardManager.CheckContinue(list7))
+			if (CCardManager.CheckContinue(tripleRanks))
 			{
-				return list7[0];
+				return tripleRanks[0];
 			}
 		}
-		else if (list7.Count + 1 == num)
+		else if (tripleRanks.Count + 1 == chainLength)
 		{
-			if (num2 == 1)
+			if (laiziLeft == 1)
 			{
-				for (int i = 0; i < list8.Count; i++)
+				for (int i = 0; i < pairRanks.Count; i++)
 				{
-					List<byte> list9 = new List<byte>();
-					list9.AddRange(list7);
-					list9.Add(list8[i]);
-					CCardManager.Sort(ref list9);
-					if (CCardManager.CheckContinue(list9))
+					List<byte> chain = new List<byte>();
+					chain.AddRange(tripleRanks);
+					chain.Add(pairRanks[i]);
+					CCardManager.Sort(ref chain);
+					if (CCardManager.CheckContinue(chain))
 					{
-						return list9[0];
+						return chain[0];
 					}
 				}
 			}
-			else if (num2 == 3 && CCardManager.CheckContinue(list7))
+			else if (laiziLeft == 3 && CCardManager.CheckContinue(tripleRanks))
 			{
 				// Three spare wildcards form one extra triple above the chain, capped at NUMBER_A.
-				if (list7[0] < CCard.NUMBER_A)
+				if (tripleRanks[0] < CCard.NUMBER_A)
 				{
-					return (byte)(list7[0] + 1);
+					return (byte)(tripleRanks[0] + 1);
 				}
-				return list7[0];
+				return tripleRanks[0];
 			}
 		}
-		else if (list7.Count + 2 == num)
+		else if (tripleRanks.Count + 2 == chainLength)
 		{
-			if (num2 == 2)
+			if (laiziLeft == 2)
 			{
-				for (int i = 0; i < list8.Count - 1; i++)
+				for (int i = 0; i < pairRanks.Count - 1; i++)
 				{
-					List<byte> list9 = new List<byte>();
-					list9.AddRange(list7);
-					list9.Add(list8[i]);
-					list9.Add(list8[i + 1]);
-					CCardManager.Sort(ref list9);
-					if (CCardManager.CheckContinue(list9))
+					List<byte> chain = new List<byte>();
+					chain.AddRange(tripleRanks);
+					chain.Add(pairRanks[i]);
+					chain.Add(pairRanks[i + 1]);
+					CCardManager.Sort(ref chain);
+					if (CCardManager.CheckContinue(chain))
 					{
-						return list9[0];
+						return chain[0];
 					}
 				}
 			}
 		}
-		else if (list7.Count + 3 == num)
+		else if (tripleRanks.Count + 3 == chainLength)
 		{
-			if (num2 == 3)
+			if (laiziLeft == 3)
 			{
-				for (int i = 0; i < list8.Count - 2; i++)
+				for (int i = 0; i < pairRanks.Count - 2; i++)
 				{
-					List<byte> list9 = new List<byte>();
-					list9.AddRange(list7);
-					list9.Add(list8[i]);
-					list9.Add(list8[i + 1]);
-					list9.Add(list8[i + 2]);
-					CCardManager.Sort(ref list9);
-					if (CCardManager.CheckContinue(list9))
+					List<byte> chain = new List<byte>();
+					chain.AddRange(tripleRanks);
+					chain.Add(pairRanks[i]);
+					chain.Add(pairRanks[i + 1]);
+					chain.Add(pairRanks[i + 2]);
+					CCardManager.Sort(ref chain);
+					if (CCardManager.CheckContinue(chain))
 					{
-						return list9[0];
+						return chain[0];
 					}
 				}
 			}
 		}
-		else if (list7.Count + 4 == num && num2 == 4)
+		else if (tripleRanks.Count + 4 == chainLength && laiziLeft == 4)
 		{
-			for (int i = 0; i < list8.Count - 3; i++)
+			for (int i = 0; i < pairRanks.Count - 3; i++)
 			{
-				List<byte> list9 = new List<byte>();
-				list9.AddRange(list7);
-				list9.Add(list8[i]);
-				list9.Add(list8[i + 1]);
-				list9.Add(list8[i + 2]);
-				list9.Add(list8[i + 3]);
-				CCardManager.Sort(ref list9);
-				if (CCardManager.CheckContinue(list9))
+				List<byte> chain = new List<byte>();
+				chain.AddRange(tripleRanks);
+				chain.Add(pairRanks[i]);
+				chain.Add(pairRanks[i + 1]);
+				chain.Add(pairRanks[i + 2]);
+				chain.Add(pairRanks[i + 3]);
+				CCardManager.Sort(ref chain);
+				if (CCardManager.CheckContinue(chain))
 				{
-					return list9[0];
+					return chain[0];
 				}
 			}
 		}
@@ -1391,58 +1391,58 @@ public class CCardManager
 		{
 			return CCard.NUMBER_NULL;
 		}
-		int num = laizi.Count;
-		List<CCard> list = new List<CCard>();
-		List<CCard> list2 = new List<CCard>();
-		List<CCard> list3 = new List<CCard>();
-		List<CCard> list4 = new List<CCard>();
-		CCardManager.GetOneTowThreeFour(ref cardAarr, ref list, ref list2, ref list3, ref list4);
+		int laiziLeft = laizi.Count;
+		List<CCard> singles = new List<CCard>();
+		List<CCard> pairs = new List<CCard>();
+		List<CCard> triples = new List<CCard>();
+		List<CCard> quads = new List<CCard>();
+		CCardManager.GetOneTowThreeFour(ref cardAarr, ref singles, ref pairs, ref triples, ref quads);
 		// Each lone card needs one wildcard to become a pair. Triples and quads cannot be part of
 		// a pair chain.
-		if (num < list.Count || list3.Count != 0 || list4.Count != 0)
+		if (laiziLeft < singles.Count || triples.Count != 0 || quads.Count != 0)
 		{
 			return CCard.NUMBER_NULL;
 		}
-		num -= list.Count;
-		List<byte> list5 = new List<byte>();
-		for (int i = 0; i < list2.Count; i += 2)
+		laiziLeft -= singles.Count;
+		List<byte> pairRanks = new List<byte>();
+		for (int i = 0; i < pairs.Count; i += 2)
 		{
-			list5.Add(list2[i].GetNumber());
+			pairRanks.Add(pairs[i].GetNumber());
 		}
-		for (int i = 0; i < list.Count; i++)
+		for (int i = 0; i < singles.Count; i++)
 		{
-			list5.Add(list[i].GetNumber());
+			pairRanks.Add(singles[i].GetNumber());
 		}
-		CCardManager.Sort(ref list5);
-		byte b = list5[0];
-		for (int i = 1; i < list5.Count; i++)
+		CCardManager.Sort(ref pairRanks);
+		byte previous = pairRanks[0];
+		for (int i = 1; i < pairRanks.Count; i++)
 		{
 			// For ranks listed in descending order, (previous - current - 1) is the number of
 			// missing ranks, and each missing pair costs two wildcards. Example: 9 then 7 gives
 			// (9-7-1)*2 = 2. The result is cast to byte, so a difference of zero leaves nothing to
 			// subtract.
-			byte b2 = (byte)((b - list5[i] - 1) * 2);
-			if (b2 == 0)
+			byte needed = (byte)((previous - pairRanks[i] - 1) * 2);
+			if (needed == 0)
 			{
-				b = list5[i];
+				previous = pairRanks[i];
 			}
 			else
 			{
-				if (b2 > num)
+				if (needed > laiziLeft)
 				{
 					return CCard.NUMBER_NULL;
 				}
-				num -= b2;
-				b = list5[i];
+				laiziLeft -= needed;
+				previous = pairRanks[i];
 			}
 		}
 		// Leftover wildcards extend the chain upward, two per rank, and the result never goes past
 		// NUMBER_A. The returned value is the top rank, which is what a rival chain is compared
 		// against.
-		while (0 < num && number < CCard.NUMBER_A)
+		while (0 < laiziLeft && number < CCard.NUMBER_A)
 		{
 			number += 1;
-			num -= 2;
+			laiziLeft -= 2;
 		}
 		return number;
 	}
@@ -1456,34 +1456,34 @@ public class CCardManager
 		{
 			return CCard.NUMBER_NULL;
 		}
-		int num = laizi.Count;
-		byte number2 = number;
+		int laiziLeft = laizi.Count;
+		byte previous = number;
 		for (int i = 1; i < cardAarr.Count; i++)
 		{
-			byte b = cardAarr[i].GetNumber();
+			byte current = cardAarr[i].GetNumber();
 			// A repeated rank can never be part of a straight.
-			if (number2 == b)
+			if (previous == current)
 			{
 				return CCard.NUMBER_NULL;
 			}
 			// Post-decrements the running number before each comparison. Each rank skipped between
 			// consecutive distinct cards uses one wildcard. Example: 9 then 7 skips 8 and costs
 			// one wildcard.
-			while ((number2 -= 1) > b)
+			while ((previous -= 1) > current)
 			{
-				if (num == 0)
+				if (laiziLeft == 0)
 				{
 					return CCard.NUMBER_NULL;
 				}
-				num--;
+				laiziLeft--;
 			}
 		}
 		// Leftover wildcards extend the straight upward one rank each, and the result never goes
 		// past NUMBER_A.
-		while (0 < num && number < CCard.NUMBER_A)
+		while (0 < laiziLeft && number < CCard.NUMBER_A)
 		{
 			number += 1;
-			num--;
+			laiziLeft--;
 		}
 		return number;
 	}
