@@ -1532,69 +1532,69 @@ public class CCardManager
 		{
 			return;
 		}
-		int num = 0;
-		int num2 = 1;
+		int i = 0;
+		int runLength = 1;
 		byte number = cardAarr[0].GetNumber();
-		num = 1;
-		while (num < cardAarr.Count)
+		i = 1;
+		while (i < cardAarr.Count)
 		{
 			// Rank matching uses GetLaiziNumber, while the group key is reset with GetNumber.
 			// Grouping assumes the input is already sorted by rank, so equal ranks are adjacent.
-			if (cardAarr[num].GetLaiziNumber() == number)
+			if (cardAarr[i].GetLaiziNumber() == number)
 			{
-				num2++;
+				runLength++;
 			}
 			else
 			{
-				if (num2 == 1)
+				if (runLength == 1)
 				{
-					one.Add(cardAarr[num - 1]);
+					one.Add(cardAarr[i - 1]);
 				}
-				else if (num2 == 2)
+				else if (runLength == 2)
 				{
-					two.Add(cardAarr[num - 1]);
-					two.Add(cardAarr[num - 2]);
+					two.Add(cardAarr[i - 1]);
+					two.Add(cardAarr[i - 2]);
 				}
-				else if (num2 == 3)
+				else if (runLength == 3)
 				{
-					three.Add(cardAarr[num - 1]);
-					three.Add(cardAarr[num - 2]);
-					three.Add(cardAarr[num - 3]);
+					three.Add(cardAarr[i - 1]);
+					three.Add(cardAarr[i - 2]);
+					three.Add(cardAarr[i - 3]);
 				}
-				else if (num2 == 4)
+				else if (runLength == 4)
 				{
-					four.Add(cardAarr[num - 1]);
-					four.Add(cardAarr[num - 2]);
-					four.Add(cardAarr[num - 3]);
-					four.Add(cardAarr[num - 4]);
+					four.Add(cardAarr[i - 1]);
+					four.Add(cardAarr[i - 2]);
+					four.Add(cardAarr[i - 3]);
+					four.Add(cardAarr[i - 4]);
 				}
-				number = cardAarr[num].GetNumber();
-				num2 = 1;
+				number = cardAarr[i].GetNumber();
+				runLength = 1;
 			}
-			num++;
+			i++;
 		}
 		// Flushes the final run, because the loop only emits a group when the rank changes.
-		if (num2 == 1)
+		if (runLength == 1)
 		{
-			one.Add(cardAarr[num - 1]);
+			one.Add(cardAarr[i - 1]);
 		}
-		else if (num2 == 2)
+		else if (runLength == 2)
 		{
-			two.Add(cardAarr[num - 1]);
-			two.Add(cardAarr[num - 2]);
+			two.Add(cardAarr[i - 1]);
+			two.Add(cardAarr[i - 2]);
 		}
-		else if (num2 == 3)
+		else if (runLength == 3)
 		{
-			three.Add(cardAarr[num - 1]);
-			three.Add(cardAarr[num - 2]);
-			three.Add(cardAarr[num - 3]);
+			three.Add(cardAarr[i - 1]);
+			three.Add(cardAarr[i - 2]);
+			three.Add(cardAarr[i - 3]);
 		}
-		else if (num2 == 4)
+		else if (runLength == 4)
 		{
-			four.Add(cardAarr[num - 1]);
-			four.Add(cardAarr[num - 2]);
-			four.Add(cardAarr[num - 3]);
-			four.Add(cardAarr[num - 4]);
+			four.Add(cardAarr[i - 1]);
+			four.Add(cardAarr[i - 2]);
+			four.Add(cardAarr[i - 3]);
+			four.Add(cardAarr[i - 4]);
 		}
 	}
 
@@ -1604,17 +1604,17 @@ public class CCardManager
 		{
 			return false;
 		}
-		byte b = number[0];
+		byte previous = number[0];
 		for (int i = 1; i < number.Length; i++)
 		{
 			// Values must fall by exactly one at each step, so this only holds for descending
 			// input. Callers sort with Sort (descending) first. An empty list counts as not
 			// continuous.
-			if (number[i] + 1 != b)
+			if (number[i] + 1 != previous)
 			{
 				return false;
 			}
-			b = number[i];
+			previous = number[i];
 		}
 		return true;
 	}
@@ -1625,16 +1625,16 @@ public class CCardManager
 		{
 			return false;
 		}
-		byte b = number[0];
+		byte previous = number[0];
 		for (int i = 1; i < number.Count; i++)
 		{
 			// Same rule as the array overload: the list must be strictly descending by one, and an
 			// empty list returns false.
-			if (number[i] + 1 != b)
+			if (number[i] + 1 != previous)
 			{
 				return false;
 			}
-			b = number[i];
+			previous = number[i];
 		}
 		return true;
 	}
@@ -1649,9 +1649,9 @@ public class CCardManager
 				// sort is not stable. Every rank check in this class assumes highest-first order.
 				if (arr[j] <= arr[j + 1])
 				{
-					byte b = arr[j];
+					byte temp = arr[j];
 					arr[j] = arr[j + 1];
-					arr[j + 1] = b;
+					arr[j + 1] = temp;
 				}
 			}
 		}
@@ -1665,10 +1665,9 @@ public class CCardManager
 			{
 				if (arr[j] <= arr[j + 1])
 				{
-					byte b = arr[j];
-					byte b2 = arr[j + 1];
-					arr[j] = b2;
-					arr[j + 1] = b;
+					byte temp = arr[j];
+					arr[j] = arr[j + 1];
+					arr[j + 1] = temp;
 				}
 			}
 		}
@@ -1680,34 +1679,34 @@ public class CCardManager
 		{
 			for (int j = 0; j < des.Count - i - 1; j++)
 			{
-				CCard cCard = des[j];
-				CCard cCard2 = des[j + 1];
-				int num;
-				if (cCard.GetLaizi())
+				CCard first = des[j];
+				CCard second = des[j + 1];
+				int firstKey;
+				if (first.GetLaizi())
 				{
 					// A wildcard is sorted by the rank it stands for. rank*4-4 puts it at the
 					// lowest index slot of that rank, assuming four index slots per rank.
-					num = cCard.GetLaiziNumber() * 4 - 4;
+					firstKey = first.GetLaiziNumber() * 4 - 4;
 				}
 				else
 				{
-					num = cCard.GetIndex();
+					firstKey = first.GetIndex();
 				}
-				int num2;
-				if (cCard2.GetLaizi())
+				int secondKey;
+				if (second.GetLaizi())
 				{
-					num2 = cCard2.GetLaiziNumber() * 4 - 4;
+					secondKey = second.GetLaiziNumber() * 4 - 4;
 				}
 				else
 				{
-					num2 = cCard2.GetIndex();
+					secondKey = second.GetIndex();
 				}
 				// Sorts descending. On a tie the pair is still swapped, so order among equal keys
 				// is not preserved.
-				if (num <= num2)
+				if (firstKey <= secondKey)
 				{
-					des[j] = cCard2;
-					des[j + 1] = cCard;
+					des[j] = second;
+					des[j + 1] = first;
 				}
 			}
 		}
