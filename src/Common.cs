@@ -8,21 +8,22 @@ public class Common
     {
     }
     /// <summary>
-    /// Moves each of the last num cards left past any neighbour with a lower count, so a
-    /// sorted-descending list stays sorted after num cards were appended. It returns untouched when
-    /// the list is null, num is below 1, or the list does not hold more than num cards.
+    /// Moves each of the last appendedCount cards left past any neighbour with a lower count, so a
+    /// sorted-descending list stays sorted after appendedCount cards were appended. It returns
+    /// untouched when the list is null, appendedCount is below 1, or the list does not hold more
+    /// than appendedCount cards.
     /// </summary>
-    public static void setOrder(ref List<Card> list, int num)
+    public static void setOrder(ref List<Card> list, int appendedCount)
     {
-        if (list == null || num < 1 || list.Count < 2 || list.Count <= num)
+        if (list == null || appendedCount < 1 || list.Count < 2 || list.Count <= appendedCount)
         {
             return;
         }
-        for (int i = 0; i < num; i++)
+        for (int i = 0; i < appendedCount; i++)
         {
-            // Item i starts at index Count-(num-i). With Count 5 and num 2 that is index 3, then
-            // index 4.
-            for (int j = list.Count - (num - i); j > 0 && list[j].count > list[j - 1].count; j--)
+            // Item i starts at index Count-(appendedCount-i). With Count 5 and appendedCount 2 that
+            // is index 3, then index 4.
+            for (int j = list.Count - (appendedCount - i); j > 0 && list[j].count > list[j - 1].count; j--)
             {
                 Card card = list[j];
                 list[j] = list[j - 1];
@@ -157,8 +158,8 @@ public class Common
         // ticks, which is one minute. The format is yyyy-MM-dd HH:mm:ss with every field padded to
         // two digits.
         DateTime dt1 = System.TimeZone.CurrentTimeZone.ToLocalTime(new System.DateTime(1970, 1, 1));
-        long b = long.Parse(talkTime + "0000000");
-        TimeSpan t = new TimeSpan(b);
+        long ticks = long.Parse(talkTime + "0000000");
+        TimeSpan t = new TimeSpan(ticks);
         dt1 = dt1.Add(t);
 
         string time = dt1.Year + "-";
@@ -182,8 +183,8 @@ public class Common
         // Same conversion as GetTime, but the output has only month, day, hour and minute, as
         // MM-dd HH:mm.
         DateTime dt1 = System.TimeZone.CurrentTimeZone.ToLocalTime(new System.DateTime(1970, 1, 1));
-        long b = long.Parse(talkTime + "0000000");
-        TimeSpan t = new TimeSpan(b);
+        long ticks = long.Parse(talkTime + "0000000");
+        TimeSpan t = new TimeSpan(ticks);
         dt1 = dt1.Add(t);
 
         string time4 = dt1.Month > 9 ? dt1.Month.ToString() : "0" + dt1.Month.ToString();
@@ -250,63 +251,63 @@ public class Common
         {
             splitstr[j] = splitstr[j].Trim();
             splitstr[j] = splitstr[j].Remove(0, 1);
-            string strtemp = string.Empty;
-            string strtemp2 = string.Empty;
+            string key = string.Empty;
+            string value = string.Empty;
             //获取内容
-            int num2 = 0;
-            char keystr = splitstr[j][num2];
-            while (keystr != '\"')
+            int pos = 0;
+            char ch = splitstr[j][pos];
+            while (ch != '\"')
             {
-                strtemp += keystr;
-                num2++;
-                keystr = splitstr[j][num2];
-                if (num2 >= splitstr[j].Length)
+                key += ch;
+                pos++;
+                ch = splitstr[j][pos];
+                if (pos >= splitstr[j].Length)
                 {
                     break;
                 }
             }
-            if (strtemp.Equals(replacestr))
+            if (key.Equals(replacestr))
             {
                 // Skips the three characters quote, colon, quote between the key and the value.
-                num2 += 3;
-                if (num2 >= splitstr[j].Length)
+                pos += 3;
+                if (pos >= splitstr[j].Length)
                 {
                     // Break ends the whole scan, not only this pair, when the value would start
                     // past the end.
                     break;
                 }
-                keystr = splitstr[j][num2];
-                while (keystr != '\"')
+                ch = splitstr[j][pos];
+                while (ch != '\"')
                 {
-                    strtemp2 += keystr;
-                    num2++;
-                    keystr = splitstr[j][num2];
-                    if (num2 >= splitstr[j].Length)
+                    value += ch;
+                    pos++;
+                    ch = splitstr[j][pos];
+                    if (pos >= splitstr[j].Length)
                     {
                         break;
                     }
                 }
-                userid = strtemp2;
+                userid = value;
             }
-            else if (strtemp.Equals("token"))
+            else if (key.Equals("token"))
             {
-                num2 += 3;
-                if (num2 >= splitstr[j].Length)
+                pos += 3;
+                if (pos >= splitstr[j].Length)
                 {
                     break;
                 }
-                keystr = splitstr[j][num2];
-                while (keystr != '\"')
+                ch = splitstr[j][pos];
+                while (ch != '\"')
                 {
-                    strtemp2 += keystr;
-                    num2++;
-                    keystr = splitstr[j][num2];
-                    if (num2 >= splitstr[j].Length)
+                    value += ch;
+                    pos++;
+                    ch = splitstr[j][pos];
+                    if (pos >= splitstr[j].Length)
                     {
                         break;
                     }
                 }
-                token = strtemp2;
+                token = value;
             }
             else
             {
@@ -329,65 +330,65 @@ public class Common
         {
             splitstr[j] = splitstr[j].Trim();
             splitstr[j] = splitstr[j].Remove(0, 1);
-            string strtemp = string.Empty;
-            string strtemp2 = string.Empty;
+            string key = string.Empty;
+            string value = string.Empty;
             //获取内容
-            int num2 = 0;
-            char keystr = splitstr[j][num2];
+            int pos = 0;
+            char ch = splitstr[j][pos];
 
-            while (keystr != '\"')
+            while (ch != '\"')
             {
-                strtemp += keystr;
-                num2++;
-                keystr = splitstr[j][num2];
-                if (num2 >= splitstr[j].Length)
+                key += ch;
+                pos++;
+                ch = splitstr[j][pos];
+                if (pos >= splitstr[j].Length)
                 {
                     break;
                 }
             }
 
-            if (strtemp.Equals("errorCode"))
+            if (key.Equals("errorCode"))
             {
                 // Skips quote, colon, quote to reach the first character of the value.
-                num2 += 3;
-                if (num2 >= splitstr[j].Length)
+                pos += 3;
+                if (pos >= splitstr[j].Length)
                 {
                     break;
                 }
-                keystr = splitstr[j][num2];
+                ch = splitstr[j][pos];
 
-                while (keystr != '\"')
+                while (ch != '\"')
                 {
-                    strtemp2 += keystr;
-                    num2++;
-                    keystr = splitstr[j][num2];
-                    if (num2 >= splitstr[j].Length)
+                    value += ch;
+                    pos++;
+                    ch = splitstr[j][pos];
+                    if (pos >= splitstr[j].Length)
                     {
                         break;
                     }
                 }
-                err = strtemp2;
+                err = value;
             }
-            if (strtemp.Equals("errorMsg"))
+            if (key.Equals("errorMsg"))
             {
-                num2 += 3;
-                if (num2 >= splitstr[j].Length)
+                pos += 3;
+                if (pos >= splitstr[j].Length)
                 {
                     break;
                 }
-                keystr = splitstr[j][num2];
-                while (keystr != '\"')
+                ch = splitstr[j][pos];
+                while (ch != '\"')
                 {
-                    strtemp2 += keystr;
-                    num2++;
-                    keystr = splitstr[j][num2];
-                    if (num2 >= splitstr[j].Length)
+                    value += ch;
+                    pos++;
+                    ch = splitstr[j][pos];
+                    if (pos >= splitstr[j].Length)
                     {
                         break;
                     }
                 }
 
-                mess = strtemp2;
+                mess = value;
             }
             else
             {
