@@ -187,14 +187,13 @@ public class Common
         TimeSpan t = new TimeSpan(ticks);
         dt1 = dt1.Add(t);
 
-        string time4 = dt1.Month > 9 ? dt1.Month.ToString() : "0" + dt1.Month.ToString();
-        string time5 = "-";
-        string time6 = dt1.Day > 9 ? dt1.Day.ToString() : "0" + dt1.Day.ToString();
-        string time7 = " ";
-        string time8 = dt1.Hour > 9 ? dt1.Hour.ToString() : "0" + dt1.Hour.ToString();
-        string time9 = ":";
-        string time10 = dt1.Minute > 9 ? dt1.Minute.ToString() : "0" + dt1.Minute.ToString();
-        string time = time4 + time5 + time6 + time7 + time8 + time9 + time10;
+        string time = dt1.Month > 9 ? dt1.Month.ToString() : "0" + dt1.Month.ToString();
+        time += "-";
+        time += dt1.Day > 9 ? dt1.Day.ToString() : "0" + dt1.Day.ToString();
+        time += " ";
+        time += dt1.Hour > 9 ? dt1.Hour.ToString() : "0" + dt1.Hour.ToString();
+        time += ":";
+        time += dt1.Minute > 9 ? dt1.Minute.ToString() : "0" + dt1.Minute.ToString();
         return time;
     }
 
@@ -243,8 +242,6 @@ public class Common
         // off, and each comma-separated pair then loses its leading quote. A value that contains a
         // comma is split across pairs.
         str = str.Remove((str.Length - 1), 1).Remove(0, 1).Trim();
-        string replacestr = string.Empty;
-        replacestr = "userID";
         string[] splitstr = str.Split(',');
 
         for (int j = 0; j < splitstr.Length; j++)
@@ -266,7 +263,7 @@ public class Common
                     break;
                 }
             }
-            if (key.Equals(replacestr))
+            if (key.Equals("userID"))
             {
                 // Skips the three characters quote, colon, quote between the key and the value.
                 pos += 3;
