@@ -860,19 +860,19 @@ public class HelpManager
         // n wraps from 0 to 255 and the loop ends.
         for (byte n = number; n > number - step; --n)
         {
-            List<CCard> listCount = GetCard(normal, n, count);
-            if (listCount.Count >= count)
+            List<CCard> numberCards = GetCard(normal, n, count);
+            if (numberCards.Count >= count)
             {
-                addCardArrayList(retList, listCount, 0, count);
+                addCardArrayList(retList, numberCards, 0, count);
                 continue;
             }
-            else if (listCount.Count + laiziCount >= count)
+            else if (numberCards.Count + laiziCount >= count)
             {
                 //添加当前个数
                 int j = 0;
-                for (; j < listCount.Count; ++j)
+                for (; j < numberCards.Count; ++j)
                 {
-                    retList.Add(listCount[j]);
+                    retList.Add(numberCards[j]);
                 }
 
                 // The j++ is evaluated only while wild cards remain, and each wild card is used at
