@@ -42,7 +42,7 @@ public class Common
             return count - 36;
         }
         // The 0.01f keeps an exact quotient from truncating one short through float rounding.
-        return 3 + (int)(((float)count / 4f) + 0.01f);
+        return 3 + (int)((count / 4f) + 0.01f);
     }
     /// <summary>
     /// Sorts in place in descending order by swapping each later larger value forward. Empty and

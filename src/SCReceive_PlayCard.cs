@@ -109,7 +109,7 @@ public class SCReceive_PlayCard : CHandleBase
 
         byte myPos2 = Util.getPartOfBytes(result, 8, LengthResult.Byte)[0];
         byte playerCount = Util.getPartOfBytes(result, 9, LengthResult.Byte)[0];
-        LogUtils.debug("--myPos-" + myPos2 + "--playerCount-" + playerCount + "-----" + (int)playerCount);
+        LogUtils.debug("--myPos-" + myPos2 + "--playerCount-" + playerCount + "-----" + playerCount);
         // The player list is cleared before the records are parsed, so a packet that fails
         // mid-loop leaves the list empty.
         UI_PlayGame.payersArray.Clear();

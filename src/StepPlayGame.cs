@@ -85,12 +85,12 @@ public class StepPlayGame : MonoBehaviour
                 MSystem.SelfPos = (byte)i;
             }
         }
-        MSystem.score = StepPlayGame.mscoer[(int)MSystem.SelfPos];
+        MSystem.score = StepPlayGame.mscoer[MSystem.SelfPos];
         UI_PlayGame.deskID = StepPlayGame.mdeskId;
         MSystem.ready = 1;
         UI_PlayGame.payersArray.Clear();
         // Only the own seat is added here; StartPlay adds the other two once the scene runs.
-        UI_PlayGame.payersArray.Add((int)MSystem.SelfPos, new Players(MSystem.playerId, MSystem.nikeName, MSystem.headImgURL, (int)MSystem.sex, (int)MSystem.SelfPos, (int)MSystem.ready, MSystem.score, MSystem.SelfIP, MSystem.locationPath));
+        UI_PlayGame.payersArray.Add(MSystem.SelfPos, new Players(MSystem.playerId, MSystem.nikeName, MSystem.headImgURL, MSystem.sex, MSystem.SelfPos, MSystem.ready, MSystem.score, MSystem.SelfIP, MSystem.locationPath));
         UI_PlayGame.playGame_OnOver = false;
         Application.LoadLevel("PlayGame");
     }
@@ -108,7 +108,7 @@ public class StepPlayGame : MonoBehaviour
         // the dictionary key.
         for (int i = 0; i < 3; i++)
         {
-            if (i != ((int)MSystem.SelfPos))
+            if (i != MSystem.SelfPos)
             {
                 UI_PlayGame.payersArray.Add(i, new Players(StepPlayGame.muserId[i], StepPlayGame.mnike[i], StepPlayGame.mface[i], StepPlayGame.msex[i], i, 1, StepPlayGame.mscoer[i], string.Empty, "位置未获取"));
                 UI_PlayGame.GetSingle().m_dataManage.setReady((byte)i, 1);
@@ -301,7 +301,7 @@ public class StepPlayGame : MonoBehaviour
     {
         UI_PlayGame.GetSingle().play_pos = currentOper.mpos;
         // Prompt slots for seats start at 5, so seat 2 uses prompt 7.
-        UI_DialogManage.setPrompt((int)(currentOper.mpos + 5), PlayGamePrompt.Null, null);
+        UI_DialogManage.setPrompt(currentOper.mpos + 5, PlayGamePrompt.Null, null);
 
         CardAni.GetSingle().ClearCard(currentOper.mpos);//清桌面牌
 
@@ -349,7 +349,7 @@ public class StepPlayGame : MonoBehaviour
         int[] array = new int[currentOper.mcard.Length];
         for (int j = 0; j < currentOper.mcard.Length; j++)
         {
-            array[j] = (int)list2[j].getSrcCard();
+            array[j] = list2[j].getSrcCard();
         }
         // True when this play leads a new round.
         bool flag = UI_PlayGame.GetSingle().compareCard == null;
@@ -360,12 +360,12 @@ public class StepPlayGame : MonoBehaviour
         {
             UI_PlayGame.GetSingle().compareCard = array;
         }
-        int num = ((int)UI_PlayGame.payersArray[(int)currentOper.mpos].getSex());
+        int num = UI_PlayGame.payersArray[currentOper.mpos].getSex();
         SCReceive_PlayCard.SetGameStateAudio(resultsCardsAction, (byte)num, cardTypeInfo2, array, flag);
         // Only real plays remove shown cards from the other hands and animate them onto the table.
         if (resultsCardsAction == 0)
         {
-            this.SetOthercardUp((int)currentOper.mpos, list2);
+            this.SetOthercardUp(currentOper.mpos, list2);
             CardAni.GetSingle().SetCardAni(currentOper.mpos, list2, cardTypeInfo2);
         }
         if (currentOper.mpos == UI_PlayGame.GetSingle().m_dataManage.myPos)

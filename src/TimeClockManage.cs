@@ -51,7 +51,7 @@ public class TimeClockManage : MonoBehaviour
             if (pos == i)
             {
                 // Counts down from server_time, one tick per second.
-                this.timeNum = (int)this.server_time;
+                this.timeNum = this.server_time;
                 this.time_Text = this.my_tra.GetChild(i).FindChild("Time").GetComponent<Text>();
                 base.InvokeRepeating("SetTimeText", 0f, 1f);
                 UI_PlayGame.GetSingle().m_dataManage.nextCountdownText = false;

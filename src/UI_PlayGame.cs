@@ -151,7 +151,7 @@ public class UI_PlayGame : MonoBehaviour
         MyGameConnect.ClientNetMgr.Read = true;
         // Indexing throws if our own seat is not yet in payersArray, so the player list must be
         // filled before this scene starts.
-        payersArray[(int)MSystem.SelfPos].DownLoadHead();
+        payersArray[MSystem.SelfPos].DownLoadHead();
 
         GetSingle().addPlayers();
         AudioManage.Getsinle().SetBackGroundAudio(1);
@@ -1638,7 +1638,7 @@ public class UI_PlayGame : MonoBehaviour
                 // Uses normalised bilinear sampling to scale the full screen to a 580x330 image.
                 // For example, pixel (290,165) samples the screen at (0.5,0.5), its centre,
                 // whatever the device resolution.
-                Color newColor = texture2d.GetPixelBilinear((float)j / (float)580, (float)i / (float)330);
+                Color newColor = texture2d.GetPixelBilinear((float)j / 580, (float)i / 330);
                 result.SetPixel(j, i, newColor);
             }
         }
@@ -1706,7 +1706,7 @@ public class UI_PlayGame : MonoBehaviour
             {
                 for (int j = 0; j < result.width; j++)
                 {
-                    Color newColor = texture2d.GetPixelBilinear((float)j / (float)560, (float)i / (float)315);
+                    Color newColor = texture2d.GetPixelBilinear((float)j / 560, (float)i / 315);
                     result.SetPixel(j, i, newColor);
                 }
             }
