@@ -39,7 +39,7 @@ public class StepPlayGame : MonoBehaviour
     /// </summary>
     public static List<Oper> mstepList;
     private static StepPlayGame single;
-    private int stepTempNum;
+    private int passCount;
     public int PlayIndex;
     private int currentStepIndex;
     private IEnumerator sendCardRoutine;
@@ -120,7 +120,7 @@ public class StepPlayGame : MonoBehaviour
         this.PlayIndex = 0;
         MSystem.Ratet = 0;
         // Starting at 2 makes the first replayed step clear the table as if a new round began.
-        this.stepTempNum = 2;
+        this.passCount = 2;
         this.sendCardRoutine = this.Step_SendCard();
         base.StartCoroutine(this.sendCardRoutine);
     }
@@ -199,7 +199,7 @@ public class StepPlayGame : MonoBehaviour
             this.Step_State5_2(currentOper, 1);
             // Counts consecutive passes. After two passes the next play starts a fresh round and
             // clears the table.
-            this.stepTempNum++;
+            this.passCount++;
         }
         else
         {
@@ -207,7 +207,7 @@ public class StepPlayGame : MonoBehaviour
             yield return new WaitForSeconds(2f);
             this.Step_State5_2(currentOper, 0);
             // A real play resets the pass count.
-            this.stepTempNum = 0;
+            this.passCount = 0;
         }
 
         this.currentStepIndex++;
@@ -307,7 +307,7 @@ public class StepPlayGame : MonoBehaviour
 
         // Two passes in a row mean the last play stood, so the compare card, the table and all
         // effects are reset.
-        if (this.stepTempNum == 2)
+        if (this.passCount == 2)
         {
             UI_PlayGame.GetSingle().compareCard = null;
 
@@ -339,47 +339,47 @@ public class StepPlayGame : MonoBehaviour
     private void Step_State5_2(Oper currentOper, byte resultsCardsAction)
     {
         UI_PlayGame.GetSingle().cCardMode.cCardCount = (byte)currentOper.mcard.Length;
-        List<LaiziCard> list2 = new List<LaiziCard>();
+        List<LaiziCard> cards = new List<LaiziCard>();
         for (int i = 0; i < currentOper.mcard.Length; i++)
         {
-            list2.Add(new LaiziCard(0, currentOper.mcard[i], currentOper.mcard[i]));
+            cards.Add(new LaiziCard(0, currentOper.mcard[i], currentOper.mcard[i]));
         }
         // Stores the raw operation type as the card style.
         UI_PlayGame.GetSingle().cCardMode.cCardStyle = currentOper.moperType;
-        int[] array = new int[currentOper.mcard.Length];
+        int[] playCards = new int[currentOper.mcard.Length];
         for (int j = 0; j < currentOper.mcard.Length; j++)
         {
-            array[j] = list2[j].getSrcCard();
+            playCards[j] = cards[j].getSrcCard();
         }
         // True when this play leads a new round.
-        bool flag = UI_PlayGame.GetSingle().compareCard == null;
-        CardType cardTypeInfo2 = SCReceive_PlayCard.GetCardTypeInfo(resultsCardsAction);
+        bool isCompareCard = UI_PlayGame.GetSingle().compareCard == null;
+        CardType cardType = SCReceive_PlayCard.GetCardTypeInfo(resultsCardsAction);
         // A pass carries no cards, so the previous compareCard is kept for the next player to
         // beat.
-        if (array.Length > 0)
+        if (playCards.Length > 0)
         {
-            UI_PlayGame.GetSingle().compareCard = array;
+            UI_PlayGame.GetSingle().compareCard = playCards;
         }
-        int num = UI_PlayGame.payersArray[currentOper.mpos].getSex();
-        SCReceive_PlayCard.SetGameStateAudio(resultsCardsAction, (byte)num, cardTypeInfo2, array, flag);
+        int sex = UI_PlayGame.payersArray[currentOper.mpos].getSex();
+        SCReceive_PlayCard.SetGameStateAudio(resultsCardsAction, (byte)sex, cardType, playCards, isCompareCard);
         // Only real plays remove shown cards from the other hands and animate them onto the table.
         if (resultsCardsAction == 0)
         {
-            this.SetOthercardUp(currentOper.mpos, list2);
-            CardAni.GetSingle().SetCardAni(currentOper.mpos, list2, cardTypeInfo2);
+            this.SetOthercardUp(currentOper.mpos, cards);
+            CardAni.GetSingle().SetCardAni(currentOper.mpos, cards, cardType);
         }
         if (currentOper.mpos == UI_PlayGame.GetSingle().m_dataManage.myPos)
         {
-            SCReceive_PlayCard.SendCard_MY(resultsCardsAction, array, (byte)num);
+            SCReceive_PlayCard.SendCard_MY(resultsCardsAction, playCards, (byte)sex);
             UI_DialogManage.SetAllCardDown();
         }
         else if (currentOper.mpos == UI_PlayGame.GetSingle().m_dataManage.secondPos)
         {
-            SCReceive_PlayCard.SendCard_Second(resultsCardsAction, array, (byte)num);
+            SCReceive_PlayCard.SendCard_Second(resultsCardsAction, playCards, (byte)sex);
         }
         else if (currentOper.mpos == UI_PlayGame.GetSingle().m_dataManage.thirdPos)
         {
-            SCReceive_PlayCard.SendCard_Third(resultsCardsAction, array, (byte)num);
+            SCReceive_PlayCard.SendCard_Third(resultsCardsAction, playCards, (byte)sex);
         }
 
     }
