@@ -619,14 +619,14 @@ public class SCReceive_Main : CHandleBase
             opers.Add(op);
         }
 
-        // SetStepPlay is called first, then SetInfo1 and SetInfo2. Nothing reaches StepPlayGame
-        // unless every earlier name and face check passed.
+        // SetStepPlay is called first, then SetDeskInfo and SetStepList. Nothing reaches
+        // StepPlayGame unless every earlier name and face check passed.
         StepPlayGame.SetStepPlay(DeskID, ids, scores, sex, names, faces);
 
         // The round index from the server is passed on plus one, so a wire value of 0 is handed
         // over as 1.
-        StepPlayGame.SetInfo1(firPos, jus + 1, deskTmes, handCard0, handCard1, handCard2);
-        StepPlayGame.SetInfo2(opers);
+        StepPlayGame.SetDeskInfo(firPos, jus + 1, deskTmes, handCard0, handCard1, handCard2);
+        StepPlayGame.SetStepList(opers);
         return true;
     }
 

@@ -15,8 +15,8 @@ public struct Oper
     }
 }
 /// <summary>
-/// Replays a recorded match. The static fields are filled by SetStepPlay, SetInfo1 and then
-/// SetInfo2, in that order, before the PlayGame scene loads.
+/// Replays a recorded match. The static fields are filled by SetStepPlay, SetDeskInfo and then
+/// SetStepList, in that order, before the PlayGame scene loads.
 /// </summary>
 public class StepPlayGame : MonoBehaviour
 {
@@ -56,7 +56,7 @@ public class StepPlayGame : MonoBehaviour
         StepPlayGame.mnike = nike;
         StepPlayGame.mface = face;
     }
-    public static void SetInfo1(int deskId, int curCircle, int maxCircle, byte[] card0, byte[] card1, byte[] card2)
+    public static void SetDeskInfo(int deskId, int curCircle, int maxCircle, byte[] card0, byte[] card1, byte[] card2)
     {
         StepPlayGame.mdeskId = deskId;
         StepPlayGame.mcurCircle = curCircle;
@@ -69,7 +69,7 @@ public class StepPlayGame : MonoBehaviour
     /// Must come last, because it loads the scene, which reads the data stored by the earlier
     /// calls.
     /// </summary>
-    public static void SetInfo2(List<Oper> stepList)
+    public static void SetStepList(List<Oper> stepList)
     {
         StepPlayGame.mstepList = stepList;
         StepPlayGame.SetInfoToPlayGame();
