@@ -104,12 +104,12 @@ public class SCReceive_PlayCard : CHandleBase
     {
         byte[] result = packet.GetPacketByte();
         // myPos is read from offset 0. The seat that is actually applied is the byte at offset 8
-        // (myPos2).
+        // (selfPos).
         int myPos = Util.lBytesToInt(Util.getPartOfBytes(result, 0, LengthResult.Int));
 
-        byte myPos2 = Util.getPartOfBytes(result, 8, LengthResult.Byte)[0];
+        byte selfPos = Util.getPartOfBytes(result, 8, LengthResult.Byte)[0];
         byte playerCount = Util.getPartOfBytes(result, 9, LengthResult.Byte)[0];
-        LogUtils.debug("--myPos-" + myPos2 + "--playerCount-" + playerCount + "-----" + playerCount);
+        LogUtils.debug("--myPos-" + selfPos + "--playerCount-" + playerCount + "-----" + playerCount);
         // The player list is cleared before the records are parsed, so a packet that fails
         // mid-loop leaves the list empty.
         UI_PlayGame.payersArray.Clear();
@@ -168,7 +168,7 @@ public class SCReceive_PlayCard : CHandleBase
         {
             UI_PlayGame.GetSingle().addPlayers();
         }
-        UI_PlayGame.GetSingle().m_dataManage.setMypos(myPos2);
+        UI_PlayGame.GetSingle().m_dataManage.setMypos(selfPos);
         // Called with seat 0 and state 2, the same call that SendCard and DelePlayers use to reset
         // the ready marks.
         UI_PlayGame.GetSingle().m_dataManage.setReady(0, 2);
@@ -269,7 +269,7 @@ public class SCReceive_PlayCard : CHandleBase
         if (UI_PlayGame.playGame_OnOver)
             return true;
         int pos = Util.lBytesToInt(Util.getPartOfBytes(result, 8, LengthResult.Int));
-        int tempReturnPos2 = -1;
+        int departingKey = -1;
         try
         {
             // Keys 0..2 are searched for the entry whose stored position equals the departing
@@ -280,15 +280,15 @@ public class SCReceive_PlayCard : CHandleBase
                     continue;
                 if (UI_PlayGame.payersArray[i].getPos() == pos)
                 {
-                    tempReturnPos2 = i;
+                    departingKey = i;
                     break;
                 }
                 LogUtils.debug(UI_PlayGame.payersArray[i].getPos() + "   " + pos + "  " + i);
             }
-            LogUtils.debug(tempReturnPos2.ToString());
+            LogUtils.debug(departingKey.ToString());
             // Removing an absent key is a no-op on Dictionary, so only the catch below guards
             // against other failures.
-            UI_PlayGame.payersArray.Remove(tempReturnPos2);
+            UI_PlayGame.payersArray.Remove(departingKey);
         }
         catch (Exception e)
         {
@@ -410,10 +410,10 @@ public class SCReceive_PlayCard : CHandleBase
         byte retPos = Util.getPartOfBytes(result, 8, LengthResult.Byte)[0];
         UI_PlayGame.GetSingle().m_dataManage.SetCompletePos(retPos);
         int completeRate = Util.lBytesToInt(Util.getPartOfBytes(result, 9, LengthResult.Int));
-        byte index = Util.getPartOfBytes(result, 13, LengthResult.Byte)[0];
-        byte index2 = Util.getPartOfBytes(result, 14, LengthResult.Byte)[0];
-        byte index3 = Util.getPartOfBytes(result, 15, LengthResult.Byte)[0];
-        LogUtils.debug("抢地主结束-----57---retPos-:" + UI_PlayGame.GetSingle().m_dataManage.GetCompletePos + "-----completeRate----:" + completeRate + "---" + index + "---" + index2 + "---" + index3);
+        byte card1 = Util.getPartOfBytes(result, 13, LengthResult.Byte)[0];
+        byte card2 = Util.getPartOfBytes(result, 14, LengthResult.Byte)[0];
+        byte card3 = Util.getPartOfBytes(result, 15, LengthResult.Byte)[0];
+        LogUtils.debug("抢地主结束-----57---retPos-:" + UI_PlayGame.GetSingle().m_dataManage.GetCompletePos + "-----completeRate----:" + completeRate + "---" + card1 + "---" + card2 + "---" + card3);
         UI_PlayGame.GetSingle().updateUserIcon();
         // Only the landlord's seat changes. The local player gets the three cards added to the
         // hand, while another seat's count is set to 20, which is 17 dealt plus the 3 bottom
@@ -422,7 +422,7 @@ public class SCReceive_PlayCard : CHandleBase
         {
             //给主角发牌
             UI_DialogManage.setShowClock(0);
-            UI_PlayGame.GetSingle().m_dataManage.addCards(new int[] { index, index2, index3 });
+            UI_PlayGame.GetSingle().m_dataManage.addCards(new int[] { card1, card2, card3 });
         }
         else if (UI_PlayGame.GetSingle().m_dataManage.GetCompletePos == UI_PlayGame.GetSingle().m_dataManage.secondPos)
         {
@@ -462,7 +462,7 @@ public class SCReceive_PlayCard : CHandleBase
             UI_DialogManage.setButtonShow(0, 0);
         }
         UI_DialogManage.setPrompt(3, PlayGamePrompt.Null, null);
-        UI_PlayGame.GetSingle().updateLandlordCards(index, index2, index3, UI_PlayGame.GetSingle().m_dataManage.laiziCard);
+        UI_PlayGame.GetSingle().updateLandlordCards(card1, card2, card3, UI_PlayGame.GetSingle().m_dataManage.laiziCard);
         MSystem.Ratet = completeRate;
         UI_PlayGame.GetSingle().setMask(true);
         return true;
@@ -561,18 +561,18 @@ public class SCReceive_PlayCard : CHandleBase
         }
         #endregion
         CardAni.GetSingle().CloseEffect(resultsCardsPos);
-        bool b = true;
+        bool buttonsShown = true;
         if (resultsCardsPos == UI_PlayGame.GetSingle().m_dataManage.myPos)
         {
             // The local player's buttons receive the clear flag, so a fresh trick can be shown
             // differently from a follow.
-            b = UI_DialogManage.setButtonShow(2, isCleanTableBoolean);
+            buttonsShown = UI_DialogManage.setButtonShow(2, isCleanTableBoolean);
             LogUtils.debug("setButtonShow", "80===" + 1);
         }
         else
         {
             LogUtils.debug("setButtonShow", "80===" + 2);
-            b = UI_DialogManage.setButtonShow(0, 0);
+            buttonsShown = UI_DialogManage.setButtonShow(0, 0);
         }
         // The clock is placed by comparing the acting seat against the three stored positions. A
         // seat that matches none leaves the clock where it was.
@@ -652,8 +652,8 @@ public class SCReceive_PlayCard : CHandleBase
         // GameState. A seat with no payersArray entry is voiced as sex 1, as on a play.
         if (resultsCardsAction == 1)//不出
         {
-            int localPos1 = Common.GetLocalPos(UI_PlayGame.GetSingle().play_pos);
-            UI_DialogManage.setPrompt(localPos1, PlayGamePrompt.Buchu, null);
+            int localPos = Common.GetLocalPos(UI_PlayGame.GetSingle().play_pos);
+            UI_DialogManage.setPrompt(localPos, PlayGamePrompt.Buchu, null);
             #region 音效
 
             SetGameStateAudio(resultsCardsAction, (byte)(UI_PlayGame.payersArray.ContainsKey(UI_PlayGame.GetSingle().play_pos) ? UI_PlayGame.payersArray[UI_PlayGame.GetSingle().play_pos].getSex() : 1), CardType.c1, null, false);
@@ -763,54 +763,54 @@ public class SCReceive_PlayCard : CHandleBase
     /// </summary>
     public static CardType GetCardTypeInfo(byte resultsCardsAction)
     {
-        CardType localCardType;
+        CardType cardType;
         if (UI_PlayGame.GetSingle().cCardMode.cCardStyle == 1)
         {
-            localCardType = CardType.c1;
+            cardType = CardType.c1;
         }
         else if (UI_PlayGame.GetSingle().cCardMode.cCardStyle == 2)
         {
-            localCardType = CardType.c2;
+            cardType = CardType.c2;
         }
         else if (UI_PlayGame.GetSingle().cCardMode.cCardStyle == 3)
         {
-            localCardType = CardType.c3;
+            cardType = CardType.c3;
         }
         else if (UI_PlayGame.GetSingle().cCardMode.cCardStyle == 4)
         {
-            localCardType = CardType.c31;
+            cardType = CardType.c31;
         }
         else if (UI_PlayGame.GetSingle().cCardMode.cCardStyle == 5)
         {
-            localCardType = CardType.c32;
+            cardType = CardType.c32;
         }
         else if (UI_PlayGame.GetSingle().cCardMode.cCardStyle == 6)
         {
-            localCardType = CardType.c111222;
+            cardType = CardType.c111222;
         }
         else if (UI_PlayGame.GetSingle().cCardMode.cCardStyle == 7)
         {
-            localCardType = CardType.c11122234;
+            cardType = CardType.c11122234;
         }
         else if (UI_PlayGame.GetSingle().cCardMode.cCardStyle == 8)
         {
-            localCardType = CardType.c1112223344;
+            cardType = CardType.c1112223344;
         }
         else if (UI_PlayGame.GetSingle().cCardMode.cCardStyle == 9)
         {
-            localCardType = CardType.c411;
+            cardType = CardType.c411;
         }
         else if (UI_PlayGame.GetSingle().cCardMode.cCardStyle == 10)
         {
-            localCardType = CardType.c422;
+            cardType = CardType.c422;
         }
         else if (UI_PlayGame.GetSingle().cCardMode.cCardStyle == 11)
         {
-            localCardType = CardType.c123;
+            cardType = CardType.c123;
         }
         else if (UI_PlayGame.GetSingle().cCardMode.cCardStyle == 12)
         {
-            localCardType = CardType.c1122;
+            cardType = CardType.c1122;
         }
         else if (UI_PlayGame.GetSingle().cCardMode.cCardStyle == 13)
         {
@@ -818,7 +818,7 @@ public class SCReceive_PlayCard : CHandleBase
             {//牌型判断，并倍率
                 MSystem.Ratet *= 2;
             }
-            localCardType = CardType.c4;
+            cardType = CardType.c4;
         }
         else if (UI_PlayGame.GetSingle().cCardMode.cCardStyle == 14)
         {
@@ -826,7 +826,7 @@ public class SCReceive_PlayCard : CHandleBase
             {//牌型判断，并倍率
                 MSystem.Ratet *= 2;
             }
-            localCardType = CardType.c4;
+            cardType = CardType.c4;
         }
         else if (UI_PlayGame.GetSingle().cCardMode.cCardStyle == 15)
         {
@@ -834,7 +834,7 @@ public class SCReceive_PlayCard : CHandleBase
             {//牌型判断，并倍率
                 MSystem.Ratet *= 2;
             }
-            localCardType = CardType.c4;
+            cardType = CardType.c4;
         }
         else if (UI_PlayGame.GetSingle().cCardMode.cCardStyle == 16)
         {
@@ -842,13 +842,13 @@ public class SCReceive_PlayCard : CHandleBase
             {//牌型判断，并倍率
                 MSystem.Ratet *= 2;
             }
-            localCardType = CardType.cxx;
+            cardType = CardType.cxx;
         }
         else
         {
-            localCardType = CardType.c0;
+            cardType = CardType.c0;
         }
-        return localCardType;
+        return cardType;
     }
 
     /// <summary>
@@ -1136,12 +1136,12 @@ public class SCReceive_PlayCard : CHandleBase
     // 托管消息
     public bool Tuoguan(CReadPacket packet)
     {
-        byte[] b = packet.GetPacketByte();
-        LogUtils.debug("tag93", "-------------" + b);
-        byte pos = Util.getPartOfBytes(b, 8, LengthResult.Byte)[0];
+        byte[] result = packet.GetPacketByte();
+        LogUtils.debug("tag93", "-------------" + result);
+        byte pos = Util.getPartOfBytes(result, 8, LengthResult.Byte)[0];
         // Body layout: seat at 8, action at 9. A state int at 10..13, a flag at 15 and a seat at
         // 16 are only read when leaving auto-play.
-        byte trusteeShipAction = Util.getPartOfBytes(b, 9, 1)[0];
+        byte trusteeShipAction = Util.getPartOfBytes(result, 9, 1)[0];
         LogUtils.debug("tag93", "-------------trusteeShipAction=" + trusteeShipAction
             + "---trusteeShipAction=" + trusteeShipAction + "--myView.myPos=" + UI_PlayGame.GetSingle().m_dataManage.myPos);
         if (UI_PlayGame.GetSingle().m_dataManage.myPos == pos)
@@ -1155,13 +1155,14 @@ public class SCReceive_PlayCard : CHandleBase
             else
             {
                 UI_DialogManage.IsTrusteeship = false;
-                int state = Util.lBytesToInt(Util.getPartOfBytes(b, 10, 4));
-                byte pass1 = Util.getPartOfBytes(b, 15, 1)[0];
-                byte pos1 = Util.getPartOfBytes(b, 16, 1)[0];
-                LogUtils.debug("tag93", "------------reconnectionCheck-" + pass1 + "  reconnectionPos:" + pos1 + "  trusteeShipState:" + state);
+                int state = Util.lBytesToInt(Util.getPartOfBytes(result, 10, 4));
+                byte isCleanTableBoolean = Util.getPartOfBytes(result, 15, 1)[0];
+                byte resultsCardsPos = Util.getPartOfBytes(result, 16, 1)[0];
+                LogUtils.debug("tag93", "------------reconnectionCheck-" + isCleanTableBoolean + "  reconnectionPos:" + resultsCardsPos + "  trusteeShipState:" + state);
                 // When auto-play is cancelled during the local player's turn, the matching buttons
-                // come back: state 2 for bidding, state 3 for playing with pass1 as the flag.
-                if (UI_PlayGame.GetSingle().m_dataManage.myPos == pos1)
+                // come back: state 2 for bidding, state 3 for playing with isCleanTableBoolean as
+                // the flag.
+                if (UI_PlayGame.GetSingle().m_dataManage.myPos == resultsCardsPos)
                 {
                     if (state == 2)
                     {
@@ -1173,7 +1174,7 @@ public class SCReceive_PlayCard : CHandleBase
                     {
                         //是否打牌2
                         LogUtils.debug("setButtonShow", "93===" + 3);
-                        UI_DialogManage.setButtonShow(2, pass1);
+                        UI_DialogManage.setButtonShow(2, isCleanTableBoolean);
                     }
                 }
             }
@@ -1339,43 +1340,44 @@ public class SCReceive_PlayCard : CHandleBase
     {
 
         byte[] result = packet.GetPacketByte();
-        // Body layout: id, type, a length-prefixed name, a length-prefixed message, time left,
-        // then two counted lists of length-prefixed names.
+        // Body layout: the result code, the seconds left, a length-prefixed applicant name, a
+        // length-prefixed refuser name, the vote state, then two counted lists of length-prefixed
+        // names (those agreeing, then those waiting).
         int index = 8;
-        //封的玩家id
-        int p = Util.lBytesToInt(Util.getPartOfBytes(result, index, LengthResult.Int));
+        // The result code (0 while the vote runs)
+        int errorCode = Util.lBytesToInt(Util.getPartOfBytes(result, index, LengthResult.Int));
         index += LengthResult.Int;
-        Debug.Log(p);
-        //封房类型
-        int n = Util.lBytesToInt(Util.getPartOfBytes(result, index, LengthResult.Int));
+        Debug.Log(errorCode);
+        // The seconds left to vote
+        int time = Util.lBytesToInt(Util.getPartOfBytes(result, index, LengthResult.Int));
         index += LengthResult.Int;
         //昵称
-        int j = Util.lBytesToInt(Util.getPartOfBytes(result, index, LengthResult.Int));
+        int applicantLength = Util.lBytesToInt(Util.getPartOfBytes(result, index, LengthResult.Int));
         index += LengthResult.Int;
-        if (!HasBytes(result, index, j))
+        if (!HasBytes(result, index, applicantLength))
             return false;
-        string nikeName = ServerTool.GetUTF8(Util.getPartOfBytes(result, index, j));
-        index += j;
-        //留言
-        int i = Util.lBytesToInt(Util.getPartOfBytes(result, index, LengthResult.Int));
+        string applicant = ServerTool.GetUTF8(Util.getPartOfBytes(result, index, applicantLength));
+        index += applicantLength;
+        // The name of the player who refused
+        int refuserLength = Util.lBytesToInt(Util.getPartOfBytes(result, index, LengthResult.Int));
         index += LengthResult.Int;
-        if (!HasBytes(result, index, i))
+        if (!HasBytes(result, index, refuserLength))
             return false;
-        string Messages = ServerTool.GetUTF8(Util.getPartOfBytes(result, index, i));
-        index += i;
-        //封号剩余时间
-        int t = Util.lBytesToInt(Util.getPartOfBytes(result, index, LengthResult.Int));
+        string refuser = ServerTool.GetUTF8(Util.getPartOfBytes(result, index, refuserLength));
+        index += refuserLength;
+        // The vote state (0 while this seat may still vote)
+        int voteState = Util.lBytesToInt(Util.getPartOfBytes(result, index, LengthResult.Int));
         index += LengthResult.Int;
-        //未离开房间玩家数量
-        int i1 = Util.lBytesToInt(Util.getPartOfBytes(result, index, LengthResult.Int));
+        // The number of players agreeing
+        int agreeCount = Util.lBytesToInt(Util.getPartOfBytes(result, index, LengthResult.Int));
         index += LengthResult.Int;
         List<string> nicknamelist = new List<string>();
         // Each list entry needs at least its 4-byte length, so a count above the remaining bytes /
         // 4 cannot be valid and is rejected before looping. Example: 20 bytes left allow at most 5
         // entries.
-        if (i1 < 0 || i1 > (result.Length - index) / LengthResult.Int)
+        if (agreeCount < 0 || agreeCount > (result.Length - index) / LengthResult.Int)
             return false;
-        for (int a = 0; a < i1; a++)
+        for (int i = 0; i < agreeCount; i++)
         {
             int nicknames = Util.lBytesToInt(Util.getPartOfBytes(result, index, LengthResult.Int));
             index += LengthResult.Int;
@@ -1385,12 +1387,12 @@ public class SCReceive_PlayCard : CHandleBase
             index += nicknames;
             nicknamelist.Add(nickname);
         }
-        int s = Util.lBytesToInt(Util.getPartOfBytes(result, index, LengthResult.Int));
+        int waitCount = Util.lBytesToInt(Util.getPartOfBytes(result, index, LengthResult.Int));
         index += LengthResult.Int;
         List<string> listUserName = new List<string>();
-        if (s < 0 || s > (result.Length - index) / LengthResult.Int)
+        if (waitCount < 0 || waitCount > (result.Length - index) / LengthResult.Int)
             return false;
-        for (int a = 0; a < s; a++)
+        for (int i = 0; i < waitCount; i++)
         {
             int nicknames = Util.lBytesToInt(Util.getPartOfBytes(result, index, LengthResult.Int));
             index += LengthResult.Int;
@@ -1402,7 +1404,7 @@ public class SCReceive_PlayCard : CHandleBase
         }
         // The dialog is opened only after everything has parsed. Any failed check above leaves the
         // UI unchanged.
-        UI_DialogManage.DeleGame_Gaming(p, n, nikeName, Messages, t, nicknamelist, listUserName);
+        UI_DialogManage.DeleGame_Gaming(errorCode, time, applicant, refuser, voteState, nicknamelist, listUserName);
         return true;
     }
 
