@@ -764,55 +764,55 @@ public class SCReceive_PlayCard : CHandleBase
     public static CardType GetCardTypeInfo(byte resultsCardsAction)
     {
         CardType cardType;
-        if (UI_PlayGame.GetSingle().cCardMode.cCardStyle == 1)
+        if (UI_PlayGame.GetSingle().cCardMode.cCardStyle == CCardManager.card_style_single)
         {
             cardType = CardType.c1;
         }
-        else if (UI_PlayGame.GetSingle().cCardMode.cCardStyle == 2)
+        else if (UI_PlayGame.GetSingle().cCardMode.cCardStyle == CCardManager.card_style_double)
         {
             cardType = CardType.c2;
         }
-        else if (UI_PlayGame.GetSingle().cCardMode.cCardStyle == 3)
+        else if (UI_PlayGame.GetSingle().cCardMode.cCardStyle == CCardManager.card_style_three)
         {
             cardType = CardType.c3;
         }
-        else if (UI_PlayGame.GetSingle().cCardMode.cCardStyle == 4)
+        else if (UI_PlayGame.GetSingle().cCardMode.cCardStyle == CCardManager.card_style_three_single)
         {
             cardType = CardType.c31;
         }
-        else if (UI_PlayGame.GetSingle().cCardMode.cCardStyle == 5)
+        else if (UI_PlayGame.GetSingle().cCardMode.cCardStyle == CCardManager.card_style_three_double)
         {
             cardType = CardType.c32;
         }
-        else if (UI_PlayGame.GetSingle().cCardMode.cCardStyle == 6)
+        else if (UI_PlayGame.GetSingle().cCardMode.cCardStyle == CCardManager.card_style_three_list)
         {
             cardType = CardType.c111222;
         }
-        else if (UI_PlayGame.GetSingle().cCardMode.cCardStyle == 7)
+        else if (UI_PlayGame.GetSingle().cCardMode.cCardStyle == CCardManager.card_style_three_list_single)
         {
             cardType = CardType.c11122234;
         }
-        else if (UI_PlayGame.GetSingle().cCardMode.cCardStyle == 8)
+        else if (UI_PlayGame.GetSingle().cCardMode.cCardStyle == CCardManager.card_style_three_list_double)
         {
             cardType = CardType.c1112223344;
         }
-        else if (UI_PlayGame.GetSingle().cCardMode.cCardStyle == 9)
+        else if (UI_PlayGame.GetSingle().cCardMode.cCardStyle == CCardManager.card_style_bomb_and_single)
         {
             cardType = CardType.c411;
         }
-        else if (UI_PlayGame.GetSingle().cCardMode.cCardStyle == 10)
+        else if (UI_PlayGame.GetSingle().cCardMode.cCardStyle == CCardManager.card_style_bomb_and_double)
         {
             cardType = CardType.c422;
         }
-        else if (UI_PlayGame.GetSingle().cCardMode.cCardStyle == 11)
+        else if (UI_PlayGame.GetSingle().cCardMode.cCardStyle == CCardManager.card_style_single_list)
         {
             cardType = CardType.c123;
         }
-        else if (UI_PlayGame.GetSingle().cCardMode.cCardStyle == 12)
+        else if (UI_PlayGame.GetSingle().cCardMode.cCardStyle == CCardManager.card_style_double_list)
         {
             cardType = CardType.c1122;
         }
-        else if (UI_PlayGame.GetSingle().cCardMode.cCardStyle == 13)
+        else if (UI_PlayGame.GetSingle().cCardMode.cCardStyle == CCardManager.card_style_bomb3)
         {
             if (resultsCardsAction == 0)
             {//牌型判断，并倍率
@@ -820,7 +820,7 @@ public class SCReceive_PlayCard : CHandleBase
             }
             cardType = CardType.c4;
         }
-        else if (UI_PlayGame.GetSingle().cCardMode.cCardStyle == 14)
+        else if (UI_PlayGame.GetSingle().cCardMode.cCardStyle == CCardManager.card_style_bomb2)
         {
             if (resultsCardsAction == 0)
             {//牌型判断，并倍率
@@ -828,7 +828,7 @@ public class SCReceive_PlayCard : CHandleBase
             }
             cardType = CardType.c4;
         }
-        else if (UI_PlayGame.GetSingle().cCardMode.cCardStyle == 15)
+        else if (UI_PlayGame.GetSingle().cCardMode.cCardStyle == CCardManager.card_style_bomb1)
         {
             if (resultsCardsAction == 0)
             {//牌型判断，并倍率
@@ -836,7 +836,7 @@ public class SCReceive_PlayCard : CHandleBase
             }
             cardType = CardType.c4;
         }
-        else if (UI_PlayGame.GetSingle().cCardMode.cCardStyle == 16)
+        else if (UI_PlayGame.GetSingle().cCardMode.cCardStyle == CCardManager.card_style_rocket)
         {
             if (resultsCardsAction == 0)
             {//牌型判断，并倍率
@@ -900,7 +900,7 @@ public class SCReceive_PlayCard : CHandleBase
         }
         else
         {
-            AudioManage.Getsinle().SetAudio(48, 5f);
+            AudioManage.Getsinle().SetAudio((int)AudioStruct.出牌, 5f);
             AudioManage.Getsinle().playSound(cardType, playCards, isCompareCard,tempSex);
         }
     }
