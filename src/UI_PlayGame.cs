@@ -237,16 +237,16 @@ public class UI_PlayGame : MonoBehaviour
     public void addPlayers()
     {
         LogUtils.debug("!!!!!!!!!!!!updateUserIcon", "addPlayers=" + rooType + "   " + payersArray.Count);
-        Sprite sp_1 = LoadRes.GetHeadImage(0, true);//男
+        Sprite defaultHead = LoadRes.GetHeadImage(0, true);//男
 
         SetPlayerNoShow();
 
         if (payersArray != null && payersArray.Count > 0)
         {
 
-            foreach (KeyValuePair<int, Players> var in payersArray)
+            foreach (KeyValuePair<int, Players> entry in payersArray)
             {
-                Players player = var.Value;
+                Players player = entry.Value;
                 LogUtils.debug(player.getPos() + "  " + m_dataManage.myPos + "  " + m_dataManage.secondPos + "  " + m_dataManage.thirdPos);
 
                 if (player.getPos() == m_dataManage.myPos)//自己
@@ -256,7 +256,7 @@ public class UI_PlayGame : MonoBehaviour
                     imageViewArray[0].gameObject.SetActive(true);
                     if (HeadSpriteViewArray[0] == null)
                     {
-                        imageViewArray[0].sprite = sp_1;
+                        imageViewArray[0].sprite = defaultHead;
                     }
                     PlayerNameArray[0].text = player.getNike();
 
@@ -271,7 +271,7 @@ public class UI_PlayGame : MonoBehaviour
                     imageViewArray[1].gameObject.SetActive(true);
                     if (HeadSpriteViewArray[1] == null)
                     {
-                        imageViewArray[1].sprite = sp_1;
+                        imageViewArray[1].sprite = defaultHead;
                     }
                     PlayerNameArray[1].text = player.getNike();
 
@@ -287,7 +287,7 @@ public class UI_PlayGame : MonoBehaviour
                     imageViewArray[2].gameObject.SetActive(true);
                     if (HeadSpriteViewArray[2] == null)
                     {
-                        imageViewArray[2].sprite = sp_1;
+                        imageViewArray[2].sprite = defaultHead;
                     }
                     PlayerNameArray[2].text = player.getNike();
 
@@ -427,13 +427,13 @@ public class UI_PlayGame : MonoBehaviour
     /// <summary>
     /// 发牌
     /// </summary>
-    /// <param name="delayTime"></param>
-    /// <param name="delayTime2"></param>
+    /// <param name="startDelay"></param>
+    /// <param name="cardDelay"></param>
     /// <returns></returns>
-	IEnumerator sendCard(float delayTime, float delayTime2)
+	IEnumerator sendCard(float startDelay, float cardDelay)
     {
         #region [添加修改]修改牌布局
-        yield return new WaitForSeconds(delayTime);
+        yield return new WaitForSeconds(startDelay);
         #endregion
         AudioManage.Getsinle().SetAudio((int)AudioStruct.发牌, 5);
 
@@ -479,7 +479,7 @@ public class UI_PlayGame : MonoBehaviour
                 FileIO.Debug_Write("sendCard Err1:" + e.ToString());
 
             }
-            yield return new WaitForSeconds(delayTime2);
+            yield return new WaitForSeconds(cardDelay);
 
         }
 
@@ -806,9 +806,9 @@ public class UI_PlayGame : MonoBehaviour
     #region [修改说明:LandLord增加卡牌方式]
     /// <summary>
     /// card1 equal to 1000 hides the landlord cards. Otherwise the image is set, but the panel is
-    /// shown only when k is neither 100 nor 0.
+    /// shown only when laiziCard is neither 100 nor 0.
     /// </summary>
-    public void updateLandlordCards(int card1, int  i, int j, int k)
+    public void updateLandlordCards(int card1, int  card2, int card3, int laiziCard)
     {
         if (card1 == 1000)
         {
@@ -816,8 +816,8 @@ public class UI_PlayGame : MonoBehaviour
         }
         else
         {
-            UI_DialogManage.SetLandlordCardImage(card1, i, j);
-            if (k != 100 && k !=0)
+            UI_DialogManage.SetLandlordCardImage(card1, card2, card3);
+            if (laiziCard != 100 && laiziCard !=0)
             {
                 UI_DialogManage.SetLandLordShow(true);
             }
@@ -1376,11 +1376,11 @@ public class UI_PlayGame : MonoBehaviour
             float height = 90 * talkRecord.Count;
             RectTransform rect = my_tra.FindChild("ChatInterface/Record/Scroll View/Viewport/Content").GetComponent<RectTransform>();
 
-            GameObject obj = GameObject.Instantiate<GameObject>(my_tra.FindChild("ChatInterface/Record/Scroll View/Viewport/Content/Text").gameObject);
-            obj.transform.SetParent(my_tra.FindChild("ChatInterface/Record/Scroll View/Viewport/Content"));
-            obj.transform.localScale = Vector3.one;
+            GameObject line = GameObject.Instantiate<GameObject>(my_tra.FindChild("ChatInterface/Record/Scroll View/Viewport/Content/Text").gameObject);
+            line.transform.SetParent(my_tra.FindChild("ChatInterface/Record/Scroll View/Viewport/Content"));
+            line.transform.localScale = Vector3.one;
 
-            obj.GetComponent<Text>().text = str;
+            line.GetComponent<Text>().text = str;
 
 
             rect.sizeDelta = new Vector2(rect.sizeDelta.x, height);
@@ -1643,11 +1643,11 @@ public class UI_PlayGame : MonoBehaviour
             }
         }
         result.Apply();
-        byte[] byt = result.EncodeToPNG();
+        byte[] png = result.EncodeToPNG();
         Destroy(texture2d);
         Destroy(result);
         string writePath = Application.persistentDataPath + "/Screenshot.png";
-        File.WriteAllBytes(writePath, byt);
+        File.WriteAllBytes(writePath, png);
 
         // Polling starts 0.5 s after the file write and repeats every 0.5 s. Update cancels it at
         // 6.5 s.
@@ -1711,9 +1711,9 @@ public class UI_PlayGame : MonoBehaviour
                 }
             }
             result.Apply();
-            byte[] byt = result.EncodeToPNG();
+            byte[] png = result.EncodeToPNG();
             string writePath = Application.persistentDataPath + "/Screenshot2.png";
-            File.WriteAllBytes(writePath, byt);
+            File.WriteAllBytes(writePath, png);
 
         }
         catch (Exception e)
@@ -1809,7 +1809,7 @@ public class UI_PlayGame : MonoBehaviour
     public void StartRecordAudio()
     {
         AudioManage.Getsinle().SetButtonClick();
-        string[] s = Microphone.devices;
+        string[] devices = Microphone.devices;
         AudioManage.Getsinle().Mute();
 
         // Records a single non-looping clip of up to 30 seconds at 44100 Hz from the first device,
@@ -1823,8 +1823,8 @@ public class UI_PlayGame : MonoBehaviour
 
         Microphone.End(Microphone.devices[0]);
 
-        float[] fc = new float[256];
-        audiClip.GetData(fc, 0);
+        float[] samples = new float[256];
+        audiClip.GetData(samples, 0);
 
     }
 
