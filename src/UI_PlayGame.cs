@@ -846,8 +846,7 @@ public class UI_PlayGame : MonoBehaviour
 
             MyGameConnect.ClientNetMgr.GetSingle().reConnectServer();
             ClientSendDataMgr.GetSingle().GetMain().JionRoom();
-            System.DateTime temp = System.DateTime.Now;
-            reseiveHeatTime = temp.AddSeconds(-25);
+            reseiveHeatTime = System.DateTime.Now.AddSeconds(-25);
             ClientSendDataMgr.GetSingle().GetMain().SendHeat(Time.time + 10);
         }
 
@@ -867,8 +866,7 @@ public class UI_PlayGame : MonoBehaviour
                     // Setting the receive time to 25 seconds in the past leaves only 5 seconds of
                     // the 30-second window. If no heartbeat comes back, the next retry fires about
                     // 5 seconds later instead of 30.
-                    System.DateTime temp = System.DateTime.Now;
-                    reseiveHeatTime = temp.AddSeconds(-25);
+                    reseiveHeatTime = System.DateTime.Now.AddSeconds(-25);
                     ClientSendDataMgr.GetSingle().GetMain().SendHeat(Time.time + 10);
                 }
             }
@@ -979,7 +977,7 @@ public class UI_PlayGame : MonoBehaviour
         UI_DialogManage.setButtonShow(0, 0);
         UI_DialogManage.setShowClock(4);
 
-        ClientSendDataMgr.GetSingle().GetPlayCard().SendDizhuInfo(new byte[] { +0 });
+        ClientSendDataMgr.GetSingle().GetPlayCard().SendDizhuInfo(new byte[] { 0 });
     }
 
     public void Button_Qiangdizhu()
