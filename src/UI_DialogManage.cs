@@ -621,7 +621,7 @@ public class UI_DialogManage {
     /// means it broke up by agreement, 3 means it broke up on timeout, and 4 means the vote was
     /// refused.
     /// </summary>
-    public static void DeleGame_Gaming(int errorCode, int time, string applay, string refluse, int flag, List<string> agreePlayer, List<string> waitPlayer) {
+    public static void DeleGame_Gaming(int errorCode, int time, string applay, string refluse, int voteState, List<string> agreePlayer, List<string> waitPlayer) {
         UI_Message.GetSingle().SetEndConnectMsg();
         switch (errorCode) {
             case 0:
@@ -636,9 +636,9 @@ public class UI_DialogManage {
                 gameMainTra.FindChild("DeleGame_Gaming/Text/state1").GetComponent<Text>().text = agreePlayer.Contains(UI_PlayGame.payersArray[0].getNike()) ? "同意" : "等待";
                 gameMainTra.FindChild("DeleGame_Gaming/Text/state2").GetComponent<Text>().text = agreePlayer.Contains(UI_PlayGame.payersArray[1].getNike()) ? "同意" : "等待";
                 gameMainTra.FindChild("DeleGame_Gaming/Text/state3").GetComponent<Text>().text = agreePlayer.Contains(UI_PlayGame.payersArray[2].getNike()) ? "同意" : "等待";
-                // The vote buttons are shown only when flag is 0.
-                gameMainTra.FindChild("DeleGame_Gaming/Agree").gameObject.SetActive(flag == 0);
-                gameMainTra.FindChild("DeleGame_Gaming/NoAgree").gameObject.SetActive(flag == 0);
+                // The vote buttons are shown only when voteState is 0.
+                gameMainTra.FindChild("DeleGame_Gaming/Agree").gameObject.SetActive(voteState == 0);
+                gameMainTra.FindChild("DeleGame_Gaming/NoAgree").gameObject.SetActive(voteState == 0);
                 break;
             case 1:
                 // Only seat 0 leaves to the "Main" scene, after clearing the desk and play state.
@@ -726,24 +726,24 @@ public class UI_DialogManage {
     }
 
     /// <summary>
-    /// flag 0 shows the "UonLine" marker on that seat's head, and any other value hides it. A pos
-    /// that matches none of the three seats is ignored.
+    /// onlineState 0 shows the "UonLine" marker on that seat's head, and any other value hides it.
+    /// A pos that matches none of the three seats is ignored.
     /// </summary>
-    public static void SetPlayerOnlineState(byte flag, byte pos) {
+    public static void SetPlayerOnlineState(byte onlineState, byte pos) {
         if (pos == UI_PlayGame.GetSingle().m_dataManage.myPos) {
-            if (flag == 0) {
+            if (onlineState == 0) {
                 gameMainTra.FindChild("Players/self/head/UonLine").gameObject.SetActive(true);
             } else {
                 gameMainTra.FindChild("Players/self/head/UonLine").gameObject.SetActive(false);
             }
         } else if (pos == UI_PlayGame.GetSingle().m_dataManage.secondPos) {
-            if (flag == 0) {
+            if (onlineState == 0) {
                 gameMainTra.FindChild("Players/right/head/UonLine").gameObject.SetActive(true);
             } else {
                 gameMainTra.FindChild("Players/right/head/UonLine").gameObject.SetActive(false);
             }
         } else if (pos == UI_PlayGame.GetSingle().m_dataManage.thirdPos) {
-            if (flag == 0) {
+            if (onlineState == 0) {
                 gameMainTra.FindChild("Players/left/head/UonLine").gameObject.SetActive(true);
             } else {
                 gameMainTra.FindChild("Players/left/head/UonLine").gameObject.SetActive(false);
