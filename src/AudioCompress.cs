@@ -2,8 +2,8 @@ using System;
 using System.IO;
 using SharpCompress.Compressors.LZMA;
 
-// The project's own missing class: LZMA by SharpCompress, stored as the 5 property bytes, the
-// length (int64) and the packed data, so that LzmaDecompress needs nothing else. Null on bad data.
+// LZMA by SharpCompress, stored as the 5 property bytes, the length (int64) and the packed data,
+// so that LzmaDecompress needs nothing else. Null on bad data.
 public class AudioCompress
 {
     public static byte[] LzmaCompress(byte[] data)

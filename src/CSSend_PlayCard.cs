@@ -1,8 +1,8 @@
 using System.Collections.Generic;
 using MyGameConnect;
 
-// The project's own missing class: the table requests on the long connection, framed as MSystem
-// frames its requests ([int length][int id][body]).
+// The table requests on the long connection, framed as MSystem frames its requests
+// ([int length][int id][body]).
 public class CSSend_PlayCard : CSendBase
 {
     public CSSend_PlayCard(ClientSendDataMgr mgr) : base(mgr)

@@ -1,4 +1,3 @@
-// The project's own missing enums and constants, written from their callers.
 public enum COLLIDERLAYER
 {
     All,
