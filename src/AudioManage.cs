@@ -201,16 +201,16 @@ public class AudioManage : MonoBehaviour {
 		temp.transform.SetParent (this.transform);
 		temp.transform.localPosition = Vector3.zero;
 		AudioSource tempSource = temp.AddComponent<AudioSource> ();
-		AudioClip c = AudioClip.Create("newClip", lengthSamples, channels, frequency, false);
+		AudioClip clip = AudioClip.Create("newClip", lengthSamples, channels, frequency, false);
 		// data must hold at least lengthSamples × channels values.
-		c.SetData (data,0);
-		tempSource.clip = c;
+		clip.SetData (data,0);
+		tempSource.clip = clip;
 		tempSource.volume = 1f;
 		tempSource.Play ();
-		GameObject.DestroyObject (temp, c.length+1);
-		GameObject.DestroyObject (c, c.length+1);
-		UI_PlayGame.GetSingle().Talk_Audio(pos,c.length+0.5f);
-		StartCoroutine (Back(c.length+0.5f));
+		GameObject.DestroyObject (temp, clip.length+1);
+		GameObject.DestroyObject (clip, clip.length+1);
+		UI_PlayGame.GetSingle().Talk_Audio(pos,clip.length+0.5f);
+		StartCoroutine (Back(clip.length+0.5f));
 	}
 
 	/// <summary>
@@ -973,22 +973,22 @@ public class AudioManage : MonoBehaviour {
 	public void randomPlaySound (byte sex)
 	{
 		if(!isShortcut2)return ;
-		int[] a = new int[]{ 1, 2, 3 };
+		int[] sArray = new int[]{ 1, 2, 3 };
 		int r = UnityEngine.Random.Range (0, 3);
-		LogUtils.debug (a [r] + string.Empty);
-		if (a [r] == 1) {
+		LogUtils.debug (sArray [r] + string.Empty);
+		if (sArray [r] == 1) {
 			if (sex == 1) {
 				SetAudio (105, 5f);
 			} else {
 				SetAudio (52, 5f);
 			}
-		} else if (a [r] == 2) {
+		} else if (sArray [r] == 2) {
 			if (sex == 1) {
 				SetAudio (106, 5f);
 			} else {
 				SetAudio (53, 5f);
 			}
-		} else if (a [r] == 3) {
+		} else if (sArray [r] == 3) {
 			if (sex == 1) {
 				SetAudio (107, 5f);
 			} else {
@@ -1045,8 +1045,8 @@ public class AudioManage : MonoBehaviour {
 		// stay unchanged.
 		if (www != null && www.progress >= 1) {
 			try{
-				Texture2D text =  www.texture;
-				Sprite myHead = Sprite.Create(text, new Rect(0, 0, text.width, text.height), Vector2.zero);
+				Texture2D texture =  www.texture;
+				Sprite myHead = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), Vector2.zero);
 				wwwSpriteImage[url].SetAllSprite(myHead);
 			}catch(Exception e){
 				Debug.LogError (e);
@@ -1075,8 +1075,8 @@ public class AudioManage : MonoBehaviour {
 		yield return www;
 		if (www != null && www.progress >= 1) {
 			try{
-				Texture2D text =  www.texture;
-				Sprite myHead = Sprite.Create(text, new Rect(0, 0, text.width, text.height), Vector2.zero);
+				Texture2D texture =  www.texture;
+				Sprite myHead = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), Vector2.zero);
 				if (!wwwSpriteImage.ContainsKey (url))
 					wwwSpriteImage.Add (url, new WWWImage (url));
 				wwwSpriteImage[url].SetAllSprite(myHead);
@@ -1096,8 +1096,8 @@ public class AudioManage : MonoBehaviour {
 		yield return www;
 		if (www != null && www.progress >= 1) {
 			try{
-				Texture2D text =  www.texture;
-				Sprite myHead = Sprite.Create(text, new Rect(0, 0, text.width, text.height), Vector2.zero);
+				Texture2D texture =  www.texture;
+				Sprite myHead = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), Vector2.zero);
 				if (!wwwSpriteImage.ContainsKey (url))
 					wwwSpriteImage.Add (url, new WWWImage (url));
 				wwwSpriteImage[url].SetAllSprite(myHead);

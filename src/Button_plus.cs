@@ -44,8 +44,8 @@ public class Button_plus : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
         }
         if (Recording) return;
         StartRecording = false;
-        string[] ss = Microphone.devices;
-        if (ss.Length == 0) return;
+        string[] devices = Microphone.devices;
+        if (devices.Length == 0) return;
         AudioManage.Getsinle().Mute();
         AudioManage.Getsinle().SetVolume1(0);
         AudioManage.Getsinle().SetVolume2(0);
@@ -171,10 +171,10 @@ public class Button_plus : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
     IEnumerator PostData(WWW www)
     {
         yield return www;
-        string path = www.text;
-        Debug.Log("上传完毕" + path);
+        string reply = www.text;
+        Debug.Log("上传完毕" + reply);
         string prefix = string.Empty, url = string.Empty;
-        Common.Get_AudioUrl(path, ref prefix, ref url);
+        Common.Get_AudioUrl(reply, ref prefix, ref url);
         Debug.Log(prefix + "," + url);
         if (prefix.Equals("0"))
         {
@@ -194,18 +194,18 @@ public class Button_plus : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
     IEnumerator GetData(WWW www, int pos)
     {
         yield return www;
-        string path = www.text;
-        if (path == null) yield break;
-        Debug.Log("下载完毕" + path.Length + "," + path.Substring(0, Math.Min(50, path.Length)));
+        string payload = www.text;
+        if (payload == null) yield break;
+        Debug.Log("下载完毕" + payload.Length + "," + payload.Substring(0, Math.Min(50, payload.Length)));
         int index = 0;
         int time;
         int channels;
-        if (!TryReadField(path, ref index, out time) || !TryReadField(path, ref index, out channels)
+        if (!TryReadField(payload, ref index, out time) || !TryReadField(payload, ref index, out channels)
             || time <= 0 || channels <= 0)
         {
             yield break;
         }
-        string data = path.Remove(0, index);
+        string data = payload.Remove(0, index);
         Debug.Log(time + "  " + channels + "  " + index);
         // Decoding and decompression run on a worker thread, and conversion and playback are
         // queued back onto the main thread.

@@ -61,8 +61,8 @@ public class CSSend_PlayCard : CSendBase
 
     public void SendTalk(int type, int index, string url = "", string text = "")
     {
-        byte[] u = ServerTool.GetUTF8(url);
-        byte[] t = ServerTool.GetUTF8(text);
-        Send(MessageID.Talk, Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.toLH(type), Util.toLH(index)), Util.toLH(u.Length)), u), Util.toLH(t.Length)), t));
+        byte[] urlBytes = ServerTool.GetUTF8(url);
+        byte[] textBytes = ServerTool.GetUTF8(text);
+        Send(MessageID.Talk, Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.toLH(type), Util.toLH(index)), Util.toLH(urlBytes.Length)), urlBytes), Util.toLH(textBytes.Length)), textBytes));
     }
 }

@@ -331,8 +331,8 @@ public class PlayCardDataManage
             playC.Add(i);
             Debug.Log("打掉的牌！！！！" + i);
         }
-        List<Card> temp = new List<Card>();
-        List<Card> temp1 = new List<Card>();
+        List<Card> rest = new List<Card>();
+        List<Card> newHand = new List<Card>();
         LogUtils.debug("historyShows", "playerList.size()=" + playerList.Count);
         for (int i = 0; i < playerList.Count; i++)
         {
@@ -341,9 +341,9 @@ public class PlayCardDataManage
                 if(playerList[i].type==laizi+2){//刷新非忽略癞子玩法，出掉的牌又被刷新出来问题
 
                     playerList[i].setIsLaizi(true);
-                    temp1.Add(playerList[i]);
+                    newHand.Add(playerList[i]);
                 }else{
-                    temp.Add(playerList[i]);
+                    rest.Add(playerList[i]);
                 }
             }
             else
@@ -351,11 +351,11 @@ public class PlayCardDataManage
                 Debug.Log("出掉的牌！！！！！" + playerList[i].count);
             }
         }
-        Common.setOrder(ref temp, temp.Count-1);
-        temp1.AddRange(temp);
+        Common.setOrder(ref rest, rest.Count-1);
+        newHand.AddRange(rest);
         
         playerList.Clear();
-        foreach (Card c in temp1)
+        foreach (Card c in newHand)
         {
             playerList.Add(c);
         }
@@ -364,7 +364,7 @@ public class PlayCardDataManage
         {
             Debug.Log(c.count);
         }
-        rePosition(sort, temp1.Count);
+        rePosition(sort, newHand.Count);
         UI_DialogManage.SetLandLordCardShow(playerList);
         UI_DialogManage.SetSelfCardPos((short)playerList.Count);
 

@@ -39,9 +39,9 @@ public class TimeClockManage : MonoBehaviour
         // Position 4 hides every clock.
         if (pos == 4)
         {
-            foreach (Transform transform in this.my_tra)
+            foreach (Transform child in this.my_tra)
             {
-                transform.gameObject.SetActive(false);
+                child.gameObject.SetActive(false);
             }
             return;
         }
