@@ -157,21 +157,21 @@ public class Common
         // Appending seven zeros multiplies the seconds by 10^7 ticks, so 60 becomes 600000000
         // ticks, which is one minute. The format is yyyy-MM-dd HH:mm:ss with every field padded to
         // two digits.
-        DateTime dt1 = System.TimeZone.CurrentTimeZone.ToLocalTime(new System.DateTime(1970, 1, 1));
+        DateTime date = System.TimeZone.CurrentTimeZone.ToLocalTime(new System.DateTime(1970, 1, 1));
         long ticks = long.Parse(talkTime + "0000000");
-        TimeSpan t = new TimeSpan(ticks);
-        dt1 = dt1.Add(t);
+        TimeSpan span = new TimeSpan(ticks);
+        date = date.Add(span);
 
-        string time = dt1.Year + "-";
-        time += dt1.Month > 9 ? dt1.Month.ToString() : "0" + dt1.Month.ToString();
+        string time = date.Year + "-";
+        time += date.Month > 9 ? date.Month.ToString() : "0" + date.Month.ToString();
         time += "-";
-        time += dt1.Day > 9 ? dt1.Day.ToString() : "0" + dt1.Day.ToString();
+        time += date.Day > 9 ? date.Day.ToString() : "0" + date.Day.ToString();
         time += " ";
-        time += dt1.Hour > 9 ? dt1.Hour.ToString() : "0" + dt1.Hour.ToString();
+        time += date.Hour > 9 ? date.Hour.ToString() : "0" + date.Hour.ToString();
         time += ":";
-        time += dt1.Minute > 9 ? dt1.Minute.ToString() : "0" + dt1.Minute.ToString();
+        time += date.Minute > 9 ? date.Minute.ToString() : "0" + date.Minute.ToString();
         time += ":";
-        time += dt1.Second > 9 ? dt1.Second.ToString() : "0" + dt1.Second.ToString();
+        time += date.Second > 9 ? date.Second.ToString() : "0" + date.Second.ToString();
         return time;
     }
 
@@ -182,18 +182,18 @@ public class Common
     {
         // Same conversion as GetTime, but the output has only month, day, hour and minute, as
         // MM-dd HH:mm.
-        DateTime dt1 = System.TimeZone.CurrentTimeZone.ToLocalTime(new System.DateTime(1970, 1, 1));
+        DateTime date = System.TimeZone.CurrentTimeZone.ToLocalTime(new System.DateTime(1970, 1, 1));
         long ticks = long.Parse(talkTime + "0000000");
-        TimeSpan t = new TimeSpan(ticks);
-        dt1 = dt1.Add(t);
+        TimeSpan span = new TimeSpan(ticks);
+        date = date.Add(span);
 
-        string time = dt1.Month > 9 ? dt1.Month.ToString() : "0" + dt1.Month.ToString();
+        string time = date.Month > 9 ? date.Month.ToString() : "0" + date.Month.ToString();
         time += "-";
-        time += dt1.Day > 9 ? dt1.Day.ToString() : "0" + dt1.Day.ToString();
+        time += date.Day > 9 ? date.Day.ToString() : "0" + date.Day.ToString();
         time += " ";
-        time += dt1.Hour > 9 ? dt1.Hour.ToString() : "0" + dt1.Hour.ToString();
+        time += date.Hour > 9 ? date.Hour.ToString() : "0" + date.Hour.ToString();
         time += ":";
-        time += dt1.Minute > 9 ? dt1.Minute.ToString() : "0" + dt1.Minute.ToString();
+        time += date.Minute > 9 ? date.Minute.ToString() : "0" + date.Minute.ToString();
         return time;
     }
 
