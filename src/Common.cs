@@ -178,7 +178,7 @@ public class Common
     /// <summary>
     /// 从时间戳语句中获取日期
     /// </summary>
-    public static string GetTime2(int talkTime)
+    public static string GetShortTime(int talkTime)
     {
         // Same conversion as GetTime, but the output has only month, day, hour and minute, as
         // MM-dd HH:mm.

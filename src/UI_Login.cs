@@ -642,7 +642,7 @@ public class UI_Main_RecordInfo : MonoBehaviour
 
             rest.FindChild("index").GetComponent<Text>().text = (i + 1).ToString();
             rest.FindChild("luxiang").GetComponent<Text>().text = batchList[i].videoId + "";
-            rest.FindChild("time").GetComponent<Text>().text = Common.GetTime2(batchList[i].time);
+            rest.FindChild("time").GetComponent<Text>().text = Common.GetShortTime(batchList[i].time);
             rest.FindChild("score1").GetComponent<Text>().text = batchList[i].score[0].ToString();
             rest.FindChild("score2").GetComponent<Text>().text = batchList[i].score[1].ToString();
             rest.FindChild("score3").GetComponent<Text>().text = batchList[i].score[2].ToString();
