@@ -122,7 +122,7 @@ public class StepPlayGame : MonoBehaviour
         // Starting at 2 makes the first replayed step clear the table as if a new round began.
         this.passCount = 2;
         this.sendCardRoutine = this.Step_SendCard();
-        base.StartCoroutine(this.sendCardRoutine);
+        StartCoroutine(this.sendCardRoutine);
     }
     public void Stop()
     {
@@ -130,7 +130,7 @@ public class StepPlayGame : MonoBehaviour
         // starts the next one in its own coroutine.
         if (this.PlayIndex == 1)
         {
-            base.StopCoroutine(this.sendCardRoutine);
+            StopCoroutine(this.sendCardRoutine);
         }
     }
     public void GoOn()
@@ -179,7 +179,7 @@ public class StepPlayGame : MonoBehaviour
         // Pause after dealing before the first play.
         yield return new WaitForSeconds(1f);
         this.PlayIndex = 3;
-        base.StartCoroutine(this.Step_State());
+        StartCoroutine(this.Step_State());
         this.PlayIndex = 4;
         yield break;
     }
@@ -220,7 +220,7 @@ public class StepPlayGame : MonoBehaviour
         else
         {
             // Chains the next step as a new coroutine rather than looping.
-            base.StartCoroutine(this.Step_State());
+            StartCoroutine(this.Step_State());
         }
         yield break;
     }

@@ -22,7 +22,7 @@ public class TimeClockManage : MonoBehaviour
     }
     private void Start()
     {
-        this.my_tra = base.transform;
+        this.my_tra = transform;
     }
     /// <summary>
     /// Does nothing during replay. Any running countdown is cancelled first, so only one seat
@@ -35,7 +35,7 @@ public class TimeClockManage : MonoBehaviour
             return;
         }
         UnityEngine.Debug.Log("！！！！！！！闹钟" + pos);
-        base.CancelInvoke("SetTimeText");
+        CancelInvoke("SetTimeText");
         // Position 4 hides every clock.
         if (pos == 4)
         {
@@ -53,7 +53,7 @@ public class TimeClockManage : MonoBehaviour
                 // Counts down from server_time, one tick per second.
                 this.timeNum = this.server_time;
                 this.time_Text = this.my_tra.GetChild(i).FindChild("Time").GetComponent<Text>();
-                base.InvokeRepeating("SetTimeText", 0f, 1f);
+                InvokeRepeating("SetTimeText", 0f, 1f);
                 UI_PlayGame.GetSingle().m_dataManage.nextCountdownText = false;
                 this.my_tra.GetChild(i).gameObject.SetActive(true);
                 this.currentPos = pos;
