@@ -1,4 +1,6 @@
-public class CCardManager : object
+using System.Collections.Generic;
+
+public class CCardManager
 {
 	public const byte card_style_error = 0;
 
@@ -36,10 +38,10 @@ public class CCardManager : object
 
 	public static bool CanBig(byte[] byteCard, byte laiziCard, CCardMode deskMode)
 	{
-		global::System.Collections.Generic.List<CCardMode> list = CCardManager.CheckCardMode(byteCard, laiziCard);
-		for (int i = 0; i < list.Count; i++)
+		List<CCardMode> modes = CCardManager.CheckCardMode(byteCard, laiziCard);
+		for (int i = 0; i < modes.Count; i++)
 		{
-			CCardMode cCardMode = list[i];
+			CCardMode cCardMode = modes[i];
 			// An empty desk means any recognised play is allowed. This is only reached when the
 			// play forms at least one mode, so unrecognised cards return false.
 			if (deskMode.cCardStyle == 0)
@@ -53,13 +55,13 @@ public class CCardManager : object
 				return true;
 			}
 			// Styles 13 and up are bombs and the rocket. Any of them beats a non-bomb.
-			if (deskMode.cCardStyle < 13 && cCardMode.cCardStyle >= 13)
+			if (deskMode.cCardStyle < card_style_bomb3 && cCardMode.cCardStyle >= card_style_bomb3)
 			{
 				return true;
 			}
 			// Between bombs, a higher style code wins regardless of rank, so a rocket beats every
 			// bomb. A bomb of the same style is handled by the rank check above.
-			if (deskMode.cCardStyle >= 13 && cCardMode.cCardStyle > deskMode.cCardStyle)
+			if (deskMode.cCardStyle >= card_style_bomb3 && cCardMode.cCardStyle > deskMode.cCardStyle)
 			{
 				return true;
 			}
@@ -67,529 +69,529 @@ public class CCardManager : object
 		return false;
 	}
 
-	public static global::System.Collections.Generic.List<CCardMode> CheckCardMode(byte[] byteCard, byte laiziCard)
+	public static List<CCardMode> CheckCardMode(byte[] byteCard, byte laiziCard)
 	{
 		// Sorting highest first is required by every Is* helper, since they read the top rank from
 		// index 0.
 		CCardManager.Sort(ref byteCard);
-		global::System.Collections.Generic.List<CCardMode> list = new global::System.Collections.Generic.List<CCardMode>();
-		global::System.Collections.Generic.List<CCard> list2 = new global::System.Collections.Generic.List<CCard>();
-		global::System.Collections.Generic.List<CCard> list3 = new global::System.Collections.Generic.List<CCard>();
-		global::System.Collections.Generic.List<CCard> list4 = new global::System.Collections.Generic.List<CCard>();
+		List<CCardMode> modes = new List<CCardMode>();
+		List<CCard> cards = new List<CCard>();
+		List<CCard> laizi = new List<CCard>();
+		List<CCard> normal = new List<CCard>();
 		for (int i = 0; i < byteCard.Length; i++)
 		{
 			CCard cCard = new CCard();
 			cCard.SetIndex(byteCard[i]);
 			// Every card whose number equals laiziCard is marked as a wildcard, so several
 			// wildcards can be present at once.
-			if (cCard.GetNumber() == (int)laiziCard)
+			if (cCard.GetNumber() == laiziCard)
 			{
 				cCard.SetLaizi(true);
 			}
-			list2.Add(cCard);
+			cards.Add(cCard);
 		}
-		// list3 receives the wildcards and list4 the natural cards. The helpers below take
+		// laizi receives the wildcards and normal the natural cards. The helpers below take
 		// (natural, wildcard) in that order.
-		CCardManager.GetLaiziNormal(ref list2, ref list3, ref list4);
+		CCardManager.GetLaiziNormal(ref cards, ref laizi, ref normal);
 		// A play can match several modes, and every match is added. CanBig accepts the play if any
 		// one of them beats the desk. Counts without a case, such as 13, 17 and 19, produce no
 		// mode.
-		switch (list2.Count)
+		switch (cards.Count)
 		{
 		case 1:
 		{
-			CCardMode item = new CCardMode
+			CCardMode mode = new CCardMode
 			{
 				cCardCount = 1,
-				cCardNumber = list2[0].GetNumber(),
-				cCardStyle = 1
+				cCardNumber = cards[0].GetNumber(),
+				cCardStyle = card_style_single
 			};
-			list.Add(item);
+			modes.Add(mode);
 			break;
 		}
 		case 2:
 		{
-			byte b = CCardManager.IsRocket(list2);
-			if ((int)b != (int)CCard.NUMBER_NULL)
+			byte number = CCardManager.IsRocket(cards);
+			if (number != CCard.NUMBER_NULL)
 			{
-				CCardMode item2 = new CCardMode
+				CCardMode mode = new CCardMode
 				{
 					cCardCount = 2,
-					cCardNumber = b,
-					cCardStyle = 16
+					cCardNumber = number,
+					cCardStyle = card_style_rocket
 				};
-				list.Add(item2);
+				modes.Add(mode);
 			}
-			b = CCardManager.IsDouble(list4, list3);
-			if ((int)b != (int)CCard.NUMBER_NULL)
+			number = CCardManager.IsDouble(normal, laizi);
+			if (number != CCard.NUMBER_NULL)
 			{
-				CCardMode item3 = new CCardMode
+				CCardMode mode = new CCardMode
 				{
 					cCardCount = 2,
-					cCardNumber = b,
-					cCardStyle = 2
+					cCardNumber = number,
+					cCardStyle = card_style_double
 				};
-				list.Add(item3);
+				modes.Add(mode);
 			}
 			break;
 		}
 		case 3:
 		{
-			byte b = CCardManager.IsThree(list4, list3);
-			if ((int)b != (int)CCard.NUMBER_NULL)
+			byte number = CCardManager.IsThree(normal, laizi);
+			if (number != CCard.NUMBER_NULL)
 			{
-				CCardMode item4 = new CCardMode
+				CCardMode mode = new CCardMode
 				{
 					cCardCount = 3,
-					cCardNumber = b,
-					cCardStyle = 3
+					cCardNumber = number,
+					cCardStyle = card_style_three
 				};
-				list.Add(item4);
+				modes.Add(mode);
 			}
 			break;
 		}
 		case 4:
 		{
-			byte b = CCardManager.IsBomb1(list4, list3);
-			if ((int)b != (int)CCard.NUMBER_NULL)
+			byte number = CCardManager.IsBomb1(normal, laizi);
+			if (number != CCard.NUMBER_NULL)
 			{
-				CCardMode item5 = new CCardMode
+				CCardMode mode = new CCardMode
 				{
 					cCardCount = 4,
-					cCardNumber = b,
-					cCardStyle = 15
+					cCardNumber = number,
+					cCardStyle = card_style_bomb1
 				};
-				list.Add(item5);
+				modes.Add(mode);
 			}
-			b = CCardManager.IsBomb2(list4, list3);
-			if ((int)b != (int)CCard.NUMBER_NULL)
+			number = CCardManager.IsBomb2(normal, laizi);
+			if (number != CCard.NUMBER_NULL)
 			{
-				CCardMode item6 = new CCardMode
+				CCardMode mode = new CCardMode
 				{
 					cCardCount = 4,
-					cCardNumber = b,
-					cCardStyle = 14
+					cCardNumber = number,
+					cCardStyle = card_style_bomb2
 				};
-				list.Add(item6);
+				modes.Add(mode);
 			}
-			b = CCardManager.IsBomb3(list4, list3);
-			if ((int)b != (int)CCard.NUMBER_NULL)
+			number = CCardManager.IsBomb3(normal, laizi);
+			if (number != CCard.NUMBER_NULL)
 			{
-				CCardMode item7 = new CCardMode
+				CCardMode mode = new CCardMode
 				{
 					cCardCount = 4,
-					cCardNumber = b,
-					cCardStyle = 13
+					cCardNumber = number,
+					cCardStyle = card_style_bomb3
 				};
-				list.Add(item7);
+				modes.Add(mode);
 			}
-			b = CCardManager.IsThreeSingle(list4, list3);
-			if ((int)b != (int)CCard.NUMBER_NULL)
+			number = CCardManager.IsThreeSingle(normal, laizi);
+			if (number != CCard.NUMBER_NULL)
 			{
-				CCardMode item8 = new CCardMode
+				CCardMode mode = new CCardMode
 				{
 					cCardCount = 4,
-					cCardNumber = b,
-					cCardStyle = 4
+					cCardNumber = number,
+					cCardStyle = card_style_three_single
 				};
-				list.Add(item8);
+				modes.Add(mode);
 			}
 			break;
 		}
 		case 5:
 		{
-			byte b = CCardManager.IsSingleList(list4, list3);
-			if ((int)b != (int)CCard.NUMBER_NULL)
+			byte number = CCardManager.IsSingleList(normal, laizi);
+			if (number != CCard.NUMBER_NULL)
 			{
-				CCardMode item9 = new CCardMode
+				CCardMode mode = new CCardMode
 				{
 					cCardCount = 5,
-					cCardNumber = b,
-					cCardStyle = 11
+					cCardNumber = number,
+					cCardStyle = card_style_single_list
 				};
-				list.Add(item9);
+				modes.Add(mode);
 			}
-			b = CCardManager.IsThreeDouble(list4, list3);
-			if ((int)b != (int)CCard.NUMBER_NULL)
+			number = CCardManager.IsThreeDouble(normal, laizi);
+			if (number != CCard.NUMBER_NULL)
 			{
-				CCardMode item10 = new CCardMode
+				CCardMode mode = new CCardMode
 				{
 					cCardCount = 5,
-					cCardNumber = b,
-					cCardStyle = 5
+					cCardNumber = number,
+					cCardStyle = card_style_three_double
 				};
-				list.Add(item10);
+				modes.Add(mode);
 			}
 			break;
 		}
 		case 6:
 		{
-			byte b = CCardManager.IsSingleList(list4, list3);
-			if ((int)b != (int)CCard.NUMBER_NULL)
+			byte number = CCardManager.IsSingleList(normal, laizi);
+			if (number != CCard.NUMBER_NULL)
 			{
-				CCardMode item11 = new CCardMode
+				CCardMode mode = new CCardMode
 				{
 					cCardCount = 6,
-					cCardNumber = b,
-					cCardStyle = 11
+					cCardNumber = number,
+					cCardStyle = card_style_single_list
 				};
-				list.Add(item11);
+				modes.Add(mode);
 			}
-			b = CCardManager.IsDoubleList(list4, list3);
-			if ((int)b != (int)CCard.NUMBER_NULL)
+			number = CCardManager.IsDoubleList(normal, laizi);
+			if (number != CCard.NUMBER_NULL)
 			{
-				CCardMode item12 = new CCardMode
+				CCardMode mode = new CCardMode
 				{
 					cCardCount = 6,
-					cCardNumber = b,
-					cCardStyle = 12
+					cCardNumber = number,
+					cCardStyle = card_style_double_list
 				};
-				list.Add(item12);
+				modes.Add(mode);
 			}
-			b = CCardManager.IsThreeList(list4, list3);
-			if ((int)b != (int)CCard.NUMBER_NULL)
+			number = CCardManager.IsThreeList(normal, laizi);
+			if (number != CCard.NUMBER_NULL)
 			{
-				CCardMode item13 = new CCardMode
+				CCardMode mode = new CCardMode
 				{
 					cCardCount = 6,
-					cCardNumber = b,
-					cCardStyle = 6
+					cCardNumber = number,
+					cCardStyle = card_style_three_list
 				};
-				list.Add(item13);
+				modes.Add(mode);
 			}
-			b = CCardManager.IsFourSingle(list4, list3);
-			if ((int)b != (int)CCard.NUMBER_NULL)
+			number = CCardManager.IsFourSingle(normal, laizi);
+			if (number != CCard.NUMBER_NULL)
 			{
-				CCardMode item14 = new CCardMode
+				CCardMode mode = new CCardMode
 				{
 					cCardCount = 6,
-					cCardNumber = b,
-					cCardStyle = 9
+					cCardNumber = number,
+					cCardStyle = card_style_bomb_and_single
 				};
-				list.Add(item14);
+				modes.Add(mode);
 			}
 			break;
 		}
 		case 7:
 		case 11:
 		{
-			byte b = CCardManager.IsSingleList(list4, list3);
-			if ((int)b != (int)CCard.NUMBER_NULL)
+			byte number = CCardManager.IsSingleList(normal, laizi);
+			if (number != CCard.NUMBER_NULL)
 			{
-				CCardMode item15 = new CCardMode
+				CCardMode mode = new CCardMode
 				{
 					cCardCount = (byte)byteCard.Length,
-					cCardNumber = b,
-					cCardStyle = 11
+					cCardNumber = number,
+					cCardStyle = card_style_single_list
 				};
-				list.Add(item15);
+				modes.Add(mode);
 			}
 			break;
 		}
 		case 8:
 		{
-			byte b = CCardManager.IsSingleList(list4, list3);
-			if ((int)b != (int)CCard.NUMBER_NULL)
+			byte number = CCardManager.IsSingleList(normal, laizi);
+			if (number != CCard.NUMBER_NULL)
 			{
-				CCardMode item16 = new CCardMode
+				CCardMode mode = new CCardMode
 				{
 					cCardCount = 8,
-					cCardNumber = b,
-					cCardStyle = 11
+					cCardNumber = number,
+					cCardStyle = card_style_single_list
 				};
-				list.Add(item16);
+				modes.Add(mode);
 			}
-			b = CCardManager.IsDoubleList(list4, list3);
-			if ((int)b != (int)CCard.NUMBER_NULL)
+			number = CCardManager.IsDoubleList(normal, laizi);
+			if (number != CCard.NUMBER_NULL)
 			{
-				CCardMode item17 = new CCardMode
+				CCardMode mode = new CCardMode
 				{
 					cCardCount = 8,
-					cCardNumber = b,
-					cCardStyle = 12
+					cCardNumber = number,
+					cCardStyle = card_style_double_list
 				};
-				list.Add(item17);
+				modes.Add(mode);
 			}
-			b = CCardManager.IsThreeListSingle(list4, list3);
-			if ((int)b != (int)CCard.NUMBER_NULL)
+			number = CCardManager.IsThreeListSingle(normal, laizi);
+			if (number != CCard.NUMBER_NULL)
 			{
-				CCardMode item18 = new CCardMode
+				CCardMode mode = new CCardMode
 				{
 					cCardCount = 8,
-					cCardNumber = b,
-					cCardStyle = 7
+					cCardNumber = number,
+					cCardStyle = card_style_three_list_single
 				};
-				list.Add(item18);
+				modes.Add(mode);
 			}
-			b = CCardManager.IsFourDouble(list4, list3);
-			if ((int)b != (int)CCard.NUMBER_NULL)
+			number = CCardManager.IsFourDouble(normal, laizi);
+			if (number != CCard.NUMBER_NULL)
 			{
-				CCardMode item19 = new CCardMode
+				CCardMode mode = new CCardMode
 				{
 					cCardCount = 8,
-					cCardNumber = b,
-					cCardStyle = 10
+					cCardNumber = number,
+					cCardStyle = card_style_bomb_and_double
 				};
-				list.Add(item19);
+				modes.Add(mode);
 			}
 			break;
 		}
 		case 9:
 		{
-			byte b = CCardManager.IsSingleList(list4, list3);
-			if ((int)b != (int)CCard.NUMBER_NULL)
+			byte number = CCardManager.IsSingleList(normal, laizi);
+			if (number != CCard.NUMBER_NULL)
 			{
-				CCardMode item20 = new CCardMode
+				CCardMode mode = new CCardMode
 				{
 					cCardCount = 9,
-					cCardNumber = b,
-					cCardStyle = 11
+					cCardNumber = number,
+					cCardStyle = card_style_single_list
 				};
-				list.Add(item20);
+				modes.Add(mode);
 			}
-			b = CCardManager.IsThreeList(list4, list3);
-			if ((int)b != (int)CCard.NUMBER_NULL)
+			number = CCardManager.IsThreeList(normal, laizi);
+			if (number != CCard.NUMBER_NULL)
 			{
-				CCardMode item21 = new CCardMode
+				CCardMode mode = new CCardMode
 				{
 					cCardCount = 9,
-					cCardNumber = b,
-					cCardStyle = 6
+					cCardNumber = number,
+					cCardStyle = card_style_three_list
 				};
-				list.Add(item21);
+				modes.Add(mode);
 			}
 			break;
 		}
 		case 10:
 		{
-			byte b = CCardManager.IsSingleList(list4, list3);
-			if ((int)b != (int)CCard.NUMBER_NULL)
+			byte number = CCardManager.IsSingleList(normal, laizi);
+			if (number != CCard.NUMBER_NULL)
 			{
-				CCardMode item22 = new CCardMode
+				CCardMode mode = new CCardMode
 				{
 					cCardCount = 10,
-					cCardNumber = b,
-					cCardStyle = 11
+					cCardNumber = number,
+					cCardStyle = card_style_single_list
 				};
-				list.Add(item22);
+				modes.Add(mode);
 			}
-			b = CCardManager.IsDoubleList(list4, list3);
-			if ((int)b != (int)CCard.NUMBER_NULL)
+			number = CCardManager.IsDoubleList(normal, laizi);
+			if (number != CCard.NUMBER_NULL)
 			{
-				CCardMode item23 = new CCardMode
+				CCardMode mode = new CCardMode
 				{
 					cCardCount = 10,
-					cCardNumber = b,
-					cCardStyle = 12
+					cCardNumber = number,
+					cCardStyle = card_style_double_list
 				};
-				list.Add(item23);
+				modes.Add(mode);
 			}
-			b = CCardManager.IsThreeListDouble(list4, list3);
-			if ((int)b != (int)CCard.NUMBER_NULL)
+			number = CCardManager.IsThreeListDouble(normal, laizi);
+			if (number != CCard.NUMBER_NULL)
 			{
-				CCardMode item24 = new CCardMode
+				CCardMode mode = new CCardMode
 				{
 					cCardCount = 10,
-					cCardNumber = b,
-					cCardStyle = 8
+					cCardNumber = number,
+					cCardStyle = card_style_three_list_double
 				};
-				list.Add(item24);
+				modes.Add(mode);
 			}
 			break;
 		}
 		case 12:
 		{
-			byte b = CCardManager.IsSingleList(list4, list3);
-			if ((int)b != (int)CCard.NUMBER_NULL)
+			byte number = CCardManager.IsSingleList(normal, laizi);
+			if (number != CCard.NUMBER_NULL)
 			{
-				CCardMode item25 = new CCardMode
+				CCardMode mode = new CCardMode
 				{
 					cCardCount = 12,
-					cCardNumber = b,
-					cCardStyle = 11
+					cCardNumber = number,
+					cCardStyle = card_style_single_list
 				};
-				list.Add(item25);
+				modes.Add(mode);
 			}
-			b = CCardManager.IsDoubleList(list4, list3);
-			if ((int)b != (int)CCard.NUMBER_NULL)
+			number = CCardManager.IsDoubleList(normal, laizi);
+			if (number != CCard.NUMBER_NULL)
 			{
-				CCardMode item26 = new CCardMode
+				CCardMode mode = new CCardMode
 				{
 					cCardCount = 12,
-					cCardNumber = b,
-					cCardStyle = 12
+					cCardNumber = number,
+					cCardStyle = card_style_double_list
 				};
-				list.Add(item26);
+				modes.Add(mode);
 			}
-			b = CCardManager.IsThreeListSingle(list4, list3);
-			if ((int)b != (int)CCard.NUMBER_NULL)
+			number = CCardManager.IsThreeListSingle(normal, laizi);
+			if (number != CCard.NUMBER_NULL)
 			{
-				CCardMode item27 = new CCardMode
+				CCardMode mode = new CCardMode
 				{
 					cCardCount = 12,
-					cCardNumber = b,
-					cCardStyle = 7
+					cCardNumber = number,
+					cCardStyle = card_style_three_list_single
 				};
-				list.Add(item27);
+				modes.Add(mode);
 			}
-			b = CCardManager.IsThreeList(list4, list3);
-			if ((int)b != (int)CCard.NUMBER_NULL)
+			number = CCardManager.IsThreeList(normal, laizi);
+			if (number != CCard.NUMBER_NULL)
 			{
-				CCardMode item28 = new CCardMode
+				CCardMode mode = new CCardMode
 				{
 					cCardCount = 12,
-					cCardNumber = b,
-					cCardStyle = 6
+					cCardNumber = number,
+					cCardStyle = card_style_three_list
 				};
-				list.Add(item28);
+				modes.Add(mode);
 			}
 			break;
 		}
 		case 14:
 		{
-			byte b = CCardManager.IsDoubleList(list4, list3);
-			if ((int)b != (int)CCard.NUMBER_NULL)
+			byte number = CCardManager.IsDoubleList(normal, laizi);
+			if (number != CCard.NUMBER_NULL)
 			{
-				CCardMode item29 = new CCardMode
+				CCardMode mode = new CCardMode
 				{
 					cCardCount = 14,
-					cCardNumber = b,
-					cCardStyle = 12
+					cCardNumber = number,
+					cCardStyle = card_style_double_list
 				};
-				list.Add(item29);
+				modes.Add(mode);
 			}
 			break;
 		}
 		case 15:
 		{
-			byte b = CCardManager.IsThreeList(list4, list3);
-			if ((int)b != (int)CCard.NUMBER_NULL)
+			byte number = CCardManager.IsThreeList(normal, laizi);
+			if (number != CCard.NUMBER_NULL)
 			{
-				CCardMode item30 = new CCardMode
+				CCardMode mode = new CCardMode
 				{
 					cCardCount = 15,
-					cCardNumber = b,
-					cCardStyle = 6
+					cCardNumber = number,
+					cCardStyle = card_style_three_list
 				};
-				list.Add(item30);
+				modes.Add(mode);
 			}
-			b = CCardManager.IsThreeListDouble(list4, list3);
-			if ((int)b != (int)CCard.NUMBER_NULL)
+			number = CCardManager.IsThreeListDouble(normal, laizi);
+			if (number != CCard.NUMBER_NULL)
 			{
-				CCardMode item31 = new CCardMode
+				CCardMode mode = new CCardMode
 				{
 					cCardCount = 15,
-					cCardNumber = b,
-					cCardStyle = 8
+					cCardNumber = number,
+					cCardStyle = card_style_three_list_double
 				};
-				list.Add(item31);
+				modes.Add(mode);
 			}
 			break;
 		}
 		case 16:
 		{
-			byte b = CCardManager.IsDoubleList(list4, list3);
-			if ((int)b != (int)CCard.NUMBER_NULL)
+			byte number = CCardManager.IsDoubleList(normal, laizi);
+			if (number != CCard.NUMBER_NULL)
 			{
-				CCardMode item32 = new CCardMode
+				CCardMode mode = new CCardMode
 				{
 					cCardCount = 16,
-					cCardNumber = b,
-					cCardStyle = 12
+					cCardNumber = number,
+					cCardStyle = card_style_double_list
 				};
-				list.Add(item32);
+				modes.Add(mode);
 			}
-			b = CCardManager.IsThreeListSingle(list4, list3);
-			if ((int)b != (int)CCard.NUMBER_NULL)
+			number = CCardManager.IsThreeListSingle(normal, laizi);
+			if (number != CCard.NUMBER_NULL)
 			{
-				CCardMode item33 = new CCardMode
+				CCardMode mode = new CCardMode
 				{
 					cCardCount = 16,
-					cCardNumber = b,
-					cCardStyle = 7
+					cCardNumber = number,
+					cCardStyle = card_style_three_list_single
 				};
-				list.Add(item33);
+				modes.Add(mode);
 			}
 			break;
 		}
 		case 18:
 		{
-			byte b = CCardManager.IsDoubleList(list4, list3);
-			if ((int)b != (int)CCard.NUMBER_NULL)
+			byte number = CCardManager.IsDoubleList(normal, laizi);
+			if (number != CCard.NUMBER_NULL)
 			{
-				CCardMode item34 = new CCardMode
+				CCardMode mode = new CCardMode
 				{
 					cCardCount = 18,
-					cCardNumber = b,
-					cCardStyle = 12
+					cCardNumber = number,
+					cCardStyle = card_style_double_list
 				};
-				list.Add(item34);
+				modes.Add(mode);
 			}
-			b = CCardManager.IsThreeList(list4, list3);
-			if ((int)b != (int)CCard.NUMBER_NULL)
+			number = CCardManager.IsThreeList(normal, laizi);
+			if (number != CCard.NUMBER_NULL)
 			{
-				CCardMode item35 = new CCardMode
+				CCardMode mode = new CCardMode
 				{
 					cCardCount = 18,
-					cCardNumber = b,
-					cCardStyle = 6
+					cCardNumber = number,
+					cCardStyle = card_style_three_list
 				};
-				list.Add(item35);
+				modes.Add(mode);
 			}
 			break;
 		}
 		case 20:
 		{
-			byte b = CCardManager.IsDoubleList(list4, list3);
-			if ((int)b != (int)CCard.NUMBER_NULL)
+			byte number = CCardManager.IsDoubleList(normal, laizi);
+			if (number != CCard.NUMBER_NULL)
 			{
-				CCardMode item36 = new CCardMode
+				CCardMode mode = new CCardMode
 				{
 					cCardCount = 20,
-					cCardNumber = b,
-					cCardStyle = 12
+					cCardNumber = number,
+					cCardStyle = card_style_double_list
 				};
-				list.Add(item36);
+				modes.Add(mode);
 			}
-			b = CCardManager.IsThreeListSingle(list4, list3);
-			if ((int)b != (int)CCard.NUMBER_NULL)
+			number = CCardManager.IsThreeListSingle(normal, laizi);
+			if (number != CCard.NUMBER_NULL)
 			{
-				CCardMode item37 = new CCardMode
+				CCardMode mode = new CCardMode
 				{
 					cCardCount = 20,
-					cCardNumber = b,
-					cCardStyle = 7
+					cCardNumber = number,
+					cCardStyle = card_style_three_list_single
 				};
-				list.Add(item37);
+				modes.Add(mode);
 			}
-			b = CCardManager.IsThreeListDouble(list4, list3);
-			if ((int)b != (int)CCard.NUMBER_NULL)
+			number = CCardManager.IsThreeListDouble(normal, laizi);
+			if (number != CCard.NUMBER_NULL)
 			{
-				CCardMode item38 = new CCardMode
+				CCardMode mode = new CCardMode
 				{
 					cCardCount = 20,
-					cCardNumber = b,
-					cCardStyle = 8
+					cCardNumber = number,
+					cCardStyle = card_style_three_list_double
 				};
-				list.Add(item38);
+				modes.Add(mode);
 			}
 			break;
 		}
 		}
-		return list;
+		return modes;
 	}
 
-	private static byte IsRocket(global::System.Collections.Generic.List<CCard> cardAarr)
+	private static byte IsRocket(List<CCard> cardAarr)
 	{
 		// This relies on the descending sort putting NUMBER_BJ before NUMBER_SJ.
-		if (cardAarr[0].GetNumber() == (int)CCard.NUMBER_BJ && cardAarr[1].GetNumber() == (int)CCard.NUMBER_SJ)
+		if (cardAarr[0].GetNumber() == CCard.NUMBER_BJ && cardAarr[1].GetNumber() == CCard.NUMBER_SJ)
 		{
 			return CCard.NUMBER_BJ;
 		}
 		return CCard.NUMBER_NULL;
 	}
 
-	private static byte IsDouble(global::System.Collections.Generic.List<CCard> cardAarr, global::System.Collections.Generic.List<CCard> laizi)
+	private static byte IsDouble(List<CCard> cardAarr, List<CCard> laizi)
 	{
 		if (laizi.Count == 0)
 		{
@@ -613,7 +615,7 @@ public class CCardManager : object
 		return CCard.NUMBER_NULL;
 	}
 
-	private static byte IsThree(global::System.Collections.Generic.List<CCard> cardAarr, global::System.Collections.Generic.List<CCard> laizi)
+	private static byte IsThree(List<CCard> cardAarr, List<CCard> laizi)
 	{
 		if (laizi.Count == 0)
 		{
@@ -642,7 +644,7 @@ public class CCardManager : object
 		return CCard.NUMBER_NULL;
 	}
 
-	private static byte IsBomb1(global::System.Collections.Generic.List<CCard> cardAarr, global::System.Collections.Generic.List<CCard> laizi)
+	private static byte IsBomb1(List<CCard> cardAarr, List<CCard> laizi)
 	{
 		// Four wildcards, style 15, is the top bomb below the rocket.
 		if (laizi.Count == 4)
@@ -652,7 +654,7 @@ public class CCardManager : object
 		return CCard.NUMBER_NULL;
 	}
 
-	private static byte IsBomb2(global::System.Collections.Generic.List<CCard> cardAarr, global::System.Collections.Generic.List<CCard> laizi)
+	private static byte IsBomb2(List<CCard> cardAarr, List<CCard> laizi)
 	{
 		// Four natural cards of one rank, style 14. The sort puts them together, so only the first
 		// and last need comparing.
@@ -663,7 +665,7 @@ public class CCardManager : object
 		return CCard.NUMBER_NULL;
 	}
 
-	private static byte IsBomb3(global::System.Collections.Generic.List<CCard> cardAarr, global::System.Collections.Generic.List<CCard> laizi)
+	private static byte IsBomb3(List<CCard> cardAarr, List<CCard> laizi)
 	{
 		// Style 13 is a bomb that mixes natural cards with wildcards. Every natural card must
 		// share one rank.
@@ -681,34 +683,34 @@ public class CCardManager : object
 				return cardAarr[0].GetNumber();
 			}
 		}
-		else if (laizi.Count == 3 && cardAarr[0].GetNumber() <= (int)CCard.NUMBER_2)
+		else if (laizi.Count == 3 && cardAarr[0].GetNumber() <= CCard.NUMBER_2)
 		{
 			return cardAarr[0].GetNumber();
 		}
 		return CCard.NUMBER_NULL;
 	}
 
-	private static byte IsThreeSingle(global::System.Collections.Generic.List<CCard> cardAarr, global::System.Collections.Generic.List<CCard> laizi)
+	private static byte IsThreeSingle(List<CCard> cardAarr, List<CCard> laizi)
 	{
-		global::System.Collections.Generic.List<CCard> list = new global::System.Collections.Generic.List<CCard>();
-		global::System.Collections.Generic.List<CCard> list2 = new global::System.Collections.Generic.List<CCard>();
-		global::System.Collections.Generic.List<CCard> list3 = new global::System.Collections.Generic.List<CCard>();
-		global::System.Collections.Generic.List<CCard> list4 = new global::System.Collections.Generic.List<CCard>();
-		global::System.Collections.Generic.List<CCard> list5 = new global::System.Collections.Generic.List<CCard>();
-		global::System.Collections.Generic.List<CCard> list6 = new global::System.Collections.Generic.List<CCard>();
-		global::System.Collections.Generic.List<CCard> cardAarr2 = new global::System.Collections.Generic.List<CCard>();
-		// Cards above NUMBER_2 (jokers) go to list5 and are ignored here. The NUMBER_2 cards are
+		List<CCard> singles = new List<CCard>();
+		List<CCard> pairs = new List<CCard>();
+		List<CCard> triples = new List<CCard>();
+		List<CCard> quads = new List<CCard>();
+		List<CCard> jokers = new List<CCard>();
+		List<CCard> twos = new List<CCard>();
+		List<CCard> belowTwo = new List<CCard>();
+		// Cards above NUMBER_2 go to jokers and are ignored here. The NUMBER_2 cards are
 		// regrouped by hand below, because only cards below NUMBER_2 are grouped by
 		// GetOneTowThreeFour.
-		CCardManager.GetJokeNumber2(ref cardAarr, ref list5, ref list6, ref cardAarr2);
-		CCardManager.GetOneTowThreeFour(ref cardAarr2, ref list, ref list2, ref list3, ref list4);
-		if (list6.Count != 1)
+		CCardManager.GetJokeNumber2(ref cardAarr, ref jokers, ref twos, ref belowTwo);
+		CCardManager.GetOneTowThreeFour(ref belowTwo, ref singles, ref pairs, ref triples, ref quads);
+		if (twos.Count != 1)
 		{
-			if (list6.Count != 2)
+			if (twos.Count != 2)
 			{
-				if (list6.Count != 3)
+				if (twos.Count != 3)
 				{
-					if (list6.Count == 4)
+					if (twos.Count == 4)
 					{
 						// Four 2s cannot form three-with-one.
 						return CCard.NUMBER_NULL;
@@ -716,777 +718,777 @@ public class CCardManager : object
 				}
 				else
 				{
-					list3.AddRange(list6);
+					triples.AddRange(twos);
 				}
 			}
 			else
 			{
-				list2.AddRange(list6);
+				pairs.AddRange(twos);
 			}
 		}
 		else
 		{
-			list.AddRange(list6);
+			singles.AddRange(twos);
 		}
 		if (laizi.Count == 0)
 		{
-			if (list3.Count == 3)
+			if (triples.Count == 3)
 			{
-				return list3[0].GetNumber();
+				return triples[0].GetNumber();
 			}
 		}
 		else if (laizi.Count == 1)
 		{
-			if (list3.Count == 3)
+			if (triples.Count == 3)
 			{
-				return list3[0].GetNumber();
+				return triples[0].GetNumber();
 			}
-			if (list2.Count == 2)
+			if (pairs.Count == 2)
 			{
-				return list2[0].GetNumber();
+				return pairs[0].GetNumber();
 			}
 		}
-		else if (laizi.Count == 2 && list.Count != 0)
+		else if (laizi.Count == 2 && singles.Count != 0)
 		{
 			// Two wildcards plus any lone card make the triple. The lone card's rank is reported.
-			return list[0].GetNumber();
+			return singles[0].GetNumber();
 		}
 		return CCard.NUMBER_NULL;
 	}
 
-	private static byte IsThreeDouble(global::System.Collections.Generic.List<CCard> cardAarr, global::System.Collections.Generic.List<CCard> laizi)
+	private static byte IsThreeDouble(List<CCard> cardAarr, List<CCard> laizi)
 	{
 		// A top card above NUMBER_2 means a joker is present. Jokers cannot take part in
 		// three-with-pair.
-		if (cardAarr[0].GetNumber() > (int)CCard.NUMBER_2)
+		if (cardAarr[0].GetNumber() > CCard.NUMBER_2)
 		{
 			return CCard.NUMBER_NULL;
 		}
-		global::System.Collections.Generic.List<CCard> list = new global::System.Collections.Generic.List<CCard>();
-		global::System.Collections.Generic.List<CCard> list2 = new global::System.Collections.Generic.List<CCard>();
-		global::System.Collections.Generic.List<CCard> list3 = new global::System.Collections.Generic.List<CCard>();
-		global::System.Collections.Generic.List<CCard> list4 = new global::System.Collections.Generic.List<CCard>();
-		CCardManager.GetOneTowThreeFour(ref cardAarr, ref list, ref list2, ref list3, ref list4);
+		List<CCard> singles = new List<CCard>();
+		List<CCard> pairs = new List<CCard>();
+		List<CCard> triples = new List<CCard>();
+		List<CCard> quads = new List<CCard>();
+		CCardManager.GetOneTowThreeFour(ref cardAarr, ref singles, ref pairs, ref triples, ref quads);
 		if (laizi.Count == 0)
 		{
-			if (list3.Count == 3 && list2.Count == 2)
+			if (triples.Count == 3 && pairs.Count == 2)
 			{
-				return list3[0].GetNumber();
+				return triples[0].GetNumber();
 			}
 		}
 		else if (laizi.Count == 1)
 		{
-			if (list2.Count == 4)
+			if (pairs.Count == 4)
 			{
-				return list2[0].GetNumber();
+				return pairs[0].GetNumber();
 			}
-			if (list3.Count == 3 && list.Count == 1)
+			if (triples.Count == 3 && singles.Count == 1)
 			{
-				return list3[0].GetNumber();
+				return triples[0].GetNumber();
 			}
 		}
 		else if (laizi.Count == 2)
 		{
-			if (list3.Count == 3)
+			if (triples.Count == 3)
 			{
-				return list3[0].GetNumber();
+				return triples[0].GetNumber();
 			}
-			if (list2.Count == 2 && list.Count == 1)
+			if (pairs.Count == 2 && singles.Count == 1)
 			{
 				// Of the pair and the lone card, the higher rank is taken as the triple, and the
 				// wildcards fill the rest.
-				return (byte)((byte)((list[0].GetNumber() <= list2[0].GetNumber()) ? list2[0].GetNumber() : list[0].GetNumber()));
+				return (singles[0].GetNumber() <= pairs[0].GetNumber()) ? pairs[0].GetNumber() : singles[0].GetNumber();
 			}
 		}
 		else if (laizi.Count == 3)
 		{
-			if (list2.Count == 2)
+			if (pairs.Count == 2)
 			{
-				return (byte)((byte)((laizi[0].GetNumber() <= list2[0].GetNumber()) ? list2[0].GetNumber() : laizi[0].GetNumber()));
+				return (laizi[0].GetNumber() <= pairs[0].GetNumber()) ? pairs[0].GetNumber() : laizi[0].GetNumber();
 			}
-			if (list.Count == 2)
+			if (singles.Count == 2)
 			{
-				return list[0].GetNumber();
+				return singles[0].GetNumber();
 			}
 		}
 		else
 		{
 			// Reached with four wildcards. One natural card is left, so it is compared with the
 			// wildcard's own rank and the higher one becomes the triple.
-			return (byte)((byte)((laizi[0].GetNumber() <= list[0].GetNumber()) ? list[0].GetNumber() : laizi[0].GetNumber()));
+			return (laizi[0].GetNumber() <= singles[0].GetNumber()) ? singles[0].GetNumber() : laizi[0].GetNumber();
 		}
 		return CCard.NUMBER_NULL;
 	}
 
-	private static byte IsFourSingle(global::System.Collections.Generic.List<CCard> cardAarr, global::System.Collections.Generic.List<CCard> laizi)
+	private static byte IsFourSingle(List<CCard> cardAarr, List<CCard> laizi)
 	{
-		global::System.Collections.Generic.List<CCard> list = new global::System.Collections.Generic.List<CCard>();
-		global::System.Collections.Generic.List<CCard> list2 = new global::System.Collections.Generic.List<CCard>();
-		global::System.Collections.Generic.List<CCard> list3 = new global::System.Collections.Generic.List<CCard>();
-		global::System.Collections.Generic.List<CCard> list4 = new global::System.Collections.Generic.List<CCard>();
-		global::System.Collections.Generic.List<CCard> list5 = new global::System.Collections.Generic.List<CCard>();
-		global::System.Collections.Generic.List<CCard> list6 = new global::System.Collections.Generic.List<CCard>();
-		global::System.Collections.Generic.List<CCard> cardAarr2 = new global::System.Collections.Generic.List<CCard>();
-		CCardManager.GetJokeNumber2(ref cardAarr, ref list5, ref list6, ref cardAarr2);
-		CCardManager.GetOneTowThreeFour(ref cardAarr2, ref list, ref list2, ref list3, ref list4);
-		if (list6.Count != 1)
+		List<CCard> singles = new List<CCard>();
+		List<CCard> pairs = new List<CCard>();
+		List<CCard> triples = new List<CCard>();
+		List<CCard> quads = new List<CCard>();
+		List<CCard> jokers = new List<CCard>();
+		List<CCard> twos = new List<CCard>();
+		List<CCard> belowTwo = new List<CCard>();
+		CCardManager.GetJokeNumber2(ref cardAarr, ref jokers, ref twos, ref belowTwo);
+		CCardManager.GetOneTowThreeFour(ref belowTwo, ref singles, ref pairs, ref triples, ref quads);
+		if (twos.Count != 1)
 		{
-			if (list6.Count != 2)
+			if (twos.Count != 2)
 			{
-				if (list6.Count != 3)
+				if (twos.Count != 3)
 				{
-					if (list6.Count == 4)
+					if (twos.Count == 4)
 					{
 						// Four 2s stay together as the quad. In three-with-one the same case is
 						// rejected.
-						list4.AddRange(list6);
+						quads.AddRange(twos);
 					}
 				}
 				else
 				{
-					list3.AddRange(list6);
+					triples.AddRange(twos);
 				}
 			}
 			else
 			{
-				list2.AddRange(list6);
+				pairs.AddRange(twos);
 			}
 		}
 		else
 		{
-			list.AddRange(list6);
+			singles.AddRange(twos);
 		}
 		if (laizi.Count == 0)
 		{
-			if (list4.Count == 4)
+			if (quads.Count == 4)
 			{
-				return list4[0].GetNumber();
+				return quads[0].GetNumber();
 			}
 		}
 		else if (laizi.Count == 1)
 		{
-			if (list4.Count == 4)
+			if (quads.Count == 4)
 			{
-				return list4[0].GetNumber();
+				return quads[0].GetNumber();
 			}
-			if (list3.Count == 3)
+			if (triples.Count == 3)
 			{
-				return list3[0].GetNumber();
+				return triples[0].GetNumber();
 			}
 		}
 		else if (laizi.Count == 2)
 		{
-			if (list4.Count == 4)
+			if (quads.Count == 4)
 			{
-				return list4[0].GetNumber();
+				return quads[0].GetNumber();
 			}
-			if (list3.Count == 3)
+			if (triples.Count == 3)
 			{
-				return list3[0].GetNumber();
+				return triples[0].GetNumber();
 			}
-			if (list2.Count != 0)
+			if (pairs.Count != 0)
 			{
-				return list2[0].GetNumber();
+				return pairs[0].GetNumber();
 			}
 		}
 		else if (laizi.Count == 3)
 		{
-			if (list3.Count == 3)
+			if (triples.Count == 3)
 			{
-				return list3[0].GetNumber();
+				return triples[0].GetNumber();
 			}
-			if (list2.Count == 2)
+			if (pairs.Count == 2)
 			{
-				if (list.Count == 1)
+				if (singles.Count == 1)
 				{
-					return (byte)((byte)((list2[0].GetNumber() <= list[0].GetNumber()) ? list[0].GetNumber() : list2[0].GetNumber()));
+					return (pairs[0].GetNumber() <= singles[0].GetNumber()) ? singles[0].GetNumber() : pairs[0].GetNumber();
 				}
-				return list2[0].GetNumber();
+				return pairs[0].GetNumber();
 			}
-			else if (list.Count != 0)
+			else if (singles.Count != 0)
 			{
-				return list[0].GetNumber();
+				return singles[0].GetNumber();
 			}
 		}
 		else
 		{
-			if (list2.Count != 0)
+			if (pairs.Count != 0)
 			{
-				return (byte)((byte)((list2[0].GetNumber() <= laizi[0].GetNumber()) ? laizi[0].GetNumber() : list2[0].GetNumber()));
+				return (pairs[0].GetNumber() <= laizi[0].GetNumber()) ? laizi[0].GetNumber() : pairs[0].GetNumber();
 			}
-			if (list.Count != 0)
+			if (singles.Count != 0)
 			{
-				return (byte)((byte)((list[0].GetNumber() <= laizi[0].GetNumber()) ? laizi[0].GetNumber() : list[0].GetNumber()));
+				return (singles[0].GetNumber() <= laizi[0].GetNumber()) ? laizi[0].GetNumber() : singles[0].GetNumber();
 			}
 		}
 		return CCard.NUMBER_NULL;
 	}
 
-	private static byte IsFourDouble(global::System.Collections.Generic.List<CCard> cardAarr, global::System.Collections.Generic.List<CCard> laizi)
+	private static byte IsFourDouble(List<CCard> cardAarr, List<CCard> laizi)
 	{
 		// As in IsThreeDouble, a joker at the top rules out four-with-two-pairs.
-		if (cardAarr[0].GetNumber() > (int)CCard.NUMBER_2)
+		if (cardAarr[0].GetNumber() > CCard.NUMBER_2)
 		{
 			return CCard.NUMBER_NULL;
 		}
-		global::System.Collections.Generic.List<CCard> list = new global::System.Collections.Generic.List<CCard>();
-		global::System.Collections.Generic.List<CCard> list2 = new global::System.Collections.Generic.List<CCard>();
-		global::System.Collections.Generic.List<CCard> list3 = new global::System.Collections.Generic.List<CCard>();
-		global::System.Collections.Generic.List<CCard> list4 = new global::System.Collections.Generic.List<CCard>();
-		CCardManager.GetOneTowThreeFour(ref cardAarr, ref list, ref list2, ref list3, ref list4);
+		List<CCard> singles = new List<CCard>();
+		List<CCard> pairs = new List<CCard>();
+		List<CCard> triples = new List<CCard>();
+		List<CCard> quads = new List<CCard>();
+		CCardManager.GetOneTowThreeFour(ref cardAarr, ref singles, ref pairs, ref triples, ref quads);
 		if (laizi.Count == 0)
 		{
-			if (list4.Count == 4 && list2.Count == 4)
+			if (quads.Count == 4 && pairs.Count == 4)
 			{
-				return list4[0].GetNumber();
+				return quads[0].GetNumber();
 			}
 		}
 		else
 		{
 			if (laizi.Count == 1)
 			{
-				if (list4.Count == 4)
+				if (quads.Count == 4)
 				{
-					if (list.Count == 1 && list2.Count == 2)
+					if (singles.Count == 1 && pairs.Count == 2)
 					{
-						return list4[0].GetNumber();
+						return quads[0].GetNumber();
 					}
 				}
-				else if (list3.Count == 3 && list2.Count == 4)
+				else if (triples.Count == 3 && pairs.Count == 4)
 				{
-					return list3[0].GetNumber();
+					return triples[0].GetNumber();
 				}
 				return CCard.NUMBER_NULL;
 			}
 			if (laizi.Count == 2)
 			{
-				if (list4.Count == 4)
+				if (quads.Count == 4)
 				{
-					return list4[0].GetNumber();
+					return quads[0].GetNumber();
 				}
-				if (list3.Count == 3 && list.Count == 1)
+				if (triples.Count == 3 && singles.Count == 1)
 				{
-					return list3[0].GetNumber();
+					return triples[0].GetNumber();
 				}
-				if (list2.Count == 6)
+				if (pairs.Count == 6)
 				{
-					return list2[0].GetNumber();
+					return pairs[0].GetNumber();
 				}
 				return CCard.NUMBER_NULL;
 			}
 			else if (laizi.Count == 3)
 			{
-				if (list4.Count == 4)
+				if (quads.Count == 4)
 				{
-					return list4[0].GetNumber();
+					return quads[0].GetNumber();
 				}
-				if (list3.Count == 3)
+				if (triples.Count == 3)
 				{
-					return list3[0].GetNumber();
+					return triples[0].GetNumber();
 				}
-				if (list2.Count == 4 && list.Count == 1)
+				if (pairs.Count == 4 && singles.Count == 1)
 				{
-					return (byte)((byte)((list2[0].GetNumber() <= list[0].GetNumber()) ? list[0].GetNumber() : list2[0].GetNumber()));
+					return (pairs[0].GetNumber() <= singles[0].GetNumber()) ? singles[0].GetNumber() : pairs[0].GetNumber();
 				}
 				return CCard.NUMBER_NULL;
 			}
 			else
 			{
-				if (list3.Count == 3)
+				if (triples.Count == 3)
 				{
-					return (byte)((byte)((list3[0].GetNumber() <= laizi[0].GetNumber()) ? laizi[0].GetNumber() : list3[0].GetNumber()));
+					return (triples[0].GetNumber() <= laizi[0].GetNumber()) ? laizi[0].GetNumber() : triples[0].GetNumber();
 				}
-				if (list2.Count == 2 && list.Count == 2)
+				if (pairs.Count == 2 && singles.Count == 2)
 				{
-					return (byte)((byte)((list2[0].GetNumber() <= list[0].GetNumber()) ? list[0].GetNumber() : list2[0].GetNumber()));
+					return (pairs[0].GetNumber() <= singles[0].GetNumber()) ? singles[0].GetNumber() : pairs[0].GetNumber();
 				}
-				if (list2.Count == 4)
+				if (pairs.Count == 4)
 				{
-					return (byte)((byte)((list2[0].GetNumber() <= laizi[0].GetNumber()) ? laizi[0].GetNumber() : list2[0].GetNumber()));
+					return (pairs[0].GetNumber() <= laizi[0].GetNumber()) ? laizi[0].GetNumber() : pairs[0].GetNumber();
 				}
 			}
 		}
 		return CCard.NUMBER_NULL;
 	}
 
-	private static byte IsThreeList(global::System.Collections.Generic.List<CCard> cardAarr, global::System.Collections.Generic.List<CCard> laizi)
+	private static byte IsThreeList(List<CCard> cardAarr, List<CCard> laizi)
 	{
 		// Chains of triples cannot include anything above NUMBER_A.
-		if (cardAarr[0].GetNumber() > (int)CCard.NUMBER_A)
+		if (cardAarr[0].GetNumber() > CCard.NUMBER_A)
 		{
 			return CCard.NUMBER_NULL;
 		}
-		global::System.Collections.Generic.List<CCard> list = new global::System.Collections.Generic.List<CCard>();
-		global::System.Collections.Generic.List<CCard> list2 = new global::System.Collections.Generic.List<CCard>();
-		global::System.Collections.Generic.List<CCard> list3 = new global::System.Collections.Generic.List<CCard>();
-		global::System.Collections.Generic.List<CCard> list4 = new global::System.Collections.Generic.List<CCard>();
-		CCardManager.GetOneTowThreeFour(ref cardAarr, ref list, ref list2, ref list3, ref list4);
+		List<CCard> singles = new List<CCard>();
+		List<CCard> pairs = new List<CCard>();
+		List<CCard> triples = new List<CCard>();
+		List<CCard> quads = new List<CCard>();
+		CCardManager.GetOneTowThreeFour(ref cardAarr, ref singles, ref pairs, ref triples, ref quads);
 		// Quads cannot be split into a triple chain.
-		if (list4.Count != 0)
+		if (quads.Count != 0)
 		{
 			return CCard.NUMBER_NULL;
 		}
-		int num = laizi.Count;
+		int laiziLeft = laizi.Count;
 		// A lone card needs two wildcards and a pair needs one to become a triple. Example: one
 		// lone card and one pair need 2*1 + 2/2 = 3 wildcards.
-		if (num < list.Count * 2 + list2.Count / 2)
+		if (laiziLeft < singles.Count * 2 + pairs.Count / 2)
 		{
 			return CCard.NUMBER_NULL;
 		}
-		num -= list.Count * 2 + list2.Count / 2;
-		global::System.Collections.Generic.List<byte> list5 = new global::System.Collections.Generic.List<byte>();
-		for (int i = 0; i < list.Count; i++)
+		laiziLeft -= singles.Count * 2 + pairs.Count / 2;
+		List<byte> ranks = new List<byte>();
+		for (int i = 0; i < singles.Count; i++)
 		{
-			list5.Add(list[i].GetNumber());
+			ranks.Add(singles[i].GetNumber());
 		}
-		for (int i = 0; i < list2.Count; i += 2)
+		for (int i = 0; i < pairs.Count; i += 2)
 		{
-			list5.Add(list2[i].GetNumber());
+			ranks.Add(pairs[i].GetNumber());
 		}
-		for (int i = 0; i < list3.Count; i += 3)
+		for (int i = 0; i < triples.Count; i += 3)
 		{
-			list5.Add(list3[i].GetNumber());
+			ranks.Add(triples[i].GetNumber());
 		}
-		CCardManager.Sort(ref list5);
-		if (!CCardManager.CheckContinue(list5))
+		CCardManager.Sort(ref ranks);
+		if (!CCardManager.CheckContinue(ranks))
 		{
 			return CCard.NUMBER_NULL;
 		}
-		byte b = list5[0];
+		byte top = ranks[0];
 		// Three spare wildcards form one more triple, and it goes on top unless the chain already
 		// reaches NUMBER_A.
-		if (num == 3 && b < CCard.NUMBER_A)
+		if (laiziLeft == 3 && top < CCard.NUMBER_A)
 		{
-			b += 1;
+			top += 1;
 		}
-		return b;
+		return top;
 	}
 
-	private static byte IsThreeListSingle(global::System.Collections.Generic.List<CCard> cardAarr, global::System.Collections.Generic.List<CCard> laizi)
+	private static byte IsThreeListSingle(List<CCard> cardAarr, List<CCard> laizi)
 	{
 		// Each unit is a triple plus one kicker, so the chain length is total/4. Example: 8 cards
 		// gives 2 triples.
-		int num = (cardAarr.Count + laizi.Count) / 4;
+		int chainLength = (cardAarr.Count + laizi.Count) / 4;
 		int count = laizi.Count;
-		global::System.Collections.Generic.List<CCard> list = new global::System.Collections.Generic.List<CCard>();
-		global::System.Collections.Generic.List<CCard> list2 = new global::System.Collections.Generic.List<CCard>();
-		global::System.Collections.Generic.List<CCard> list3 = new global::System.Collections.Generic.List<CCard>();
-		global::System.Collections.Generic.List<CCard> list4 = new global::System.Collections.Generic.List<CCard>();
-		global::System.Collections.Generic.List<CCard> list5 = new global::System.Collections.Generic.List<CCard>();
-		global::System.Collections.Generic.List<CCard> list6 = new global::System.Collections.Generic.List<CCard>();
-		global::System.Collections.Generic.List<CCard> cardAarr2 = new global::System.Collections.Generic.List<CCard>();
-		CCardManager.GetJokeNumber2(ref cardAarr, ref list5, ref list6, ref cardAarr2);
-		CCardManager.GetOneTowThreeFour(ref cardAarr2, ref list, ref list2, ref list3, ref list4);
-		global::System.Collections.Generic.List<byte> list7 = new global::System.Collections.Generic.List<byte>();
-		global::System.Collections.Generic.List<byte> list8 = new global::System.Collections.Generic.List<byte>();
-		global::System.Collections.Generic.List<byte> list9 = new global::System.Collections.Generic.List<byte>();
-		for (int i = 0; i < list3.Count; i += 3)
+		List<CCard> singles = new List<CCard>();
+		List<CCard> pairs = new List<CCard>();
+		List<CCard> triples = new List<CCard>();
+		List<CCard> quads = new List<CCard>();
+		List<CCard> jokers = new List<CCard>();
+		List<CCard> twos = new List<CCard>();
+		List<CCard> belowTwo = new List<CCard>();
+		CCardManager.GetJokeNumber2(ref cardAarr, ref jokers, ref twos, ref belowTwo);
+		CCardManager.GetOneTowThreeFour(ref belowTwo, ref singles, ref pairs, ref triples, ref quads);
+		List<byte> singleRanks = new List<byte>();
+		List<byte> pairRanks = new List<byte>();
+		List<byte> tripleRanks = new List<byte>();
+		for (int i = 0; i < triples.Count; i += 3)
 		{
-			list9.Add(list3[i].GetNumber());
+			tripleRanks.Add(triples[i].GetNumber());
 		}
-		for (int i = 0; i < list2.Count; i += 2)
+		for (int i = 0; i < pairs.Count; i += 2)
 		{
-			list8.Add(list2[i].GetNumber());
+			pairRanks.Add(pairs[i].GetNumber());
 		}
-		for (int i = 0; i < list.Count; i++)
+		for (int i = 0; i < singles.Count; i++)
 		{
-			list7.Add(list[i].GetNumber());
+			singleRanks.Add(singles[i].GetNumber());
 		}
-		CCardManager.Sort(ref list7);
-		CCardManager.Sort(ref list8);
-		CCardManager.Sort(ref list9);
+		CCardManager.Sort(ref singleRanks);
+		CCardManager.Sort(ref pairRanks);
+		CCardManager.Sort(ref tripleRanks);
 		// Natural triples that already form the full chain win, whatever the kickers are.
-		if (CCardManager.CheckContinue(list9) && list9.Count == num)
+		if (CCardManager.CheckContinue(tripleRanks) && tripleRanks.Count == chainLength)
 		{
-			return list3[0].GetNumber();
+			return triples[0].GetNumber();
 		}
 		if (count == 1)
 		{
-			if (list9.Count + 1 == num)
+			if (tripleRanks.Count + 1 == chainLength)
 			{
 				// One wildcard turns a pair into a triple. The first pair that keeps the chain
 				// continuous is used.
-				for (int i = 0; i < list8.Count; i++)
+				for (int i = 0; i < pairRanks.Count; i++)
 				{
-					global::System.Collections.Generic.List<byte> list10 = new global::System.Collections.Generic.List<byte>();
-					list10.AddRange(list9);
-					list10.Add(list8[i]);
-					CCardManager.Sort(ref list10);
-					if (CCardManager.CheckContinue(list10))
+					List<byte> chain = new List<byte>();
+					chain.AddRange(tripleRanks);
+					chain.Add(pairRanks[i]);
+					CCardManager.Sort(ref chain);
+					if (CCardManager.CheckContinue(chain))
 					{
-						return list10[0];
+						return chain[0];
 					}
 				}
 			}
 		}
 		else if (count == 2)
 		{
-			if (list9.Count + 1 == num)
+			if (tripleRanks.Count + 1 == chainLength)
 			{
-				for (int i = 0; i < list7.Count; i++)
+				for (int i = 0; i < singleRanks.Count; i++)
 				{
-					global::System.Collections.Generic.List<byte> list10 = new global::System.Collections.Generic.List<byte>();
-					list10.AddRange(list9);
-					list10.Add(list7[i]);
-					CCardManager.Sort(ref list10);
-					if (CCardManager.CheckContinue(list10))
+					List<byte> chain = new List<byte>();
+					chain.AddRange(tripleRanks);
+					chain.Add(singleRanks[i]);
+					CCardManager.Sort(ref chain);
+					if (CCardManager.CheckContinue(chain))
 					{
-						return list10[0];
+						return chain[0];
 					}
 				}
-				for (int i = 0; i < list8.Count; i++)
+				for (int i = 0; i < pairRanks.Count; i++)
 				{
-					global::System.Collections.Generic.List<byte> list10 = new global::System.Collections.Generic.List<byte>();
-					list10.AddRange(list9);
-					list10.Add(list8[i]);
-					CCardManager.Sort(ref list10);
-					if (CCardManager.CheckContinue(list10))
+					List<byte> chain = new List<byte>();
+					chain.AddRange(tripleRanks);
+					chain.Add(pairRanks[i]);
+					CCardManager.Sort(ref chain);
+					if (CCardManager.CheckContinue(chain))
 					{
-						return list10[0];
+						return chain[0];
 					}
 				}
 			}
-			if (list9.Count + 2 == num)
+			if (tripleRanks.Count + 2 == chainLength)
 			{
 				// Two wildcards complete two adjacent pairs from the sorted pair list. Only
 				// neighbouring pairs are tried.
-				for (int i = 0; i < list8.Count - 1; i++)
+				for (int i = 0; i < pairRanks.Count - 1; i++)
 				{
-					global::System.Collections.Generic.List<byte> list10 = new global::System.Collections.Generic.List<byte>();
-					list10.AddRange(list9);
-					list10.Add(list8[i]);
-					list10.Add(list8[i + 1]);
-					CCardManager.Sort(ref list10);
-					if (CCardManager.CheckContinue(list10))
+					List<byte> chain = new List<byte>();
+					chain.AddRange(tripleRanks);
+					chain.Add(pairRanks[i]);
+					chain.Add(pairRanks[i + 1]);
+					CCardManager.Sort(ref chain);
+					if (CCardManager.CheckContinue(chain))
 					{
-						return list10[0];
+						return chain[0];
 					}
 				}
 			}
 		}
 		else if (count == 3)
 		{
-			if (list9.Count + 3 == num)
+			if (tripleRanks.Count + 3 == chainLength)
 			{
-				for (int i = 0; i < list8.Count - 2; i++)
+				for (int i = 0; i < pairRanks.Count - 2; i++)
 				{
-					global::System.Collections.Generic.List<byte> list10 = new global::System.Collections.Generic.List<byte>();
-					list10.AddRange(list9);
-					list10.Add(list8[i]);
-					list10.Add(list8[i + 1]);
-					list10.Add(list8[i + 2]);
-					CCardManager.Sort(ref list10);
-					if (CCardManager.CheckContinue(list10))
+					List<byte> chain = new List<byte>();
+					chain.AddRange(tripleRanks);
+					chain.Add(pairRanks[i]);
+					chain.Add(pairRanks[i + 1]);
+					chain.Add(pairRanks[i + 2]);
+					CCardManager.Sort(ref chain);
+					if (CCardManager.CheckContinue(chain))
 					{
-						return list10[0];
+						return chain[0];
 					}
 				}
 			}
-			else if (list9.Count + 2 == num)
+			else if (tripleRanks.Count + 2 == chainLength)
 			{
-				for (int i = 0; i < list8.Count; i++)
+				for (int i = 0; i < pairRanks.Count; i++)
 				{
-					for (int j = 0; j < list7.Count; j++)
+					for (int j = 0; j < singleRanks.Count; j++)
 					{
-						global::System.Collections.Generic.List<byte> list10 = new global::System.Collections.Generic.List<byte>();
-						list10.AddRange(list9);
-						list10.Add(list8[i]);
-						list10.Add(list7[j]);
-						CCardManager.Sort(ref list10);
-						if (CCardManager.CheckContinue(list10))
+						List<byte> chain = new List<byte>();
+						chain.AddRange(tripleRanks);
+						chain.Add(pairRanks[i]);
+						chain.Add(singleRanks[j]);
+						CCardManager.Sort(ref chain);
+						if (CCardManager.CheckContinue(chain))
 						{
-							return list10[0];
+							return chain[0];
 						}
 					}
 				}
-				for (int i = 0; i < list8.Count - 1; i++)
+				for (int i = 0; i < pairRanks.Count - 1; i++)
 				{
-					global::System.Collections.Generic.List<byte> list10 = new global::System.Collections.Generic.List<byte>();
-					list10.AddRange(list9);
-					list10.Add(list8[i]);
-					list10.Add(list8[i + 1]);
-					CCardManager.Sort(ref list10);
-					if (CCardManager.CheckContinue(list10))
+					List<byte> chain = new List<byte>();
+					chain.AddRange(tripleRanks);
+					chain.Add(pairRanks[i]);
+					chain.Add(pairRanks[i + 1]);
+					CCardManager.Sort(ref chain);
+					if (CCardManager.CheckContinue(chain))
 					{
-						return list10[0];
+						return chain[0];
 					}
 				}
 			}
-			else if (list9.Count + 1 == num)
+			else if (tripleRanks.Count + 1 == chainLength)
 			{
-				for (int i = 0; i < list7.Count; i++)
+				for (int i = 0; i < singleRanks.Count; i++)
 				{
-					global::System.Collections.Generic.List<byte> list10 = new global::System.Collections.Generic.List<byte>();
-					list10.AddRange(list9);
-					list10.Add(list7[i]);
-					CCardManager.Sort(ref list10);
-					if (CCardManager.CheckContinue(list10))
+					List<byte> chain = new List<byte>();
+					chain.AddRange(tripleRanks);
+					chain.Add(singleRanks[i]);
+					CCardManager.Sort(ref chain);
+					if (CCardManager.CheckContinue(chain))
 					{
-						return list10[0];
+						return chain[0];
 					}
 				}
-				for (int i = 0; i < list8.Count; i++)
+				for (int i = 0; i < pairRanks.Count; i++)
 				{
-					global::System.Collections.Generic.List<byte> list10 = new global::System.Collections.Generic.List<byte>();
-					list10.AddRange(list9);
-					list10.Add(list8[i]);
-					CCardManager.Sort(ref list10);
-					if (CCardManager.CheckContinue(list10))
+					List<byte> chain = new List<byte>();
+					chain.AddRange(tripleRanks);
+					chain.Add(pairRanks[i]);
+					CCardManager.Sort(ref chain);
+					if (CCardManager.CheckContinue(chain))
 					{
-						return list10[0];
+						return chain[0];
 					}
 				}
 				// The third wildcard alone becomes the extra triple, placed above the chain unless
 				// it is already at NUMBER_A.
-				if (CCardManager.CheckContinue(list9))
+				if (CCardManager.CheckContinue(tripleRanks))
 				{
-					byte b = list9[0];
-					if (b < CCard.NUMBER_A)
+					byte top = tripleRanks[0];
+					if (top < CCard.NUMBER_A)
 					{
-						b += 1;
+						top += 1;
 					}
-					return b;
+					return top;
 				}
 			}
 		}
 		return CCard.NUMBER_NULL;
 	}
 
-	private static byte IsThreeListDouble(global::System.Collections.Generic.List<CCard> cardAarr, global::System.Collections.Generic.List<CCard> laizi)
+	private static byte IsThreeListDouble(List<CCard> cardAarr, List<CCard> laizi)
 	{
-		global::System.Collections.Generic.List<CCard> list = new global::System.Collections.Generic.List<CCard>();
-		global::System.Collections.Generic.List<CCard> list2 = new global::System.Collections.Generic.List<CCard>();
-		global::System.Collections.Generic.List<CCard> list3 = new global::System.Collections.Generic.List<CCard>();
-		global::System.Collections.Generic.List<CCard> list4 = new global::System.Collections.Generic.List<CCard>();
-		global::System.Collections.Generic.List<CCard> list5 = new global::System.Collections.Generic.List<CCard>();
-		global::System.Collections.Generic.List<CCard> list6 = new global::System.Collections.Generic.List<CCard>();
-		global::System.Collections.Generic.List<CCard> cardAarr2 = new global::System.Collections.Generic.List<CCard>();
-		CCardManager.GetJokeNumber2(ref cardAarr, ref list5, ref list6, ref cardAarr2);
-		CCardManager.GetOneTowThreeFour(ref cardAarr2, ref list, ref list2, ref list3, ref list4);
+		List<CCard> singles = new List<CCard>();
+		List<CCard> pairs = new List<CCard>();
+		List<CCard> triples = new List<CCard>();
+		List<CCard> quads = new List<CCard>();
+		List<CCard> jokers = new List<CCard>();
+		List<CCard> twos = new List<CCard>();
+		List<CCard> belowTwo = new List<CCard>();
+		CCardManager.GetJokeNumber2(ref cardAarr, ref jokers, ref twos, ref belowTwo);
+		CCardManager.GetOneTowThreeFour(ref belowTwo, ref singles, ref pairs, ref triples, ref quads);
 		// Each unit is a triple plus a pair, so the chain length is total/5.
-		int num = (cardAarr.Count + laizi.Count) / 5;
-		int num2 = laizi.Count;
+		int chainLength = (cardAarr.Count + laizi.Count) / 5;
+		int laiziLeft = laizi.Count;
 		// Jokers are rejected. Lone cards, and one 2 out of an odd count, each use a wildcard to
 		// become a kicker pair, so there must be enough wildcards to cover them.
-		if (list6.Count > 2 || num2 < list.Count + list6.Count % 2 || list5.Count != 0)
+		if (twos.Count > 2 || laiziLeft < singles.Count + twos.Count % 2 || jokers.Count != 0)
 		{
 			return CCard.NUMBER_NULL;
 		}
-		global::System.Collections.Generic.List<byte> list7 = new global::System.Collections.Generic.List<byte>();
-		global::System.Collections.Generic.List<byte> list8 = new global::System.Collections.Generic.List<byte>();
-		for (int i = 0; i < list3.Count; i += 3)
+		List<byte> tripleRanks = new List<byte>();
+		List<byte> pairRanks = new List<byte>();
+		for (int i = 0; i < triples.Count; i += 3)
 		{
-			list7.Add(list3[i].GetNumber());
+			tripleRanks.Add(triples[i].GetNumber());
 		}
-		for (int i = 0; i < list2.Count; i += 2)
+		for (int i = 0; i < pairs.Count; i += 2)
 		{
-			list8.Add(list2[i].GetNumber());
+			pairRanks.Add(pairs[i].GetNumber());
 		}
-		for (int i = 0; i < list.Count; i++)
+		for (int i = 0; i < singles.Count; i++)
 		{
-			list8.Add(list[i].GetNumber());
+			pairRanks.Add(singles[i].GetNumber());
 		}
 		// The wildcards spent on completing kicker pairs are taken out before building triples.
-		num2 -= list.Count + list6.Count % 2;
-		CCardManager.Sort(ref list8);
-		CCardManager.Sort(ref list7);
-		if (list7.Count == num)
+		laiziLeft -= singles.Count + twos.Count % 2;
+		CCardManager.Sort(ref pairRanks);
+		CCardManager.Sort(ref tripleRanks);
+		if (tripleRanks.Count == chainLength)
 		{
-			if (CCardManager.CheckContinue(list7))
+			if (CCardManager.CheckContinue(tripleRanks))
 			{
-				return list7[0];
+				return tripleRanks[0];
 			}
 		}
-		else if (list7.Count + 1 == num)
+		else if (tripleRanks.Count + 1 == chainLength)
 		{
-			if (num2 == 1)
+			if (laiziLeft == 1)
 			{
-				for (int i = 0; i < list8.Count; i++)
+				for (int i = 0; i < pairRanks.Count; i++)
 				{
-					global::System.Collections.Generic.List<byte> list9 = new global::System.Collections.Generic.List<byte>();
-					list9.AddRange(list7);
-					list9.Add(list8[i]);
-					CCardManager.Sort(ref list9);
-					if (CCardManager.CheckContinue(list9))
+					List<byte> chain = new List<byte>();
+					chain.AddRange(tripleRanks);
+					chain.Add(pairRanks[i]);
+					CCardManager.Sort(ref chain);
+					if (CCardManager.CheckContinue(chain))
 					{
-						return list9[0];
+						return chain[0];
 					}
 				}
 			}
-			else if (num2 == 3 && CCardManager.CheckContinue(list7))
+			else if (laiziLeft == 3 && CCardManager.CheckContinue(tripleRanks))
 			{
 				// Three spare wildcards form one extra triple above the chain, capped at NUMBER_A.
-				if (list7[0] < CCard.NUMBER_A)
+				if (tripleRanks[0] < CCard.NUMBER_A)
 				{
-					return (byte)((byte)list7[0] + 1);
+					return (byte)(tripleRanks[0] + 1);
 				}
-				return list7[0];
+				return tripleRanks[0];
 			}
 		}
-		else if (list7.Count + 2 == num)
+		else if (tripleRanks.Count + 2 == chainLength)
 		{
-			if (num2 == 2)
+			if (laiziLeft == 2)
 			{
-				for (int i = 0; i < list8.Count - 1; i++)
+				for (int i = 0; i < pairRanks.Count - 1; i++)
 				{
-					global::System.Collections.Generic.List<byte> list9 = new global::System.Collections.Generic.List<byte>();
-					list9.AddRange(list7);
-					list9.Add(list8[i]);
-					list9.Add(list8[i + 1]);
-					CCardManager.Sort(ref list9);
-					if (CCardManager.CheckContinue(list9))
+					List<byte> chain = new List<byte>();
+					chain.AddRange(tripleRanks);
+					chain.Add(pairRanks[i]);
+					chain.Add(pairRanks[i + 1]);
+					CCardManager.Sort(ref chain);
+					if (CCardManager.CheckContinue(chain))
 					{
-						return list9[0];
+						return chain[0];
 					}
 				}
 			}
 		}
-		else if (list7.Count + 3 == num)
+		else if (tripleRanks.Count + 3 == chainLength)
 		{
-			if (num2 == 3)
+			if (laiziLeft == 3)
 			{
-				for (int i = 0; i < list8.Count - 2; i++)
+				for (int i = 0; i < pairRanks.Count - 2; i++)
 				{
-					global::System.Collections.Generic.List<byte> list9 = new global::System.Collections.Generic.List<byte>();
-					list9.AddRange(list7);
-					list9.Add(list8[i]);
-					list9.Add(list8[i + 1]);
-					list9.Add(list8[i + 2]);
-					CCardManager.Sort(ref list9);
-					if (CCardManager.CheckContinue(list9))
+					List<byte> chain = new List<byte>();
+					chain.AddRange(tripleRanks);
+					chain.Add(pairRanks[i]);
+					chain.Add(pairRanks[i + 1]);
+					chain.Add(pairRanks[i + 2]);
+					CCardManager.Sort(ref chain);
+					if (CCardManager.CheckContinue(chain))
 					{
-						return list9[0];
+						return chain[0];
 					}
 				}
 			}
 		}
-		else if (list7.Count + 4 == num && num2 == 4)
+		else if (tripleRanks.Count + 4 == chainLength && laiziLeft == 4)
 		{
-			for (int i = 0; i < list8.Count - 3; i++)
+			for (int i = 0; i < pairRanks.Count - 3; i++)
 			{
-				global::System.Collections.Generic.List<byte> list9 = new global::System.Collections.Generic.List<byte>();
-				list9.AddRange(list7);
-				list9.Add(list8[i]);
-				list9.Add(list8[i + 1]);
-				list9.Add(list8[i + 2]);
-				list9.Add(list8[i + 3]);
-				CCardManager.Sort(ref list9);
-				if (CCardManager.CheckContinue(list9))
+				List<byte> chain = new List<byte>();
+				chain.AddRange(tripleRanks);
+				chain.Add(pairRanks[i]);
+				chain.Add(pairRanks[i + 1]);
+				chain.Add(pairRanks[i + 2]);
+				chain.Add(pairRanks[i + 3]);
+				CCardManager.Sort(ref chain);
+				if (CCardManager.CheckContinue(chain))
 				{
-					return list9[0];
+					return chain[0];
 				}
 			}
 		}
 		return CCard.NUMBER_NULL;
 	}
 
-	private static byte IsDoubleList(global::System.Collections.Generic.List<CCard> cardAarr, global::System.Collections.Generic.List<CCard> laizi)
+	private static byte IsDoubleList(List<CCard> cardAarr, List<CCard> laizi)
 	{
 		byte number = cardAarr[0].GetNumber();
 		// Chains of pairs are capped at NUMBER_A, the same as straights, and the top natural card
 		// is at index 0.
-		if (number > (int)CCard.NUMBER_A)
+		if (number > CCard.NUMBER_A)
 		{
 			return CCard.NUMBER_NULL;
 		}
-		int num = laizi.Count;
-		global::System.Collections.Generic.List<CCard> list = new global::System.Collections.Generic.List<CCard>();
-		global::System.Collections.Generic.List<CCard> list2 = new global::System.Collections.Generic.List<CCard>();
-		global::System.Collections.Generic.List<CCard> list3 = new global::System.Collections.Generic.List<CCard>();
-		global::System.Collections.Generic.List<CCard> list4 = new global::System.Collections.Generic.List<CCard>();
-		CCardManager.GetOneTowThreeFour(ref cardAarr, ref list, ref list2, ref list3, ref list4);
+		int laiziLeft = laizi.Count;
+		List<CCard> singles = new List<CCard>();
+		List<CCard> pairs = new List<CCard>();
+		List<CCard> triples = new List<CCard>();
+		List<CCard> quads = new List<CCard>();
+		CCardManager.GetOneTowThreeFour(ref cardAarr, ref singles, ref pairs, ref triples, ref quads);
 		// Each lone card needs one wildcard to become a pair. Triples and quads cannot be part of
 		// a pair chain.
-		if (num < list.Count || list3.Count != 0 || list4.Count != 0)
+		if (laiziLeft < singles.Count || triples.Count != 0 || quads.Count != 0)
 		{
 			return CCard.NUMBER_NULL;
 		}
-		num -= list.Count;
-		global::System.Collections.Generic.List<byte> list5 = new global::System.Collections.Generic.List<byte>();
-		for (int i = 0; i < list2.Count; i += 2)
+		laiziLeft -= singles.Count;
+		List<byte> pairRanks = new List<byte>();
+		for (int i = 0; i < pairs.Count; i += 2)
 		{
-			list5.Add(list2[i].GetNumber());
+			pairRanks.Add(pairs[i].GetNumber());
 		}
-		for (int i = 0; i < list.Count; i++)
+		for (int i = 0; i < singles.Count; i++)
 		{
-			list5.Add(list[i].GetNumber());
+			pairRanks.Add(singles[i].GetNumber());
 		}
-		CCardManager.Sort(ref list5);
-		byte b = list5[0];
-		for (int i = 1; i < list5.Count; i++)
+		CCardManager.Sort(ref pairRanks);
+		byte previous = pairRanks[0];
+		for (int i = 1; i < pairRanks.Count; i++)
 		{
 			// For ranks listed in descending order, (previous - current - 1) is the number of
 			// missing ranks, and each missing pair costs two wildcards. Example: 9 then 7 gives
 			// (9-7-1)*2 = 2. The result is cast to byte, so a difference of zero leaves nothing to
 			// subtract.
-			byte b2 = (byte)((b - list5[i] - 1) * 2);
-			if (b2 == 0)
+			byte needed = (byte)((previous - pairRanks[i] - 1) * 2);
+			if (needed == 0)
 			{
-				b = list5[i];
+				previous = pairRanks[i];
 			}
 			else
 			{
-				if (b2 > num)
+				if (needed > laiziLeft)
 				{
 					return CCard.NUMBER_NULL;
 				}
-				num -= b2;
-				b = list5[i];
+				laiziLeft -= needed;
+				previous = pairRanks[i];
 			}
 		}
 		// Leftover wildcards extend the chain upward, two per rank, and the result never goes past
 		// NUMBER_A. The returned value is the top rank, which is what a rival chain is compared
 		// against.
-		while (0 < num && number < CCard.NUMBER_A)
+		while (0 < laiziLeft && number < CCard.NUMBER_A)
 		{
 			number += 1;
-			num -= 2;
+			laiziLeft -= 2;
 		}
 		return number;
 	}
 
-	private static byte IsSingleList(global::System.Collections.Generic.List<CCard> cardAarr, global::System.Collections.Generic.List<CCard> laizi)
+	private static byte IsSingleList(List<CCard> cardAarr, List<CCard> laizi)
 	{
 		byte number = cardAarr[0].GetNumber();
 		// The highest natural card is first after the descending sort, so anything above NUMBER_A
 		// rules out a straight.
-		if (number > (int)CCard.NUMBER_A)
+		if (number > CCard.NUMBER_A)
 		{
 			return CCard.NUMBER_NULL;
 		}
-		int num = laizi.Count;
-		byte number2 = number;
+		int laiziLeft = laizi.Count;
+		byte previous = number;
 		for (int i = 1; i < cardAarr.Count; i++)
 		{
-			byte b = cardAarr[i].GetNumber();
+			byte current = cardAarr[i].GetNumber();
 			// A repeated rank can never be part of a straight.
-			if (number2 == b)
+			if (previous == current)
 			{
 				return CCard.NUMBER_NULL;
 			}
 			// Post-decrements the running number before each comparison. Each rank skipped between
 			// consecutive distinct cards uses one wildcard. Example: 9 then 7 skips 8 and costs
 			// one wildcard.
-			while ((number2 -= 1) > b)
+			while ((previous -= 1) > current)
 			{
-				if (num == 0)
+				if (laiziLeft == 0)
 				{
 					return CCard.NUMBER_NULL;
 				}
-				num--;
+				laiziLeft--;
 			}
 		}
 		// Leftover wildcards extend the straight upward one rank each, and the result never goes
 		// past NUMBER_A.
-		while (0 < num && number < CCard.NUMBER_A)
+		while (0 < laiziLeft && number < CCard.NUMBER_A)
 		{
 			number += 1;
-			num--;
+			laiziLeft--;
 		}
 		return number;
 	}
 
-	public static void GetLaiziNormal(ref global::System.Collections.Generic.List<CCard> cardAarr, ref global::System.Collections.Generic.List<CCard> laizi, ref global::System.Collections.Generic.List<CCard> normal)
+	public static void GetLaiziNormal(ref List<CCard> cardAarr, ref List<CCard> laizi, ref List<CCard> normal)
 	{
 		for (int i = 0; i < cardAarr.Count; i++)
 		{
@@ -1501,7 +1503,7 @@ public class CCardManager : object
 		}
 	}
 
-	public static void GetJokeNumber2(ref global::System.Collections.Generic.List<CCard> cardAarr, ref global::System.Collections.Generic.List<CCard> joke, ref global::System.Collections.Generic.List<CCard> number, ref global::System.Collections.Generic.List<CCard> other)
+	public static void GetJokeNumber2(ref List<CCard> cardAarr, ref List<CCard> joke, ref List<CCard> number, ref List<CCard> other)
 	{
 		for (int i = 0; i < cardAarr.Count; i++)
 		{
@@ -1522,7 +1524,7 @@ public class CCardManager : object
 		}
 	}
 
-	public static void GetOneTowThreeFour(ref global::System.Collections.Generic.List<CCard> cardAarr, ref global::System.Collections.Generic.List<CCard> one, ref global::System.Collections.Generic.List<CCard> two, ref global::System.Collections.Generic.List<CCard> three, ref global::System.Collections.Generic.List<CCard> four)
+	public static void GetOneTowThreeFour(ref List<CCard> cardAarr, ref List<CCard> one, ref List<CCard> two, ref List<CCard> three, ref List<CCard> four)
 	{
 		// An empty input leaves all four output lists untouched, which the callers rely on when
 		// every card is a wildcard.
@@ -1530,69 +1532,69 @@ public class CCardManager : object
 		{
 			return;
 		}
-		int num = 0;
-		int num2 = 1;
+		int i = 0;
+		int runLength = 1;
 		byte number = cardAarr[0].GetNumber();
-		num = 1;
-		while (num < cardAarr.Count)
+		i = 1;
+		while (i < cardAarr.Count)
 		{
 			// Rank matching uses GetLaiziNumber, while the group key is reset with GetNumber.
 			// Grouping assumes the input is already sorted by rank, so equal ranks are adjacent.
-			if (cardAarr[num].GetLaiziNumber() == number)
+			if (cardAarr[i].GetLaiziNumber() == number)
 			{
-				num2++;
+				runLength++;
 			}
 			else
 			{
-				if (num2 == 1)
+				if (runLength == 1)
 				{
-					one.Add(cardAarr[num - 1]);
+					one.Add(cardAarr[i - 1]);
 				}
-				else if (num2 == 2)
+				else if (runLength == 2)
 				{
-					two.Add(cardAarr[num - 1]);
-					two.Add(cardAarr[num - 2]);
+					two.Add(cardAarr[i - 1]);
+					two.Add(cardAarr[i - 2]);
 				}
-				else if (num2 == 3)
+				else if (runLength == 3)
 				{
-					three.Add(cardAarr[num - 1]);
-					three.Add(cardAarr[num - 2]);
-					three.Add(cardAarr[num - 3]);
+					three.Add(cardAarr[i - 1]);
+					three.Add(cardAarr[i - 2]);
+					three.Add(cardAarr[i - 3]);
 				}
-				else if (num2 == 4)
+				else if (runLength == 4)
 				{
-					four.Add(cardAarr[num - 1]);
-					four.Add(cardAarr[num - 2]);
-					four.Add(cardAarr[num - 3]);
-					four.Add(cardAarr[num - 4]);
+					four.Add(cardAarr[i - 1]);
+					four.Add(cardAarr[i - 2]);
+					four.Add(cardAarr[i - 3]);
+					four.Add(cardAarr[i - 4]);
 				}
-				number = cardAarr[num].GetNumber();
-				num2 = 1;
+				number = cardAarr[i].GetNumber();
+				runLength = 1;
 			}
-			num++;
+			i++;
 		}
 		// Flushes the final run, because the loop only emits a group when the rank changes.
-		if (num2 == 1)
+		if (runLength == 1)
 		{
-			one.Add(cardAarr[num - 1]);
+			one.Add(cardAarr[i - 1]);
 		}
-		else if (num2 == 2)
+		else if (runLength == 2)
 		{
-			two.Add(cardAarr[num - 1]);
-			two.Add(cardAarr[num - 2]);
+			two.Add(cardAarr[i - 1]);
+			two.Add(cardAarr[i - 2]);
 		}
-		else if (num2 == 3)
+		else if (runLength == 3)
 		{
-			three.Add(cardAarr[num - 1]);
-			three.Add(cardAarr[num - 2]);
-			three.Add(cardAarr[num - 3]);
+			three.Add(cardAarr[i - 1]);
+			three.Add(cardAarr[i - 2]);
+			three.Add(cardAarr[i - 3]);
 		}
-		else if (num2 == 4)
+		else if (runLength == 4)
 		{
-			four.Add(cardAarr[num - 1]);
-			four.Add(cardAarr[num - 2]);
-			four.Add(cardAarr[num - 3]);
-			four.Add(cardAarr[num - 4]);
+			four.Add(cardAarr[i - 1]);
+			four.Add(cardAarr[i - 2]);
+			four.Add(cardAarr[i - 3]);
+			four.Add(cardAarr[i - 4]);
 		}
 	}
 
@@ -1602,37 +1604,37 @@ public class CCardManager : object
 		{
 			return false;
 		}
-		byte b = number[0];
+		byte previous = number[0];
 		for (int i = 1; i < number.Length; i++)
 		{
 			// Values must fall by exactly one at each step, so this only holds for descending
 			// input. Callers sort with Sort (descending) first. An empty list counts as not
 			// continuous.
-			if (number[i] + 1 != b)
+			if (number[i] + 1 != previous)
 			{
 				return false;
 			}
-			b = number[i];
+			previous = number[i];
 		}
 		return true;
 	}
 
-	public static bool CheckContinue(global::System.Collections.Generic.List<byte> number)
+	public static bool CheckContinue(List<byte> number)
 	{
 		if (number.Count == 0)
 		{
 			return false;
 		}
-		byte b = number[0];
+		byte previous = number[0];
 		for (int i = 1; i < number.Count; i++)
 		{
 			// Same rule as the array overload: the list must be strictly descending by one, and an
 			// empty list returns false.
-			if (number[i] + 1 != b)
+			if (number[i] + 1 != previous)
 			{
 				return false;
 			}
-			b = number[i];
+			previous = number[i];
 		}
 		return true;
 	}
@@ -1647,15 +1649,15 @@ public class CCardManager : object
 				// sort is not stable. Every rank check in this class assumes highest-first order.
 				if (arr[j] <= arr[j + 1])
 				{
-					byte b = arr[j];
+					byte temp = arr[j];
 					arr[j] = arr[j + 1];
-					arr[j + 1] = b;
+					arr[j + 1] = temp;
 				}
 			}
 		}
 	}
 
-	public static void Sort(ref global::System.Collections.Generic.List<byte> arr)
+	public static void Sort(ref List<byte> arr)
 	{
 		for (int i = 0; i < arr.Count; i++)
 		{
@@ -1663,61 +1665,60 @@ public class CCardManager : object
 			{
 				if (arr[j] <= arr[j + 1])
 				{
-					byte b = arr[j];
-					byte b2 = arr[j + 1];
-					arr[j] = b2;
-					arr[j + 1] = b;
+					byte temp = arr[j];
+					arr[j] = arr[j + 1];
+					arr[j + 1] = temp;
 				}
 			}
 		}
 	}
 
-	public static void SordCard(ref global::System.Collections.Generic.List<CCard> des)
+	public static void SordCard(ref List<CCard> des)
 	{
 		for (int i = 0; i < des.Count; i++)
 		{
 			for (int j = 0; j < des.Count - i - 1; j++)
 			{
-				CCard cCard = des[j];
-				CCard cCard2 = des[j + 1];
-				int num;
-				if (cCard.GetLaizi())
+				CCard first = des[j];
+				CCard second = des[j + 1];
+				int firstKey;
+				if (first.GetLaizi())
 				{
 					// A wildcard is sorted by the rank it stands for. rank*4-4 puts it at the
 					// lowest index slot of that rank, assuming four index slots per rank.
-					num = cCard.GetLaiziNumber() * 4 - 4;
+					firstKey = first.GetLaiziNumber() * 4 - 4;
 				}
 				else
 				{
-					num = (int)cCard.GetIndex();
+					firstKey = first.GetIndex();
 				}
-				int num2;
-				if (cCard2.GetLaizi())
+				int secondKey;
+				if (second.GetLaizi())
 				{
-					num2 = cCard2.GetLaiziNumber() * 4 - 4;
+					secondKey = second.GetLaiziNumber() * 4 - 4;
 				}
 				else
 				{
-					num2 = (int)cCard2.GetIndex();
+					secondKey = second.GetIndex();
 				}
 				// Sorts descending. On a tie the pair is still swapped, so order among equal keys
 				// is not preserved.
-				if (num <= num2)
+				if (firstKey <= secondKey)
 				{
-					des[j] = cCard2;
-					des[j + 1] = cCard;
+					des[j] = second;
+					des[j + 1] = first;
 				}
 			}
 		}
 	}
 
-	public static void EarseCard(ref global::System.Collections.Generic.List<CCard> des, ref global::System.Collections.Generic.List<CCard> src)
+	public static void EarseCard(ref List<CCard> des, ref List<CCard> src)
 	{
 		for (int i = 0; i < src.Count; i++)
 		{
 			for (int j = 0; j < des.Count; j++)
 			{
-				if ((int)des[j].GetIndex() == (int)src[i].GetIndex())
+				if (des[j].GetIndex() == src[i].GetIndex())
 				{
 					des.Remove(des[j]);
 					// Steps back after removal so the element shifted into slot j is not skipped.

@@ -1,8 +1,8 @@
 using System.Collections.Generic;
 using MyGameConnect;
 
-// The project's own missing class: the table requests on the long connection, framed as MSystem
-// frames its requests ([int length][int id][body]).
+// The table requests on the long connection, framed as MSystem frames its requests
+// ([int length][int id][body]).
 public class CSSend_PlayCard : CSendBase
 {
     public CSSend_PlayCard(ClientSendDataMgr mgr) : base(mgr)
@@ -61,8 +61,8 @@ public class CSSend_PlayCard : CSendBase
 
     public void SendTalk(int type, int index, string url = "", string text = "")
     {
-        byte[] u = ServerTool.GetUTF8(url);
-        byte[] t = ServerTool.GetUTF8(text);
-        Send(MessageID.Talk, Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.toLH(type), Util.toLH(index)), Util.toLH(u.Length)), u), Util.toLH(t.Length)), t));
+        byte[] urlBytes = ServerTool.GetUTF8(url);
+        byte[] textBytes = ServerTool.GetUTF8(text);
+        Send(MessageID.Talk, Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.collectTwoBytes(Util.toLH(type), Util.toLH(index)), Util.toLH(urlBytes.Length)), urlBytes), Util.toLH(textBytes.Length)), textBytes));
     }
 }

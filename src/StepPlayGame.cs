@@ -15,8 +15,8 @@ public struct Oper
     }
 }
 /// <summary>
-/// Replays a recorded match. The static fields are filled by SetStepPlay, SetInfo1 and then
-/// SetInfo2, in that order, before the PlayGame scene loads.
+/// Replays a recorded match. The static fields are filled by SetStepPlay, SetDeskInfo and then
+/// SetStepList, in that order, before the PlayGame scene loads.
 /// </summary>
 public class StepPlayGame : MonoBehaviour
 {
@@ -39,7 +39,7 @@ public class StepPlayGame : MonoBehaviour
     /// </summary>
     public static List<Oper> mstepList;
     private static StepPlayGame single;
-    private int stepTempNum;
+    private int passCount;
     public int PlayIndex;
     private int currentStepIndex;
     private IEnumerator sendCardRoutine;
@@ -56,7 +56,7 @@ public class StepPlayGame : MonoBehaviour
         StepPlayGame.mnike = nike;
         StepPlayGame.mface = face;
     }
-    public static void SetInfo1(int deskId, int curCircle, int maxCircle, byte[] card0, byte[] card1, byte[] card2)
+    public static void SetDeskInfo(int deskId, int curCircle, int maxCircle, byte[] card0, byte[] card1, byte[] card2)
     {
         StepPlayGame.mdeskId = deskId;
         StepPlayGame.mcurCircle = curCircle;
@@ -69,7 +69,7 @@ public class StepPlayGame : MonoBehaviour
     /// Must come last, because it loads the scene, which reads the data stored by the earlier
     /// calls.
     /// </summary>
-    public static void SetInfo2(List<Oper> stepList)
+    public static void SetStepList(List<Oper> stepList)
     {
         StepPlayGame.mstepList = stepList;
         StepPlayGame.SetInfoToPlayGame();
@@ -85,12 +85,12 @@ public class StepPlayGame : MonoBehaviour
                 MSystem.SelfPos = (byte)i;
             }
         }
-        MSystem.score = StepPlayGame.mscoer[(int)MSystem.SelfPos];
+        MSystem.score = StepPlayGame.mscoer[MSystem.SelfPos];
         UI_PlayGame.deskID = StepPlayGame.mdeskId;
         MSystem.ready = 1;
         UI_PlayGame.payersArray.Clear();
         // Only the own seat is added here; StartPlay adds the other two once the scene runs.
-        UI_PlayGame.payersArray.Add((int)MSystem.SelfPos, new Players(MSystem.playerId, MSystem.nikeName, MSystem.headImgURL, (int)MSystem.sex, (int)MSystem.SelfPos, (int)MSystem.ready, MSystem.score, MSystem.SelfIP, MSystem.locationPath));
+        UI_PlayGame.payersArray.Add(MSystem.SelfPos, new Players(MSystem.playerId, MSystem.nikeName, MSystem.headImgURL, MSystem.sex, MSystem.SelfPos, MSystem.ready, MSystem.score, MSystem.SelfIP, MSystem.locationPath));
         UI_PlayGame.playGame_OnOver = false;
         Application.LoadLevel("PlayGame");
     }
@@ -108,7 +108,7 @@ public class StepPlayGame : MonoBehaviour
         // the dictionary key.
         for (int i = 0; i < 3; i++)
         {
-            if (i != ((int)MSystem.SelfPos))
+            if (i != MSystem.SelfPos)
             {
                 UI_PlayGame.payersArray.Add(i, new Players(StepPlayGame.muserId[i], StepPlayGame.mnike[i], StepPlayGame.mface[i], StepPlayGame.msex[i], i, 1, StepPlayGame.mscoer[i], string.Empty, "位置未获取"));
                 UI_PlayGame.GetSingle().m_dataManage.setReady((byte)i, 1);
@@ -120,9 +120,9 @@ public class StepPlayGame : MonoBehaviour
         this.PlayIndex = 0;
         MSystem.Ratet = 0;
         // Starting at 2 makes the first replayed step clear the table as if a new round began.
-        this.stepTempNum = 2;
+        this.passCount = 2;
         this.sendCardRoutine = this.Step_SendCard();
-        base.StartCoroutine(this.sendCardRoutine);
+        StartCoroutine(this.sendCardRoutine);
     }
     public void Stop()
     {
@@ -130,7 +130,7 @@ public class StepPlayGame : MonoBehaviour
         // starts the next one in its own coroutine.
         if (this.PlayIndex == 1)
         {
-            base.StopCoroutine(this.sendCardRoutine);
+            StopCoroutine(this.sendCardRoutine);
         }
     }
     public void GoOn()
@@ -179,7 +179,7 @@ public class StepPlayGame : MonoBehaviour
         // Pause after dealing before the first play.
         yield return new WaitForSeconds(1f);
         this.PlayIndex = 3;
-        base.StartCoroutine(this.Step_State());
+        StartCoroutine(this.Step_State());
         this.PlayIndex = 4;
         yield break;
     }
@@ -199,7 +199,7 @@ public class StepPlayGame : MonoBehaviour
             this.Step_State5_2(currentOper, 1);
             // Counts consecutive passes. After two passes the next play starts a fresh round and
             // clears the table.
-            this.stepTempNum++;
+            this.passCount++;
         }
         else
         {
@@ -207,7 +207,7 @@ public class StepPlayGame : MonoBehaviour
             yield return new WaitForSeconds(2f);
             this.Step_State5_2(currentOper, 0);
             // A real play resets the pass count.
-            this.stepTempNum = 0;
+            this.passCount = 0;
         }
 
         this.currentStepIndex++;
@@ -220,7 +220,7 @@ public class StepPlayGame : MonoBehaviour
         else
         {
             // Chains the next step as a new coroutine rather than looping.
-            base.StartCoroutine(this.Step_State());
+            StartCoroutine(this.Step_State());
         }
         yield break;
     }
@@ -301,13 +301,13 @@ public class StepPlayGame : MonoBehaviour
     {
         UI_PlayGame.GetSingle().play_pos = currentOper.mpos;
         // Prompt slots for seats start at 5, so seat 2 uses prompt 7.
-        UI_DialogManage.setPrompt((int)(currentOper.mpos + 5), PlayGamePrompt.Null, null);
+        UI_DialogManage.setPrompt(currentOper.mpos + 5, PlayGamePrompt.Null, null);
 
         CardAni.GetSingle().ClearCard(currentOper.mpos);//清桌面牌
 
         // Two passes in a row mean the last play stood, so the compare card, the table and all
         // effects are reset.
-        if (this.stepTempNum == 2)
+        if (this.passCount == 2)
         {
             UI_PlayGame.GetSingle().compareCard = null;
 
@@ -339,47 +339,47 @@ public class StepPlayGame : MonoBehaviour
     private void Step_State5_2(Oper currentOper, byte resultsCardsAction)
     {
         UI_PlayGame.GetSingle().cCardMode.cCardCount = (byte)currentOper.mcard.Length;
-        List<LaiziCard> list2 = new List<LaiziCard>();
+        List<LaiziCard> cards = new List<LaiziCard>();
         for (int i = 0; i < currentOper.mcard.Length; i++)
         {
-            list2.Add(new LaiziCard(0, currentOper.mcard[i], currentOper.mcard[i]));
+            cards.Add(new LaiziCard(0, currentOper.mcard[i], currentOper.mcard[i]));
         }
         // Stores the raw operation type as the card style.
         UI_PlayGame.GetSingle().cCardMode.cCardStyle = currentOper.moperType;
-        int[] array = new int[currentOper.mcard.Length];
+        int[] playCards = new int[currentOper.mcard.Length];
         for (int j = 0; j < currentOper.mcard.Length; j++)
         {
-            array[j] = (int)list2[j].getSrcCard();
+            playCards[j] = cards[j].getSrcCard();
         }
         // True when this play leads a new round.
-        bool flag = UI_PlayGame.GetSingle().compareCard == null;
-        CardType cardTypeInfo2 = SCReceive_PlayCard.GetCardTypeInfo(resultsCardsAction);
+        bool isCompareCard = UI_PlayGame.GetSingle().compareCard == null;
+        CardType cardType = SCReceive_PlayCard.GetCardTypeInfo(resultsCardsAction);
         // A pass carries no cards, so the previous compareCard is kept for the next player to
         // beat.
-        if (array.Length > 0)
+        if (playCards.Length > 0)
         {
-            UI_PlayGame.GetSingle().compareCard = array;
+            UI_PlayGame.GetSingle().compareCard = playCards;
         }
-        int num = ((int)UI_PlayGame.payersArray[(int)currentOper.mpos].getSex());
-        SCReceive_PlayCard.SetGameStateAudio(resultsCardsAction, (byte)num, cardTypeInfo2, array, flag);
+        int sex = UI_PlayGame.payersArray[currentOper.mpos].getSex();
+        SCReceive_PlayCard.SetGameStateAudio(resultsCardsAction, (byte)sex, cardType, playCards, isCompareCard);
         // Only real plays remove shown cards from the other hands and animate them onto the table.
         if (resultsCardsAction == 0)
         {
-            this.SetOthercardUp((int)currentOper.mpos, list2);
-            CardAni.GetSingle().SetCardAni(currentOper.mpos, list2, cardTypeInfo2);
+            this.SetOthercardUp(currentOper.mpos, cards);
+            CardAni.GetSingle().SetCardAni(currentOper.mpos, cards, cardType);
         }
         if (currentOper.mpos == UI_PlayGame.GetSingle().m_dataManage.myPos)
         {
-            SCReceive_PlayCard.SendCard_MY(resultsCardsAction, array, (byte)num);
+            SCReceive_PlayCard.SendCard_MY(resultsCardsAction, playCards, (byte)sex);
             UI_DialogManage.SetAllCardDown();
         }
         else if (currentOper.mpos == UI_PlayGame.GetSingle().m_dataManage.secondPos)
         {
-            SCReceive_PlayCard.SendCard_Second(resultsCardsAction, array, (byte)num);
+            SCReceive_PlayCard.SendCard_Second(resultsCardsAction, playCards, (byte)sex);
         }
         else if (currentOper.mpos == UI_PlayGame.GetSingle().m_dataManage.thirdPos)
         {
-            SCReceive_PlayCard.SendCard_Third(resultsCardsAction, array, (byte)num);
+            SCReceive_PlayCard.SendCard_Third(resultsCardsAction, playCards, (byte)sex);
         }
 
     }
